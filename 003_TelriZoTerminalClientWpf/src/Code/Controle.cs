@@ -1,0 +1,3 @@
+namespace TelriZo.TerminalClient.Wpf.Code
+{
+}

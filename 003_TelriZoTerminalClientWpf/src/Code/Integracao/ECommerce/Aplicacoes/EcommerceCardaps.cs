@@ -1,0 +1,73 @@
+using System;
+using Zenlenex_Framework.Util;
+using SeltaTix.Estrutura.Models.Enums;
+using SeltaTix.Models;
+using SeltaTix.Models.Aplicacao;
+using SeltaTix.Shared.Util;
+using TelriZo.TerminalClient.Wpf.Code.Integracao.ECommerce.Models;
+using TelriZo.TerminalClient.Wpf.Code.Integracao.Interfaces;
+using Converte = SeltaTix.Shared.Util.Converte;
+
+namespace TelriZo.TerminalClient.Wpf.Code.Integracao.ECommerce.Aplicacoes
+{
+    /// <summary>
+    /// Cardaps settings. A credential is produced only when ChaveCardaps holds non-whitespace text,
+    /// and UtilizaECommerce is not consulted.
+    /// </summary>
+    public class EcommerceCardaps : IEcommerceConfiguracao
+    {
+        public bool UtilizaECommerce { get; set; }
+
+        public string NomeEcommerce => "Cardaps";
+
+        public string MensagemEcommerceConfig { get; set; }
+        public bool IsEnable { get; set; }
+        public int CodigoAplicacao => 95753875;
+
+        public string ChaveCardaps { get; set; }
+
+        public string MenagemLoja { get; set; }
+        public TpStatusLoja StatusLoja { get; set; }
+
+        /// <summary>
+        /// If the key is missing, IsEnable is cleared, the message is set and null is returned.
+        /// Otherwise the key is stored under the literal name "ChaveCardaps", with the store
+        /// document passed through ToAlphaNumericString.
+        /// </summary>
+        public Credencial Registro_Retorna_Credencial()
+        {
+
+            if (Converte.IsNullOrWhiteSpace(ChaveCardaps))
+            {
+                IsEnable = false;
+
+                MensagemEcommerceConfig = "A Chave do Cardaps não foi corretamento inserida";
+
+                return null;
+            }
+
+            IsEnable = true;
+
+            var credencial = new Credencial
+            {
+                Credenciais = new Credenciaisdicionario
+                {
+                    ["ChaveCardaps"] = ChaveCardaps
+                },
+                CodigoAplicacao = CodigoAplicacao,
+                Documento = Configuracoes.ECommerce.DocumentoLoja.ToAlphaNumericString(),
+                TpSituacao = SituacaoIntegracaoEnum.Conectado
+            };
+
+            return credencial;
+        }
+
+        /// <summary>
+        /// No logo of its own; the packaged placeholder is used.
+        /// </summary>
+        public Uri Registro_Retorna_Imagem()
+        {
+            return new Uri("pack://application:,,,/Images/SemImagem.png");
+        }
+    }
+}

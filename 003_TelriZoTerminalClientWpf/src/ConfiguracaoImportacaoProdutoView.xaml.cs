@@ -1,0 +1,9 @@
+/// <summary>
+/// There are no explicit values: importing product and add-ons is 0, the default.
+/// </summary>
+public enum TipoImportacaoProdutoEnum
+{
+    ImportarProdutoEAcompanhamento,
+    ImportarASomentecampoanhamento,
+    ImportarSomenteProduto
+}
