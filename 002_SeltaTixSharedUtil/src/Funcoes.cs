@@ -57,7 +57,7 @@ namespace SeltaTix.Shared.Util
 		/// <param name="xConteudo">Conteúdo</param>
 		public static bool SalvarLog(string xNomeArquivo, string xConteudo)
 		{
-			return SalvarLog(Funcoes.CurrentDirectory + "\\log", xNomeArquivo, xConteudo);
+			return SalvarLog(LocalLog, xNomeArquivo, xConteudo);
 		}
 
 		/// <summary> Gerar arquivo de Log </summary>
@@ -113,7 +113,7 @@ namespace SeltaTix.Shared.Util
 				if (string.IsNullOrEmpty(xNomeTemp)) xNomeTemp = xNomeArquivo;
 
 				//Arquivo Final
-				string arqFin = xPastaArquivo + "\\" + xNomeTemp;
+				string arqFin = Path.Combine(xPastaArquivo, xNomeTemp);
 
 				//Verifica se existe o path, se não existir, criar
 				if (!Directory.Exists(Path.GetDirectoryName(arqFin)))
@@ -189,7 +189,7 @@ namespace SeltaTix.Shared.Util
 			{
 				try
 				{
-					return Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName) + @"\";
+					return Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName) + Path.DirectorySeparatorChar;
 				}
 				catch
 				{
