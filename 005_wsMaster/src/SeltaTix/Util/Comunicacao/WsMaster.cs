@@ -6,6 +6,8 @@ using System.Xml.Linq;
 using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
 using wsMaster;
     
 
@@ -20,6 +22,8 @@ namespace SeltaTix.Util.Comunicacao
         private string CryptographyPass { get; }
 
         private string Key { get; }
+
+        public string Endereco { get; set; }
 
         public WsMaster(string cryptographyPass, string key)
         {
@@ -37,7 +41,8 @@ namespace SeltaTix.Util.Comunicacao
         public XElement Registro_Localizar_Dominio(string Dominio, bool Database, bool Servidor)
         {
 
-            var WS = new serviceMasterSoapClient(serviceMasterSoapClient.EndpointConfiguration.serviceMasterSoap12);
+            var WS = Endereco == null ? new serviceMasterSoapClient(serviceMasterSoapClient.EndpointConfiguration.serviceMasterSoap12) :
+                new serviceMasterSoapClient(new CustomBinding(new TextMessageEncodingBindingElement(MessageVersion.CreateVersion(EnvelopeVersion.Soap12, AddressingVersion.None), Encoding.UTF8), new HttpTransportBindingElement()), new EndpointAddress(Endereco));
 
             string Parm = "<xmlIntegracao>" +
               "<Dominio>" + Dominio + "</Dominio>" +
