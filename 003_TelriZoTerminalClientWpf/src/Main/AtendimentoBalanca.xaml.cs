@@ -1158,7 +1158,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         // from being confirmed.
                         if (!Processando)
                         {
-                            var peso = ProdutoBalanca.QuantidadeProduto;
+                            var peso = Converte.ToDecimal(OperacaoBalanca.QuantidadeProdBalanca, 3);
                             if (ProdutoBalanca.QuantidadeProduto > 0 && ModoOperacaoComanda == false && ProdutoBalanca.QuantidadeProduto == peso)
                             {
                                 // Without a tab, each weighing opens its own order. An id of 0

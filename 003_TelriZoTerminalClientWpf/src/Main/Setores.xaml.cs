@@ -149,9 +149,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 lblLegenda.HorizontalAlignment = HorizontalAlignment.Center;
                 btnGrid.Content = lblLegenda;
 
-                GridConteudo.Children.Add(btnGrid);
+                xGrid.Children.Add(btnGrid);
 
-                Grid.SetRow(btnGrid, GridConteudo.RowDefinitions.Count - 1);
+                Grid.SetRow(btnGrid, xGrid.RowDefinitions.Count - 1);
                 Grid.SetColumn(btnGrid, 0);
 
             }

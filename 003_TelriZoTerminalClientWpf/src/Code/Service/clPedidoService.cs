@@ -128,7 +128,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
             var result = this._terminalClient.LocalizarTodosPedidos(out retTexto, out retNumero, Configuracoes.Usuario, 0, string.Empty, string.Empty, string.Empty, Configuracoes.QuantidadeRegistro);
 
 
-            return new List<PedidoDadosTerminal>();
+            return result?.Rows.Cast<System.Data.DataRow>().Select(dataRow => new PedidoDadosTerminal(dataRow)).ToList() ?? new List<PedidoDadosTerminal>();
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
             sucesso = (retNumero == 0);
 
 
-            return (new List<PedidoDadosTerminal>(), sucesso, retTexto);
+            return (result?.Rows.Cast<System.Data.DataRow>().Select(dataRow => new PedidoDadosTerminal(dataRow)).ToList() ?? new List<PedidoDadosTerminal>(), sucesso, retTexto);
         }
 
         public (bool, string) PedidoSalvarTodasInformacoes(bool aplicGarcon, string usuario, int idPedido, string doc, string nome, string telefone, string lgr, string numero, string complemento, string cep, string bairro, int? cMun, string xMun, string uf, string infAdic, string referencia, string ie = null)

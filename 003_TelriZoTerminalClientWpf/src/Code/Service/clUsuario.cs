@@ -110,7 +110,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     return null;
                 }
 
-                DataTable dtuRetorno = _terminal.LocalizarUsuario(out retTexto, out retNumero, Configuracoes.Usuario, (int)UsuarioTerminal.EnumIdTipoRetorno.Identificador, usuario, nome, senha);
+                DataTable dtuRetorno = _terminal.LocalizarUsuario(out retTexto, out retNumero, Configuracoes.Usuario, codigo, usuario, nome, senha);
 
                 if (dtuRetorno.Rows.Count == 0) return null;
 

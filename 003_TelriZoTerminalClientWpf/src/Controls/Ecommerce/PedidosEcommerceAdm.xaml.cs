@@ -840,7 +840,11 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         var retorno = serielizadaWih.Pedidos.Select(x => x.ToGuid()).ToList();
                         var pedidos = Configuracoes.ECommerce.IntegracaoEcommerce.PedidoService.Registro_BuscarPedidos(retorno);
                         PedidoAtivos.AddRange(pedidos);
-                        Registro_Func_Thread_Executar_Som();
+                        if (ThreadSom == null && !IsActivceThreadSom)
+                        {
+                            ThreadSom = new Thread(() => { Registro_Func_Thread_Executar_Som(); });
+                            ThreadSom.Start();
+                        }
                         break;
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Aguardando:
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Finalizar:
@@ -894,7 +898,11 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         var retorno = serielizadaWih.Pedidos.Select(x => x.ToGuid()).ToList();
                         var pedidos = Configuracoes.ECommerce.IntegracaoEcommerce.PedidoService.Registro_BuscarPedidos(retorno);
                         PedidoAtivos.AddRange(pedidos);
-                        Registro_Func_Thread_Executar_Som();
+                        if (ThreadSom == null && !IsActivceThreadSom)
+                        {
+                            ThreadSom = new Thread(() => { Registro_Func_Thread_Executar_Som(); });
+                            ThreadSom.Start();
+                        }
                         break;
                     default:
                         IOTPedidosMensagem serielizadaWith = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
@@ -1052,12 +1060,13 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 }
                 else
                 {
+                    convert = xRetPedidos;
                     if (PedidoAtivos != null && PedidoAtivos.Count > 0)
-                        convert = xRetPedidos.Where(x => !PedidoAtivos.Select(xx => xx.Id).Contains(x.Id)).ToList();
+                        convert = convert.Where(x => !PedidoAtivos.Select(xx => xx.Id).Contains(x.Id)).ToList();
                     if (PedidoAtivos != null && PedidosFinalizados.Count > 0)
-                        convert = xRetPedidos.Where(x => !PedidosFinalizados.Select(xx => xx.Id).Contains(x.Id)).ToList();
+                        convert = convert.Where(x => !PedidosFinalizados.Select(xx => xx.Id).Contains(x.Id)).ToList();
                     if (PedidoAtivos != null && PedidosCancelados.Count > 0)
-                        convert = xRetPedidos.Where(x => !PedidosCancelados.Select(xx => xx.Id).Contains(x.Id)).ToList();
+                        convert = convert.Where(x => !PedidosCancelados.Select(xx => xx.Id).Contains(x.Id)).ToList();
                 }
 
                 if (convert != null && convert.Count() > 0)
