@@ -349,6 +349,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                     PedidoAtivos.RemoveAll(x => x.Id == xRet.Id);
                     xRet.TpStatusPedido = StatusPedidoEnum.Cancelado;
                     PedidosCancelados.Add(xRet);
+                    InserirPedidoRejeitado(pedido.CodigoReferecia);
                 }
                 Tag = null;
                 // Redraws from memory at once, then queries the server again for the current tab.
@@ -1126,7 +1127,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 {
                     try
                     {
-                        IsActivceThreadConsultaPedidosNovos = true;
+                        IsActivceConsultaPedidosStatus = true;
                         // On the Novos tab the novos thread already fetches, so this only redraws
                         // from memory. Other tabs get a server query, run on the UI thread through
                         // the dispatcher.
@@ -1171,7 +1172,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             finally
             {
-                IsActivceThreadConsultaPedidosNovos = false;
+                IsActivceConsultaPedidosStatus = false;
             }
         }
         #endregion
