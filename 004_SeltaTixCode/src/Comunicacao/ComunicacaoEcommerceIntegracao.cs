@@ -534,7 +534,7 @@ namespace SeltaTix.Code.Comunicacao
             /// This never throws for an HTTP failure. The caller must check the first tuple
             /// element.
             /// </summary>
-            public (bool response, string details) Registro_Sincronizar_Pedidos(Guid idLoja, StatusPedidoEnum status, DateTime dataInicial, DateTime dataFinal)
+            public (bool, string) Registro_Sincronizar_Pedidos(Guid idLoja, StatusPedidoEnum status, DateTime dataInicial, DateTime dataFinal)
             {
                 var retorno = ComunicacoHelper.Patch<object, ProblemDetails>(_httpClient(), Urls.PatchSincronizarPedidos(idLoja, status, dataInicial, dataFinal), null, false);
 
@@ -555,7 +555,7 @@ namespace SeltaTix.Code.Comunicacao
             /// <summary>
             /// Returns a tuple instead of throwing, like the order sync.
             /// </summary>
-            public (bool response, string details) Registro_SalvarImportacaoPedido(Guid idPedido, Guid idLoja, DadosImportacao dados)
+            public (bool, string) Registro_SalvarImportacaoPedido(Guid idPedido, Guid idLoja, DadosImportacao dados)
             {
                 var retorno = ComunicacoHelper.Put<DadosImportacao, ProblemDetails>(_httpClient(), Urls.PutSalvarImportacaoPedido(idPedido, idLoja), dados, false);
 
@@ -697,7 +697,7 @@ namespace SeltaTix.Code.Comunicacao
                 _httpClient = httpClient;
             }
 
-            public (bool success, string message) Registro_Atualizar_Status_Carga_Produtos(Guid idLoja, Guid idProcessamento, ProdutosProcessamento produtosProcessados)
+            public (bool, string) Registro_Atualizar_Status_Carga_Produtos(Guid idLoja, Guid idProcessamento, ProdutosProcessamento produtosProcessados)
             {
                 System.Diagnostics.Debugger.Launch();
                 var retorno = ComunicacoHelper.Post<object, ProblemDetails>(_httpClient(), Urls.Post_Produtos_Atualizar(idLoja, idProcessamento), produtosProcessados, false);
@@ -803,7 +803,7 @@ namespace SeltaTix.Code.Comunicacao
                 _httpClient = httpClient;
             }
 
-            public (List<Credencial> response, bool success, string message) GetCredencial(Guid idloja)
+            public (List<Credencial>, bool, string) GetCredencial(Guid idloja)
             {
                 var retorno = ComunicacoHelper.Get<List<Credencial>, ProblemDetails>(_httpClient(), Urls.GetCredencial(idloja));
 
@@ -813,7 +813,7 @@ namespace SeltaTix.Code.Comunicacao
                 return (retorno.response1, true, "Credencial localizda");
             }
 
-            public (Credencial response, bool success, string message) GetCredencial(Guid idloja, Guid idCredencial)
+            public (Credencial, bool, string) GetCredencial(Guid idloja, Guid idCredencial)
             {
                 var retorno = ComunicacoHelper.Get<Credencial, ProblemDetails>(_httpClient(), Urls.GetCredencial(idloja, idCredencial));
 
@@ -823,7 +823,7 @@ namespace SeltaTix.Code.Comunicacao
                 return (retorno.response1, true, "Credencial localizda");
             }
 
-            public (Credencial response, bool success, string message) PostCredencial(Guid idloja, Credencial value)
+            public (Credencial, bool, string) PostCredencial(Guid idloja, Credencial value)
             {
                 var retorno = ComunicacoHelper.Post<Credencial, ProblemDetails>(_httpClient(), Urls.PostCredencial(idloja), value);
 
@@ -833,7 +833,7 @@ namespace SeltaTix.Code.Comunicacao
                 return (retorno.response1, true, "Credencial Inserida");
             }
 
-            public (Credencial response, bool success, string message) PutCredencial(Guid idloja, Guid idCredencial, Credencial value)
+            public (Credencial, bool, string) PutCredencial(Guid idloja, Guid idCredencial, Credencial value)
             {
                 var retorno = ComunicacoHelper.Put<Credencial, ProblemDetails>(_httpClient(), Urls.PutCredencial(idloja, idCredencial), value);
 
@@ -843,7 +843,7 @@ namespace SeltaTix.Code.Comunicacao
                 return (retorno.response1, true, "Credencial Atualizada");
             }
 
-            public (bool response, string message) DeleteCredencial(Guid idloja, Guid idCredencial)
+            public (bool, string) DeleteCredencial(Guid idloja, Guid idCredencial)
             {
                 var reposta = ComunicacoHelper.Delete<object, ProblemDetails>(_httpClient(), Urls.DeleteCredencial(idloja, idCredencial));
 
@@ -853,7 +853,7 @@ namespace SeltaTix.Code.Comunicacao
                 return (true, "Credencial deletada");
             }
 
-            public (Credencial response, bool success, string message) ValidarCredencial(Guid idloja, Guid idCredencial)
+            public (Credencial value, bool, string) ValidarCredencial(Guid idloja, Guid idCredencial)
             {
                 // The PATCH has no body. The credential to validate is identified only by the
                 // route.
