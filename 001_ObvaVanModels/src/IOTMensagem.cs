@@ -23,6 +23,7 @@ namespace ObvaVan.Models
             //---------------------ECOMMERCE------------------
             Ecommerce_NovoPedidoEncontrado = 301000,
             Ecommerce_PedidoAlterado = 301001,
+            EnviarPedidos = 301002,
             //------------------IMPRESSOR LOCAL---------------
             ImpressorLocal_ImpressaoEnviada = 401000,
 
