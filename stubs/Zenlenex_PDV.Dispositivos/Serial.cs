@@ -34,6 +34,8 @@ namespace Zenlenex_PDV.Dispositivos
         internal static StopBits RetortaStopBits(string stopBits)
         {
             StopBits xStopBits;
+            if (string.Equals(stopBits, "OneAndHalf", StringComparison.OrdinalIgnoreCase))
+                return StopBits.OnePointFive;
             return Enum.TryParse(stopBits, true, out xStopBits) && xStopBits != StopBits.None ? xStopBits : StopBits.One;
         }
     }
