@@ -9,16 +9,12 @@ using TelriZo.TerminalClient.Wpf.Code;
 using TelriZo.TerminalClient.Wpf.Code.Models.Usuario;
 using TelriZo.TerminalClient.Wpf.Code.Models.Terminal;
 using Zenlenex_Framework.Util;
-using TelriZo.TerminalClient.Wpf.WpfUI.Form.FormsTelasPagamento;
-using TelriZo.TerminalClient.Wpf.WpfUI.Form;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using Zenlenex_Framework.WPF.Toolkit;
 using WindowsInput;
 using Zenlenex_AccessControl.Code;
-using Zenlenex_AccessControl.Code.Interface;
 using Zenlenex_AccessControl.Code.Model;
-using TelriZo.TerminalClient.Wpf.WpfUI.Form.Teclado;
 
 namespace TelriZo.TerminalClient.Wpf
 {
@@ -33,6 +29,13 @@ namespace TelriZo.TerminalClient.Wpf
         public new void Show()
         {
             throw new Exception("Utilize o Metodo Show");
+        }
+        /// <summary>
+        /// Shows Login and closes xWindow, as the other screens do when they go back to Login.
+        /// </summary>
+        public void Show(Window xWindow)
+        {
+            Show(xWindow, true);
         }
         public void Show(Window xWindow, Nullable<bool> xClose)
         {
@@ -496,7 +499,7 @@ namespace TelriZo.TerminalClient.Wpf
                         TxtRetornoBiometriaSessao.Text = xCodeConfiguracoes.RetTexto;
                         XBio.DesligarThread();
 
-                        new Zenlenex_Framework.Util.Task(() =>
+                        new System.Threading.Tasks.Task(() =>
                         {
                             System.Threading.Thread.Sleep(3000);
 

@@ -240,7 +240,7 @@ namespace TelriZo.TerminalClient.Wpf
                 bool xVisualizacaoPreVenda = Converte.ToBoolean(rdbHabilitarSelecionarVendedor.IsChecked);
                 // The load code checks exactly one of the two view options, so an unchecked Padrao
                 // means Grade.
-                Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda xVisualizacaoTelaPrincipalPreVenda = rdbVisualizacaoPadrao.IsChecked.Value ? Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda.Padrao : Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda.Grade;
+                Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda xVisualizacaoTelaPrincipalPreVenda = rdbVisualizacaoPadrao.IsChecked.Value ? Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda.Normal : Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda.Grade;
                 bool xForcarComandaPreVenda = Converte.ToBoolean(rdbForcarComandaPreVenda.IsChecked);
                 var xApiDistancematrix = string.Empty;
                 var xUtilizarDistanceMatrix = false;

@@ -1,4 +1,3 @@
-using Carregando;
 using Zenlenex_AccessControl.Code;
 using Zenlenex_AccessControl.Code.Model;
 using Zenlenex_Framework.Util;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using SeltaTix.Estrutura.Models.Genericos;
 using SeltaTix.Shared.Util;
 using System;
 using System.Net;

@@ -1,18 +1,12 @@
 using Newtonsoft.Json.Linq;
-using Zenlenex_AccessControl.Code.Service;
-using Zenlenex_AccessControl.Code.Service.Base;
 using Zenlenex_Framework.Util;
 using Zenlenex_Framework.WPF.Toolkit;
 using Zenlenex_PDV.Dispositivos.LerCod;
 using Zenlenex_PDV.Dispositivos.LerPeso;
-using SeltaTix.Code.Dados;
 using TelriZo.TerminalClient.Wpf.Code;
-using TelriZo.TerminalClient.Wpf.Code.Configuracao.Models;
-using TelriZo.TerminalClient.Wpf.Code.Entities;
 using TelriZo.TerminalClient.Wpf.Code.Integracao;
 using TelriZo.TerminalClient.Wpf.Code.Models.Usuario;
 using TelriZo.TerminalClient.Wpf.Code.Service;
-using TelriZo.TerminalClient.Wpf.Code.View;
 using TelriZo.TerminalClient.Wpf.wsTerminalServer;
 using System;
 using System.Collections.Generic;
@@ -907,7 +901,7 @@ namespace TelriZo.TerminalClient.Wpf.Code
 		/// Questions get "Não"/"Sim" with "Não" as the default; every other type gets a single
 		/// "OK".
 		/// </summary>
-		public static string MostrarMensagem(string Titulo, string Mensagem, Mensagem.TpMensagem Tipo)
+		public static string MostrarMensagem(string Titulo, string Mensagem, Mensagem.TpMensagem Tipo = Wpf.Mensagem.TpMensagem.Vazio)
 		{
 			if (Tipo == Wpf.Mensagem.TpMensagem.Pergunta)
 				return Configuracoes.MostrarMensagem(Titulo, Mensagem, Tipo, new string[] { "Não", "Sim" }, "Não", Application.Current.MainWindow);
@@ -921,8 +915,13 @@ namespace TelriZo.TerminalClient.Wpf.Code
 		/// dialog and cleared. Afterwards the window's Tag is replaced by the dialog's Tag, so data
 		/// can travel both ways through it.
 		/// </summary>
-		public static string MostrarMensagem(string Titulo, string Mensagem, Mensagem.TpMensagem Tipo, string[] Botoes, string Default, Window xWindow = null, bool xBackground = true, bool topMost = true)
+		public static string MostrarMensagem(string Titulo, string Mensagem, Mensagem.TpMensagem Tipo, string[] Botoes = null, string Default = null, Window owner = null, bool waitWindow = true, bool focus = true)
 		{
+			Window xWindow = owner;
+			bool xBackground = waitWindow, topMost = focus;
+			// Without buttons the same ones as the three-argument form are shown.
+			if (Botoes == null)
+				Botoes = Tipo == Wpf.Mensagem.TpMensagem.Pergunta ? new string[] { "Não", "Sim" } : new string[] { "OK" };
 			object xTag = null;
 			if (xWindow != null)
 			{
@@ -2876,7 +2875,7 @@ namespace TelriZo.TerminalClient.Wpf.Code
 		/// keys, Caps Lock, Shift and Oem3 leave the text unchanged. On any exception the original
 		/// text is returned.
 		/// </summary>
-		public static string RetornaStringControle(string xConteudo_Atual, KeyEventArgs xEvTecla, bool xSomenteNumeros, bool xNegativo = false)
+		public static string RetornaStringControle(string xConteudo_Atual, KeyEventArgs xEvTecla, bool xSomenteNumeros = false, bool xNegativo = false)
 		{
 			Key key = xEvTecla.Key;
 			try

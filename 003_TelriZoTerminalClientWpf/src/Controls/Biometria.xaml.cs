@@ -3,7 +3,6 @@ using Zenlenex_AccessControl.Code;
 using Zenlenex_AccessControl.Code.Model;
 using TelriZo.TerminalClient.Wpf.Code;
 using TelriZo.TerminalClient.Wpf.Code.Models.Usuario;
-using TelriZo.TerminalClient.Wpf.Windows.TelaPrincipal;
 using System;
 using System.Collections.Generic;
 using System.Windows;

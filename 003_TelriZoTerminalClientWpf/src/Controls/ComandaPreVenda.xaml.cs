@@ -1,5 +1,4 @@
-using Carregando;
-using Mensagem;
+using static TelriZo.TerminalClient.Wpf.Mensagem;
 using TelriZo.TerminalClient.Wpf.Code;
 using Zenlenex_Framework.Util;
 using Zenlenex_Framework.WPF.Toolkit;

@@ -502,7 +502,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
 
                     // Verifica se existe balança 
-                    if (clDispositivos.Balanca.ModeloBalanca != clLerPeso.TpModeloBal.nenhum && xQCom == 0 && dadosProduto.TpBalanca == Code.Models.TerminalEnuns.TipoBalanca.Balanca)
+                    if (clDispositivos.Balanca.ModeloBalanca != clLerPeso.TpModeloBal.Nenhuma && xQCom == 0 && dadosProduto.TpBalanca == Code.Models.TerminalEnuns.TipoBalanca.Balanca)
                     {
                         //Solicita a leitura do Peso baseado na Balança
                         bool lNovamente = true;

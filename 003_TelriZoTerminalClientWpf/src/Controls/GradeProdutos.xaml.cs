@@ -1,5 +1,3 @@
-using Carregando;
-using Mensagem;
 using Zenlenex_Framework.Util;
 using Zenlenex_Framework.WPF.Toolkit;
 using TelriZo.TerminalClient.Wpf.Code;

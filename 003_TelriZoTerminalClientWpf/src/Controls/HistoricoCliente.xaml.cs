@@ -11,6 +11,7 @@ using System.ServiceModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Documents;
 using System.Windows.Media;
 using static TelriZo.TerminalClient.Wpf.Code.Configuracoes;
 

@@ -3,7 +3,7 @@ using Zenlenex_Framework.WPF.Toolkit;
 using SeltaTix.Models;
 using TelriZo.TerminalClient.Wpf.Code;
 using TelriZo.TerminalClient.Wpf.Code.Integracao;
-using TelriZo.TerminalClient.Wpf.Code.Integracao.FreteHelper;
+using static TelriZo.TerminalClient.Wpf.Code.Integracao.FreteHelper;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.Modelo;
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Mensagem = SeltaTix.Models.Mensagem;
+using Mensagem = TelriZo.TerminalClient.Wpf.Mensagem;
 
 namespace TelriZo.TerminalClient.Wpf.Controls
 {
@@ -52,7 +52,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             // A number that converts to zero counts as not entered, and no search runs.
             if (Converte.CInt(TxtNroPedido.Text) == 0)
             {
-                Configuracoes.MostrarMensagem("Localizar Pedido", "É necessário digitar o número do pedido.", SeltaTix.Models.Mensagem.TpMensagem.Erro, new string[] { "OK" }, "OK", Window.GetWindow(this), true);
+                Configuracoes.MostrarMensagem("Localizar Pedido", "É necessário digitar o número do pedido.", Mensagem.TpMensagem.Erro, new string[] { "OK" }, "OK", Window.GetWindow(this), true);
                 return;
             }
 
@@ -66,7 +66,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 ListFrete = DeliveryInterno.Registro_buscarPedidos().Item1;                
                 if (Configuracoes.ZappLivery.UtilizaZappLivery)
                 {
-                    ListFrete.AddRange(ZappLivery.Registro_buscarPedidos().Item1);
+                    ListFrete.AddRange(FreteHelper.ZappLivery.Registro_buscarPedidos().Item1);
                 }
 
                 PedidoFrete pedido = ListFrete.Where(x => x.IdPedido == TxtNroPedido.Text.ToInt()).FirstOrDefault();
@@ -79,12 +79,12 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 }
                 else
                 {
-                    Configuracoes.MostrarMensagem("Localizar Pedido", "Pedido não localizado.", SeltaTix.Models.Mensagem.TpMensagem.Erro, new string[] { "OK" }, "OK", Window.GetWindow(this), true);
+                    Configuracoes.MostrarMensagem("Localizar Pedido", "Pedido não localizado.", Mensagem.TpMensagem.Erro, new string[] { "OK" }, "OK", Window.GetWindow(this), true);
                 }
             }
             catch (Exception)
             {
-                Configuracoes.MostrarMensagem("Localizar Pedido", "Erro ao localizar pedido.", SeltaTix.Models.Mensagem.TpMensagem.Erro, new string[] { "OK" }, "OK", Window.GetWindow(this), true);
+                Configuracoes.MostrarMensagem("Localizar Pedido", "Erro ao localizar pedido.", Mensagem.TpMensagem.Erro, new string[] { "OK" }, "OK", Window.GetWindow(this), true);
             }
         }
 

@@ -1,6 +1,5 @@
 using Zenlenex_Framework.Util;
 using Zenlenex_Framework.WPF.Toolkit;
-using SeltaTix.Modelo.Modelos;
 using TelriZo.TerminalClient.Wpf.Code;
 using TelriZo.TerminalClient.Wpf.Code.Models;
 using TelriZo.TerminalClient.Wpf.wsTerminalServer;

@@ -1,4 +1,3 @@
-using Zenlenex.PDV.Pedidos.Modelos;
 using Zenlenex_Framework.Util;
 using TelriZo.TerminalClient.Wpf.Code;
 using TelriZo.TerminalClient.Wpf.wsTerminalServer;

@@ -5,12 +5,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Zenlenex_Framework.Util;
-using SeltaTix.Code.Adaptadores;
-using TelriZo.TerminalClient.Wpf.Code.Adaptadores;
 using TelriZo.TerminalClient.Wpf.Code;
-using TelriZo.TerminalClient.Wpf.Windows;
 using TelriZo.TerminalClient.Wpf.wsTerminalServer;
-using static TelriZo.TerminalClient.Wpf.Windows.Carregando;
 
 namespace TelriZo.TerminalClient.Wpf.Controls
 {

@@ -1,5 +1,4 @@
 using Zenlenex_Framework.Util;
-using ObvaVan.Controle;
 using SeltaTix.Models;
 using TelriZo.TerminalClient.Wpf.Code;
 using TelriZo.TerminalClient.Wpf.Code.Integracao;
@@ -21,7 +20,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using static TelriZo.TerminalClient.Wpf.Code.Integracao.FreteHelper;
 using System.Data;
-using static TelriZo.TerminalClient.Wpf.TerminalConfiguracao.frmTerminalConfiguracaoDelivery;
 
 namespace TelriZo.TerminalClient.Wpf.Controls
 {
@@ -621,7 +619,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             if (xPed.Integracao != null)
                 switch (xPed.Integracao)
                 {
-                    case TpIntegracaoFrete.DeliveryInterno:
+                    case TpIntegracaoFrete.Interno:
                         _NomeFrete = FreteHelper.DeliveryInterno.NomeFrete;
                         break;
                     case TpIntegracaoFrete.ZappLivery:

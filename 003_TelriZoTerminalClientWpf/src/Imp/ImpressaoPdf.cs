@@ -74,7 +74,7 @@ namespace TelriZo.TerminalClient.Wpf.Imp
                     RelatorioParametros = xParametrosImpressao
                 };
 
-                NordaTix xSrRelatorios = new NordaTix("https://reports.example/");
+                NordaTix.Code.NordaTix xSrRelatorios = new NordaTix.Code.NordaTix("https://reports.example/");
                 RespostaProcessarRelatorio xResposta = xSrRelatorios.ProcessarRelatorio(xRequisicao);
 
                 // An empty link means the service did not produce a document, and its own message

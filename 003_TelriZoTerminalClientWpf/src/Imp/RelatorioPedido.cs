@@ -1,4 +1,3 @@
-using ACBrFramework;
 using Zenlenex_Framework.Util;
 using TelriZo.TerminalClient.Wpf.Code;
 using System;

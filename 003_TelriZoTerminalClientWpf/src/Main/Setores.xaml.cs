@@ -3,7 +3,6 @@ using TelriZo.TerminalClient.Wpf.Code;
 using TelriZo.TerminalClient.Wpf.Code.Helper;
 using TelriZo.TerminalClient.Wpf.Controls;
 using TelriZo.TerminalClient.Wpf.wsTerminalServer;
-using TelriZo.TerminalClient.Wpf.xModelos;
 using System;
 using System.Collections.Generic;
 using System.Data;

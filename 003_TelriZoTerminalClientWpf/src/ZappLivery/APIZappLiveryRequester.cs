@@ -30,24 +30,24 @@ namespace TelriZo.TerminalClient.Wpf.ZappLivery
                 // bytes, then Base64.
                 string valor = "Basic " + System.Convert.ToBase64String(System.Text.ASCIIEncoding.GetEncoding("ISO-8859-1").GetBytes("<USUARIO>:<SENHA>"));
                 // Gera o Http, popula com a autenticacao
-                HttpClient httpClient = api.Registro_GerarHttpCliente().httpClient; // Gera a requisição
+                HttpClient httpClient = api.Registro_GerarHttpCliente().HttpCliente; // Gera a requisição
                 ComunicacoHelper.Registro_InserirAuthorization(httpClient, auth, valor); // Insere a autenticação na requisição do request
 
                 var response = ComunicacoHelper.Get<ResponseConsultarPedido, object>(httpClient, Urls.Get_Pedido(xIdPedidoReferencia, xIdPrestador));
-                xStatusCode = (int)response.httpStatusCode;
+                xStatusCode = (int)response.StatusCode;
 
                 // Needs both a body and status 200. A 200 with no body falls through and returns
                 // null.
-                if (response.retorno != null && response.httpStatusCode == HttpStatusCode.OK)
+                if (response.Resposta != null && response.StatusCode == HttpStatusCode.OK)
                 {              
-                    return response.retorno;
+                    return response.Resposta;
                 }
-                // classMetodo holds the error body. Its error.message, when present, becomes
+                // ErrosResposta holds the error body. Its error.message, when present, becomes
                 // xMensagemError; otherwise the message stays empty.
-                if(response.classMetodo != null)
+                if(response.ErrosResposta != null)
                 {
-                    if(JObject.Parse(response.classMetodo.ToString())["error"]["message"] != null)
-                       xMensagemError = JObject.Parse(response.classMetodo.ToString())["error"]["message"].ToString();
+                    if(JObject.Parse(response.ErrosResposta.ToString())["error"]["message"] != null)
+                       xMensagemError = JObject.Parse(response.ErrosResposta.ToString())["error"]["message"].ToString();
                 }
                 return null;
             }
@@ -68,19 +68,19 @@ namespace TelriZo.TerminalClient.Wpf.ZappLivery
                 ComunicacaoApi api = new ComunicacaoApi(new Uri(Urls.Url_Request));
                 string auth = "Authorization";
                 // Gera o Http, popula com a autenticacao
-                HttpClient httpClient = api.Registro_GerarHttpCliente().httpClient; // Gera a requisição
+                HttpClient httpClient = api.Registro_GerarHttpCliente().HttpCliente; // Gera a requisição
                 ComunicacoHelper.Registro_InserirAuthorization(httpClient, auth, Configuracoes.ZappLivery.Auth()); // Insere a autenticação na requisição do request
 
                 var response = ComunicacoHelper.Get<ResponseGetFrete, object>(httpClient, Urls.Get_ValorFrete(xOrigemEndereco, xDestinoEndereco));
-                xStatusCode = (int)response.httpStatusCode;
+                xStatusCode = (int)response.StatusCode;
                 // Only the status is checked here, so a 200 with an empty body returns null with
                 // no error message.
-                if (response.httpStatusCode == HttpStatusCode.OK)
-                    return response.retorno;
-                if (response.classMetodo != null)
+                if (response.StatusCode == HttpStatusCode.OK)
+                    return response.Resposta;
+                if (response.ErrosResposta != null)
                 {
-                    if (JObject.Parse(response.classMetodo.ToString())["error"]["message"] != null)
-                        xMensagemError = JObject.Parse(response.classMetodo.ToString())["error"]["message"].ToString();
+                    if (JObject.Parse(response.ErrosResposta.ToString())["error"]["message"] != null)
+                        xMensagemError = JObject.Parse(response.ErrosResposta.ToString())["error"]["message"].ToString();
                 }
                 return null;
             }
@@ -98,20 +98,20 @@ namespace TelriZo.TerminalClient.Wpf.ZappLivery
                 ComunicacaoApi api = new ComunicacaoApi(new Uri(Urls.Url_Request));
                 string auth = "Authorization";
                 // Gera o Http, popula com a autenticacao
-                HttpClient httpClient = api.Registro_GerarHttpCliente().httpClient; // Gera a requisição
+                HttpClient httpClient = api.Registro_GerarHttpCliente().HttpCliente; // Gera a requisição
                 ComunicacoHelper.Registro_InserirAuthorization(httpClient, auth, Configuracoes.ZappLivery.Auth()); // Insere a autenticação na requisição do request
 
                 // The request object is sent as the POST body.
                 var response = ComunicacoHelper.Post<ResponseCriarPedido, object>(httpClient, Urls.Post_Pedido(), pedido);
-                xStatusCode = (int)response.httpStatusCode;
-                if (response.retorno != null && response.httpStatusCode == HttpStatusCode.OK)
+                xStatusCode = (int)response.StatusCode;
+                if (response.Resposta != null && response.StatusCode == HttpStatusCode.OK)
                 {
-                    return response.retorno;
+                    return response.Resposta;
                 }
-                if (response.classMetodo != null)
+                if (response.ErrosResposta != null)
                 {
-                    if (JObject.Parse(response.classMetodo.ToString())["error"]["message"] != null)
-                        xMensagemError = JObject.Parse(response.classMetodo.ToString())["error"]["message"].ToString();
+                    if (JObject.Parse(response.ErrosResposta.ToString())["error"]["message"] != null)
+                        xMensagemError = JObject.Parse(response.ErrosResposta.ToString())["error"]["message"].ToString();
                 }
                 return null;
             }

@@ -38,7 +38,7 @@ namespace TelriZo.TerminalClient.Wpf.ZappLivery
             Term = new wsTerminalServer.TerminalClient(httpBinding, endpointAddress);
         }
 
-        public (bool isSucesso, string MensagemFinal) Registro_AlteraStatusPedido(string xIdPedido, string xIdExterno, Code.Integracao.StatusPedido xNovaSituacaoPedido)
+        public (bool Success, string Message) Registro_AlteraStatusPedido(string xIdPedido, string xIdExterno, Code.Integracao.StatusPedido xNovaSituacaoPedido)
         {
             string xMenssagemFinal = string.Empty;
             int xRetorno = 0;
@@ -63,7 +63,7 @@ namespace TelriZo.TerminalClient.Wpf.ZappLivery
             return (false, "Ocorreu um error ao buscar o pedidos");
         }
 
-        public (List<PedidoFrete> retorno, bool isSucesso, string MensagemFinal) Registro_buscarPedidos()
+        public (List<PedidoFrete> Pedidos, bool Success, string Message) Registro_buscarPedidos()
         {
             string xMenssagemFinal = string.Empty;
             int xRetorno = 0;
@@ -97,7 +97,7 @@ namespace TelriZo.TerminalClient.Wpf.ZappLivery
             return (null, false, "Ocorreu um error ao buscar o pedidos");
         }
 
-        public (List<PedidoFrete>, bool isSucesso, string MensagemFinal) Registro_buscarPedidoId(string xIdPedido)
+        public (List<PedidoFrete> Pedidos, bool Success, string Message) Registro_buscarPedidoId(string xIdPedido)
         {
             string xMenssagemFinal = string.Empty;
             int xRetorno = 0;
@@ -123,22 +123,22 @@ namespace TelriZo.TerminalClient.Wpf.ZappLivery
             return (null, false, "Ocorreu um error ao buscar o pedidos");
         }
 
-        public (List<PedidoFrete> retorno, bool isSucesso, string MensagemFinal) Registro_buscarPedidoEndereco(string xEndereco)
+        public (List<PedidoFrete> Pedidos, bool Success, string Message) Registro_buscarPedidoEndereco(string xEndereco)
         {
             return (null, false, "Metodo não implementado");
         }
 
-        public (List<PedidoFrete> retorno, bool isSucesso, string MensagemFinal) Registro_buscarPedidoStatus(Code.Integracao.StatusPedido xStatus)
+        public (List<PedidoFrete> Pedidos, bool Success, string Message) Registro_buscarPedidoStatus(Code.Integracao.StatusPedido xStatus)
         {
             return (null, false, "Metodo não implementado");
         }
 
-        public (List<PedidoFrete> retorno, bool isSucesso, string MensagemFinal) Registro_buscarPedidoData(DateTime xData)
+        public (List<PedidoFrete> Pedidos, bool Success, string Message) Registro_buscarPedidoData(DateTime xData)
         {
             return (null, false, "Metodo não implementado");
         }
 
-        public (bool isSucesso, string MensagemFinal) Registro_CancelarPedido(string xIdEntrega, string xIdExterno)
+        public (bool Success, string Message) Registro_CancelarPedido(string xIdEntrega, string xIdExterno)
         {
             return (false, "Metodo não implementado");
         }

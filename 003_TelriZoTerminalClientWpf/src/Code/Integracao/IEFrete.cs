@@ -1,4 +1,3 @@
-using SeltaTix.Models.Pedidos;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.Modelo;
 using System;
 using System.Collections.Generic;

@@ -401,7 +401,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                 string retTexto = string.Empty;
                 int retNumero = 0;
                 var cliente = this._terminalClient.LocalizarCliente(out retTexto, out retNumero, Configuracoes.Usuario,
-                    documento: documento, nome: nome, endereco: endereco, telefone: telefone);
+                    xDoc: documento, xNome: nome, xEndereco: endereco, xTelefone: telefone);
 
                 var retorno = retNumero == 0;
 
@@ -476,10 +476,10 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                 int retNumero = 0;
 
                 var cliente = this._terminalClient.LocalizarUsuario(out retTexto, out retNumero, Configuracoes.Usuario,
-                                                  codVendedor: codVendedor,
-                                                  nomeUsuario: string.Empty,
-                                                  cpfUsuario: string.Empty,
-                                                  telefoneFixo: string.Empty);
+                                                  xCodigo: codVendedor,
+                                                  xUsuarioTerm: string.Empty,
+                                                  xNome: string.Empty,
+                                                  xSenha: string.Empty);
 
 
 

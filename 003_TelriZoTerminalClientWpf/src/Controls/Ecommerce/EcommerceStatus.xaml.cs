@@ -1,4 +1,4 @@
-using TelriZo.TerminalClient.Wpf.Code.Configuracoes;
+using static TelriZo.TerminalClient.Wpf.Code.Configuracoes;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.Interfaces;
 using SeltaTix.Estrutura.Models.Enums;
 using SeltaTix.Shared.Util;
@@ -68,27 +68,27 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
                     // If the store, its services or the client service record is missing, only the
                     // status message is shown and the check time reads "Sem Dados".
-                    if (_status.loja?.Servicos?.ServicoCliente == null)
+                    if (_status.lojaServico?.Servicos?.ServicoCliente == null)
                     {
-                        var cor = Registro_RetornaCor(_status.retorno);
+                        var cor = Registro_RetornaCor(_status.Item2);
 
                         statusServico.Background = cor;
-                        txtServicoRetorno.Text = _status.mensagem;
+                        txtServicoRetorno.Text = _status.Item3;
 
                         statusServicoData.Background = cor;
                         txtDataUltimaVerificacao.Text = "Sem Dados";
                     }
                     else
                     {
-                        var cor = Registro_RetornaCor(_status.retorno);
+                        var cor = Registro_RetornaCor(_status.Item2);
 
                         statusServico.Background = cor;
-                        txtServicoRetorno.Text = _status.loja.Servicos.ServicoCliente.MensagemServico;
+                        txtServicoRetorno.Text = _status.lojaServico.Servicos.ServicoCliente.MensagemServico;
 
                         statusServicoData.Background = cor;
-                        var corData = Registro_RetornaCor(_status.retorno);
+                        var corData = Registro_RetornaCor(_status.Item2);
                         // Day first, 24-hour clock, to the second.
-                        txtDataUltimaVerificacao.Text = _status.loja.Servicos.ServicoCliente.DataUltimaExecucaoServico.ToString("dd/MM/yyyy HH:mm:ss");
+                        txtDataUltimaVerificacao.Text = _status.lojaServico.Servicos.ServicoCliente.DataUltimaExecucaoServico.ToString("dd/MM/yyyy HH:mm:ss");
                     }
 
                     if (GridPrdutos != null)
@@ -97,7 +97,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         GridPrdutos.Children.Clear();
                     }
 
-                    foreach (var eCommerce in _status.ecoms)
+                    foreach (var eCommerce in _status.ecommerceConfiguracaos)
                     {
                         // ativo is true here, so each store's own IsEnable decides its dot colour.
                         var Controle = Registro_Montar_Registro(eCommerce, ativo);

@@ -1,4 +1,4 @@
-using TelriZo.TerminalClient.Wpf.Code.Configuracoes;
+using static TelriZo.TerminalClient.Wpf.Code.Configuracoes;
 using TelriZo.TerminalClient.Wpf.Code.Integracao;
 using SeltaTix.Estrutura.Models.InterfaceModels;
 using System;

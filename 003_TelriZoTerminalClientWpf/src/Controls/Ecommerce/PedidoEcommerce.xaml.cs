@@ -1,4 +1,4 @@
-using Mensagem;
+using static TelriZo.TerminalClient.Wpf.Mensagem;
 using SeltaTix.Estrutura.Models.Enums;
 using SeltaTix.Estrutura.Models.InterfaceModels;
 using SeltaTix.Estrutura.Models.Itens;

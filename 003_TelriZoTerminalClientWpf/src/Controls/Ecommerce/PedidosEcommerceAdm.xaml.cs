@@ -1,5 +1,4 @@
-using Carregando;
-using Mensagem;
+using static TelriZo.TerminalClient.Wpf.Mensagem;
 using Newtonsoft.Json;
 using SeltaTix.Estrutura.Models;
 using SeltaTix.Estrutura.Models.Enums;

@@ -1,10 +1,10 @@
 using Zenlenex_AccessControl.Code;
 using Zenlenex_Framework.WPF.Toolkit;
 using TelriZo.TerminalClient.Wpf.Code;
+using TelriZo.TerminalClient.Wpf.Style;
 using TelriZo.TerminalClient.Wpf.Code.Models;
 using TelriZo.TerminalClient.Wpf.Code.Models.Produtos;
 using TelriZo.TerminalClient.Wpf.Code.Service;
-using TelriZo.TerminalClient.Wpf.Controls.OutrosForms;
 using SeltaTix.Shared.Util;
 using System;
 using System.Collections.Generic;
@@ -719,20 +719,20 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Grade
 
                 var retCat = serv.BuscarCategorias();
                 
-                if (!retCat.CapturouCorretamente) {
-                    Configuracoes.MostrarMensagem("Carregar Categorias", "Ocorreu um problema ao tentar carregar a categoria. Detalhes " + retCat.Motivo);
+                if (!retCat.Item3) {
+                    Configuracoes.MostrarMensagem("Carregar Categorias", "Ocorreu um problema ao tentar carregar a categoria. Detalhes " + retCat.Item2);
                     return;
                 } else {
-                    this.tbCategorias = retCat.Categorias;
+                    this.tbCategorias = retCat.Item1;
                 }
                 
                 var retSubCat = serv.BuscarSubCategorias();
 
-                if (!retSubCat.CapturouCorretamente) {
-                    Configuracoes.MostrarMensagem("Carregar SubCategorias", "Ocorreu um problema ao tentar carregar as SubCategorias. Detalhes " + retSubCat.Motivo);
+                if (!retSubCat.Item3) {
+                    Configuracoes.MostrarMensagem("Carregar SubCategorias", "Ocorreu um problema ao tentar carregar as SubCategorias. Detalhes " + retSubCat.Item2);
                     return;
                 } else {
-                    this.tbSubcategorias = retSubCat.SubCategorias;
+                    this.tbSubcategorias = retSubCat.Item1;
                 }
 
                 // Must run before the colour map below so the Favourites category gets a hue. In
@@ -1671,7 +1671,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Grade
 
                     var xRetPdv = serv.BuscarProdutos(CategoriaSel, SubcategoriaSel);
 
-                    var xListaPdv = xRetPdv.EntidadeRetorno;
+                    var xListaPdv = xRetPdv.Item1;
 
                     if (Converte.IsNullOrEmpty(xListaReg))
                     {

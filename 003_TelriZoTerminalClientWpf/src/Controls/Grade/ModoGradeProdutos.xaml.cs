@@ -1,6 +1,7 @@
 using Zenlenex_Framework.WPF.Toolkit;
 using SeltaTix.Shared.Util;
 using TelriZo.TerminalClient.Wpf.Code;
+using TelriZo.TerminalClient.Wpf.Style;
 using TelriZo.TerminalClient.Wpf.Code.Models;
 using TelriZo.TerminalClient.Wpf.Code.Models.Produtos;
 using TelriZo.TerminalClient.Wpf.Code.Service;

@@ -86,9 +86,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
 
                 // retErro false is treated as failure here: retMsg is reported with status 3 and
                 // nothing reloads. The same check appears in every service call in this control.
-                if (!cmdRetProc.retErro)
+                if (!cmdRetProc.Item1)
                 {
-                    DefineRetorno?.Invoke(3, cmdRetProc.retMsg);
+                    DefineRetorno?.Invoke(3, cmdRetProc.Item2);
                     return;
                 }
 
@@ -156,9 +156,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                 var cmdRetProc = Service.Itens.LocalizarItensPedido(xIdPedido.Value);
                 // The service result is checked only when exibirMensagem is true. When it is
                 // false, the returned lists are rendered without that check.
-                if (exibirMensagem && !cmdRetProc.retErro)
+                if (exibirMensagem && !cmdRetProc.sucesso)
                 {
-                    DefineRetorno?.Invoke(3, cmdRetProc.retMsg);
+                    DefineRetorno?.Invoke(3, cmdRetProc.alerta);
                     return;
                 }
 
@@ -197,8 +197,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
 
                     // Each builder returns the row matching xIdItemSel through its out parameter,
                     // or null when there is no match.
-                    Registro_LocalizarGridEmAberto(cmdRetProc.PedidosEmAberto, out BtnPedFoco, xIdItemSel);
-                    Registro_LocalizarGridFinalizados(cmdRetProc.PedidosFinalizados, out BtnPedFocoFinalizados, xIdItemSel);
+                    Registro_LocalizarGridEmAberto(cmdRetProc.Item2, out BtnPedFoco, xIdItemSel);
+                    Registro_LocalizarGridFinalizados(cmdRetProc.Item3, out BtnPedFocoFinalizados, xIdItemSel);
                     // Focus priority is a matching pending row, then a matching confirmed row,
                     // then the first pending row, then the first confirmed row.
                     if (BtnPedFoco == null)
@@ -693,9 +693,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                 Code.Service.clPedidoService Service = new Code.Service.clPedidoService();
                 var cmdRetProc = Service.Itens.PedidoItensCancelar(xIdItem);
 
-                if (!cmdRetProc.retErro)
+                if (!cmdRetProc.Item1)
                 {
-                    DefineRetorno?.Invoke(3, cmdRetProc.retMsg);
+                    DefineRetorno?.Invoke(3, cmdRetProc.Item2);
                     return;
                 }
                 DefineRetorno?.Invoke(2, "Comando executado com Sucesso!");
@@ -762,9 +762,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                 Code.Service.clPedidoService Service = new Code.Service.clPedidoService();
                 var cmdRetProc = Service.Itens.TranferirItem(xIdItem, xNumComandaDestino);
 
-                if (!cmdRetProc.retErro)
+                if (!cmdRetProc.Item2)
                 {
-                    DefineRetorno?.Invoke(3, cmdRetProc.retMsg);
+                    DefineRetorno?.Invoke(3, cmdRetProc.Item3);
                     return;
                 }
 
@@ -828,9 +828,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
 
                 Code.Service.clPedidoService Service = new Code.Service.clPedidoService();
                 var cmdRetProc = Service.Itens.ConfirmarItens(IdPedido);
-                if (!cmdRetProc.retErro)
+                if (!cmdRetProc.Item1)
                 {
-                    DefineRetorno?.Invoke(3, cmdRetProc.retMsg);
+                    DefineRetorno?.Invoke(3, cmdRetProc.Item2);
                     return;
                 }
 

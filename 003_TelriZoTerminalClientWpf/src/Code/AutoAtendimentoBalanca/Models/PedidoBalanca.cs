@@ -65,9 +65,9 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                 // TrataDados.
                 var result = service.TrataDados(ComandoDados.Replace("½", "#"), IdPedido, ProdutoBalanca.Vendedor);
                 
-                Sucesso = result.retorno;
-                MensagensRetorno = result.mensagem;
-                xIdPedido = result.idPedidoBalanca;
+                Sucesso = result.sucesso;
+                MensagensRetorno = result.alerta;
+                xIdPedido = result.idMesa;
 
                 // On failure IdPedido keeps its earlier value, so the finally block can still look
                 // up the previous order.

@@ -122,14 +122,14 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                               , Configuracoes.VariavelSalaoSetor
                     );
                     
-                    if (!pedidos.result)
+                    if (!pedidos.Item2)
                     {
                         if (Configuracoes.LogAtivo)
-                            Log.SalvarLogDia(" | AutoAtendimentoBalança | ", pedidos.mensagem + ". PRODUTO CÓDIGO: " + CodigoProduto + ".");
+                            Log.SalvarLogDia(" | AutoAtendimentoBalança | ", pedidos.Item3 + ". PRODUTO CÓDIGO: " + CodigoProduto + ".");
 
                         // An empty service message is replaced with a fixed text, so the caller
                         // always has something to show.
-                        return (false, string.IsNullOrWhiteSpace(pedidos.mensagem) ? "NÃO FOI POSSIVEL INSERIR O PEDIDO" : pedidos.mensagem);
+                        return (false, string.IsNullOrWhiteSpace(pedidos.Item3) ? "NÃO FOI POSSIVEL INSERIR O PEDIDO" : pedidos.Item3);
                     }
 
                     // The total passed on is quantity × unit price. Example: 0.5 × 30.00 = 15.00.
@@ -139,15 +139,15 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                 {
                     var resultado = pedidoService.TrataDados(xCodigo, idPedido, vendedor);
 
-                    if (!resultado.retorno)
+                    if (!resultado.sucesso)
                     {
                         if (Configuracoes.LogAtivo)
-                            Log.SalvarLogDia(" | AutoAtendimentoBalança | ", resultado.mensagem + ". PRODUTO CÓDIGO: " + CodigoProduto + ".");
+                            Log.SalvarLogDia(" | AutoAtendimentoBalança | ", resultado.alerta + ". PRODUTO CÓDIGO: " + CodigoProduto + ".");
 
-                        return (false, string.IsNullOrWhiteSpace(resultado.mensagem) ? "NÃO FOI POSSIVEL INSERIR O PEDIDO" : resultado.mensagem);
+                        return (false, string.IsNullOrWhiteSpace(resultado.alerta) ? "NÃO FOI POSSIVEL INSERIR O PEDIDO" : resultado.alerta);
                     }
 
-                    return (true, resultado.mensagem);
+                    return (true, resultado.alerta);
                 }
             }
             catch (Exception ex)

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using SeltaTix.Estrutura.Models.Enums;
-using SeltaTix.Estrutura.Util;
 using System.Collections.Generic;
 using Zenlenex_Framework.Util;
 using SeltaTix.Estrutura.Models.InterfaceModels;
@@ -11,10 +10,9 @@ using SeltaTix.Models.Aplicacao;
 using SeltaTix.Shared.Util;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.ECommerce.Aplicacoes;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.ECommerce.Models;
-using TelriZo.TerminalClient.Wpf.Code.Integracao.Loja;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.Modelo;
-using TelriZo.TerminalClient.Wpf.Code.Security;
 using Converte = SeltaTix.Shared.Util.Converte;
+using Log = SeltaTix.Shared.Util.Log;
 
 #pragma warning disable CS0168 // A variável é declarada, mas nunca usada
 #pragma warning disable CS0618

@@ -9,6 +9,15 @@ namespace TelriZo.TerminalClient.Wpf.Code.Models.Usuario
     /// </summary>
     public class UsuarioTerminal
     {
+        /// <summary>
+        /// The xCodigo of LocalizarUsuario: 0 filters by no code, so the user is found by name
+        /// and password.
+        /// </summary>
+        public enum EnumIdTipoRetorno
+        {
+            Identificador = 0
+        }
+
         public UsuarioTerminal(DataRow dataRow)
         {
             // A null row leaves every permission false or zero and both nullable flags null.

@@ -4,7 +4,6 @@ using SeltaTix.Models;
 using SeltaTix.Models.Aplicacao;
 using SeltaTix.Shared.Util;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.Interfaces;
-using TelriZo.TerminalClient.Wpf.Code.Security;
 using Zenlenex_Framework.Util;
 using Converte = SeltaTix.Shared.Util.Converte;
 

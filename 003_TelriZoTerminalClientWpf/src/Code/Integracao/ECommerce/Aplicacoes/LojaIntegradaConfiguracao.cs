@@ -6,7 +6,6 @@ using SeltaTix.Models.Aplicacao;
 using SeltaTix.Shared.Util;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.ECommerce.Models;
 using TelriZo.TerminalClient.Wpf.Code.Integracao.Interfaces;
-using TelriZo.TerminalClient.Wpf.Code.Security;
 using Converte = SeltaTix.Shared.Util.Converte;
 
 namespace TelriZo.TerminalClient.Wpf.Code.Integracao.ECommerce.Aplicacoes
