@@ -1,0 +1,63 @@
+using TelriZo.TerminalClient.Wpf.Code;
+using TelriZo.TerminalClient.Wpf.Controls;
+using TelriZo.TerminalClient.Wpf.Controls.Terminal;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace TelriZo.TerminalClient.Wpf.Main
+{
+    /// <summary>
+    /// Counter terminal (TipoTerminal 0). The order, its items and the panels run on the sale
+    /// host of PreVenda; here the seller comes from the terminal's seller list (V) and products
+    /// also from the category grid (F2).
+    /// </summary>
+    public partial class Terminal : UserControl
+    {
+        public Principal frmPrincipal;
+        private PreVenda xPreVenda;
+
+        public Terminal(Principal principal)
+        {
+            InitializeComponent();
+            frmPrincipal = principal;
+            Configuracoes.Cor_Terminal.InicializarCores(this);
+            xPreVenda = new PreVenda(principal);
+            GridVenda.Children.Add(xPreVenda);
+        }
+
+        #region " CONTROLE DE TERMINAL"
+
+        public void Control_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (xPreVenda.PainelAtual == null && e.Key == Key.V && Configuracoes.PermiteSelVendedor && !xPreVenda.CodigoComLetra)
+            {
+                ListarVendedores xVendedores = new ListarVendedores();
+                xVendedores.OnSelecionouVendedor += (xCodigo, xNome, xSeguirFluxo) => xPreVenda.Registro_SelecionarVendedor(xCodigo, xNome);
+                xVendedores.OnFecharTela += (xSelecionado) => xPreVenda.ValidaStatusPDV();
+                xPreVenda.Registro_AbrirPainel(xVendedores, xVendedores.KeyDownExecute);
+                xVendedores.Show();
+                e.Handled = true;
+            }
+            else if (xPreVenda.PainelAtual == null && e.Key == Key.F2)
+            {
+                GradeProdutos xGrade = new GradeProdutos();
+                xGrade.IdTabela = xPreVenda.IdTabela;
+                xGrade.onRegistro_AdicionarProduto += (xIdProduto, xCodigo, xQtde) =>
+                {
+                    xPreVenda.Registro_AdicionarProduto(xIdProduto, xCodigo, xQtde);
+                    if (xPreVenda.PainelAtual == null)
+                        xPreVenda.Registro_AbrirPainel(xGrade, xTecla => xGrade.Control_KeyDown(this, xTecla));
+                };
+                xGrade.onRegistro_SairTela += xPreVenda.ValidaStatusPDV;
+                xPreVenda.Registro_AbrirPainel(xGrade, xTecla => xGrade.Control_KeyDown(this, xTecla));
+                e.Handled = true;
+            }
+            else
+            {
+                xPreVenda.Control_KeyDown(sender, e);
+            }
+        }
+
+        #endregion
+    }
+}
