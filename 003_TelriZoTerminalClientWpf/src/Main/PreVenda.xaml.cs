@@ -57,6 +57,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
         /// </summary>
         private Action ProdutoPendente { get; set; }
 
+        private Controls.Grade.ModoGradeProdutos ModoGrade;
         private PedidosEcommerceAdm xPedidosEcommerce;
         private PedidoDelivery xPedidoDelivery;
 
@@ -79,7 +80,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
             if (Configuracoes.VisualizacaoTelaPrincipalPreVenda == Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda.Grade)
             {
                 PnlCodigo.Visibility = Visibility.Collapsed;
-                ModoGrade.Visibility = Visibility.Visible;
+                ModoGrade = new Controls.Grade.ModoGradeProdutos();
+                Grid.SetColumn(ModoGrade, 1);
+                GridConteudo.Children.Add(ModoGrade);
                 ModoGrade.Controle = GridConteudo;
                 ModoGrade.IdTabPreco = IdTabela;
                 ModoGrade.OnSelecionou += (xIdProduto, xCodigo) => Registro_AdicionarProduto(xIdProduto, xCodigo, 1);
@@ -109,6 +112,14 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 xPedidosEcommerce.Registro_Carregar_Dados(!string.IsNullOrEmpty(IOTRecieverConfig.StringConnection));
                 xPedidosEcommerce.Registro_Inicar_Funcoes();
             }
+
+            // The board's and the delivery board's threads end with the screen (back to Login).
+            Unloaded += (s, e) =>
+            {
+                xPedidosEcommerce?.Registro_Cancelar_Funcoes();
+                if (xPedidoDelivery != null)
+                    xPedidoDelivery.ThreadLigada = false;
+            };
 
             ValidaStatusPDV();
         }
@@ -471,7 +482,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 {
                     e.Handled = true;
                 }
-                else if (Configuracoes.VisualizacaoTelaPrincipalPreVenda == Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda.Grade)
+                else if (ModoGrade != null)
                 {
                     ModoGrade.ManipulaTeclaForm(e);
                 }
@@ -481,6 +492,11 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     if (xCodigo.Length > 0)
                         Registro_AdicionarProduto(0, xCodigo, 1);
                     e.Handled = true;
+                }
+                else if (xTecla == Key.Escape)
+                {
+                    Registro_Limpar_Produto(false);
+                    ValidaStatusPDV();
                 }
                 else
                 {
@@ -589,7 +605,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     xOpcaoTabela.OnTabSelecionada += (xIdTabPreco) =>
                     {
                         if (xIdTabPreco > 0)
-                            IdTabela = ModoGrade.IdTabPreco = xIdTabPreco;
+                            IdTabela = xIdTabPreco;
+                        if (ModoGrade != null)
+                            ModoGrade.IdTabPreco = IdTabela;
                         ValidaStatusPDV();
                     };
                     Registro_AbrirPainel(xOpcaoTabela, xOpcaoTabela.ManipulaTeclaForm);
