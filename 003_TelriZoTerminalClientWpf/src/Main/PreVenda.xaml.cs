@@ -136,18 +136,25 @@ namespace TelriZo.TerminalClient.Wpf.Main
             GridPaineis.Visibility = Visibility.Collapsed;
             PainelAtual = null;
             TeclaPainel = null;
+            Registro_AtualizarTela();
 
+            if (IdPedido > 0)
+                ListarItens.Show(IdPedido, false);
+            else
+                ListarItens.LimparGrid();
+        }
+
+        /// <summary>
+        /// Shows the order, customer, seller, table and what was typed for the next product.
+        /// </summary>
+        private void Registro_AtualizarTela()
+        {
             TxtPedido.Text = IdPedido > 0 ? "Pedido " + IdPedido : "Novo Pedido";
             TxtInformacoes.Text = "Cliente: " + ClienteNome + "   Vendedor: " + Vendedor + "   Tabela: " + IdTabela;
             TxtCodigo.Text = Converte.CString(TxtCodigo.Tag) + (CodigoComLetra ? " (Código com Letra)" : string.Empty);
             TxtProximoItem.Text = (QtdeDigitada > 0 ? "Quantidade: " + Configuracoes.RetornaQuantidade(QtdeDigitada) + "   " : string.Empty)
                 + (ValorDigitado > 0 ? "Valor: " + Configuracoes.RetornaValor(ValorDigitado) + "   " : string.Empty)
                 + (DescontoDigitado > 0 ? "Desconto: " + DescontoDigitado + (DescontoPercentual ? "%" : string.Empty) : string.Empty);
-
-            if (IdPedido > 0)
-                ListarItens.Show(IdPedido, false);
-            else
-                ListarItens.LimparGrid();
         }
 
         /// <summary>
@@ -496,13 +503,13 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 else if (xTecla == Key.Escape)
                 {
                     Registro_Limpar_Produto(false);
-                    ValidaStatusPDV();
+                    Registro_AtualizarTela();
                 }
                 else
                 {
                     // Digits always, letters only in "código com letra" mode, build the code.
                     TxtCodigo.Tag = Configuracoes.RetornaStringControle(Converte.CString(TxtCodigo.Tag), e, !CodigoComLetra);
-                    ValidaStatusPDV();
+                    Registro_AtualizarTela();
                     e.Handled = true;
                 }
             }
@@ -564,7 +571,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         QtdeDigitada = Registro_DigitarValor("Digitar Quantidade", "Informe a Quantidade do próximo Produto", Configuracoes.CasasQtde);
                     else
                         ValorDigitado = Registro_DigitarValor("Digitar Valor Unitário", "Informe o Valor Unitário do próximo Produto", Configuracoes.CasasValor);
-                    ValidaStatusPDV();
+                    Registro_AtualizarTela();
                     return true;
 
                 case Key.F5:
@@ -761,7 +768,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 case Key.LeftCtrl:
                 case Key.RightCtrl:
                     CodigoComLetra = !CodigoComLetra;
-                    ValidaStatusPDV();
+                    Registro_AtualizarTela();
                     return true;
             }
             return false;
