@@ -578,6 +578,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     ConsultarPreco xConsultarPreco = new ConsultarPreco();
                     xConsultarPreco.IdTabPreco = IdTabela;
                     xConsultarPreco.OnFechar += ValidaStatusPDV;
+                    xConsultarPreco.Tag = xConsultarPreco.TxtCodigo;
                     Registro_AbrirPainel(xConsultarPreco, xConsultarPreco.ManipulaTeclaForm);
                     xConsultarPreco.Registro_Limpar();
                     return true;
