@@ -30,7 +30,10 @@ namespace TelriZo.TerminalClient.Wpf.Main
         public int IdPedido { get; private set; }
         private int IdUltimoPedido { get; set; }
         private int IdItemAtual { get; set; }
-        private string Vendedor { get; set; } = string.Empty;
+        /// <summary>
+        /// Seller of the next items (V); the logged-in user until one is chosen, as in ConfirmarProduto.
+        /// </summary>
+        private string Vendedor { get; set; } = Configuracoes.Usuario;
         private string ClienteDoc { get; set; } = string.Empty;
         private string ClienteNome { get; set; } = string.Empty;
         private string ClienteTelefone { get; set; } = string.Empty;
