@@ -597,6 +597,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         else if (xCadastrar)
                         {
                             ClienteDoc = xDoc;
+                            ClienteTelefone = xTelefone;
                             if (Registro_IniciarPedido(() => Registro_AbrirInformacoesCliente()))
                                 Registro_AbrirInformacoesCliente();
                         }
