@@ -59,6 +59,10 @@ namespace TelriZo.TerminalClient.Wpf.Main
         /// What was asked for before the order existed; run once the comanda opened it.
         /// </summary>
         private Action ProdutoPendente { get; set; }
+        /// <summary>
+        /// The hosting screen's own shortcuts (Terminal: V and F2), tried before these.
+        /// </summary>
+        public Func<Key, bool> AtalhoTela { get; set; }
 
         private Controls.Grade.ModoGradeProdutos ModoGrade;
         private PedidosEcommerceAdm xPedidosEcommerce;
@@ -524,14 +528,16 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
         /// <summary>
         /// The shortcuts of AjudaComandos (Tela = Principal), under the conditions listed there.
-        /// Letters are shortcuts only while "código com letra" is off. Returns false for any other
-        /// key.
+        /// Typed letters are shortcuts only while "código com letra" is off; chosen in the help
+        /// (xDaAjuda) they always are. Returns false for any other key.
         /// </summary>
-        public bool Registro_ExecutarAtalho(Key xTecla)
+        public bool Registro_ExecutarAtalho(Key xTecla, bool xDaAjuda = false)
         {
             bool xLetra = xTecla >= Key.A && xTecla <= Key.Z;
-            if (xLetra && CodigoComLetra)
+            if (xLetra && CodigoComLetra && !xDaAjuda)
                 return false;
+            if (AtalhoTela != null && AtalhoTela(xTecla))
+                return true;
 
             switch (xTecla)
             {
@@ -648,7 +654,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     xAjuda.OnAcaoSelecionada += (xBotao) =>
                     {
                         ValidaStatusPDV();
-                        Registro_ExecutarAtalho((Key)Enum.Parse(typeof(Key), xBotao));
+                        Registro_ExecutarAtalho((Key)Enum.Parse(typeof(Key), xBotao), true);
                     };
                     Registro_AbrirPainel(xAjuda, xAjuda.ManipulaTeclaForm);
                     xAjuda.PreencherBotoes();

@@ -22,6 +22,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             frmPrincipal = principal;
             Configuracoes.Cor_Terminal.InicializarCores(this);
             xPreVenda = new PreVenda(principal);
+            xPreVenda.AtalhoTela = Registro_ExecutarAtalho;
             GridVenda.Children.Add(xPreVenda);
         }
 
@@ -29,16 +30,24 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
         public void Control_KeyDown(object sender, KeyEventArgs e)
         {
-            if (xPreVenda.PainelAtual == null && e.Key == Key.V && Configuracoes.PermiteSelVendedor && !xPreVenda.CodigoComLetra)
+            xPreVenda.Control_KeyDown(sender, e);
+        }
+
+        /// <summary>
+        /// V and F2, typed or chosen in the help; PreVenda runs every other shortcut.
+        /// </summary>
+        private bool Registro_ExecutarAtalho(Key xTecla)
+        {
+            if (xTecla == Key.V && Configuracoes.PermiteSelVendedor)
             {
                 ListarVendedores xVendedores = new ListarVendedores();
                 xVendedores.OnSelecionouVendedor += (xCodigo, xNome, xSeguirFluxo) => xPreVenda.Registro_SelecionarVendedor(xCodigo, xNome);
                 xVendedores.OnFecharTela += (xSelecionado) => xPreVenda.ValidaStatusPDV();
                 xPreVenda.Registro_AbrirPainel(xVendedores, xVendedores.KeyDownExecute);
                 xVendedores.Show();
-                e.Handled = true;
+                return true;
             }
-            else if (xPreVenda.PainelAtual == null && e.Key == Key.F2)
+            if (xTecla == Key.F2)
             {
                 GradeProdutos xGrade = new GradeProdutos();
                 xGrade.IdTabela = xPreVenda.IdTabela;
@@ -46,16 +55,13 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 {
                     xPreVenda.Registro_AdicionarProduto(xIdProduto, xCodigo, xQtde);
                     if (xPreVenda.PainelAtual == null)
-                        xPreVenda.Registro_AbrirPainel(xGrade, xTecla => xGrade.Control_KeyDown(this, xTecla));
+                        xPreVenda.Registro_AbrirPainel(xGrade, xEvTecla => xGrade.Control_KeyDown(this, xEvTecla));
                 };
                 xGrade.onRegistro_SairTela += xPreVenda.ValidaStatusPDV;
-                xPreVenda.Registro_AbrirPainel(xGrade, xTecla => xGrade.Control_KeyDown(this, xTecla));
-                e.Handled = true;
+                xPreVenda.Registro_AbrirPainel(xGrade, xEvTecla => xGrade.Control_KeyDown(this, xEvTecla));
+                return true;
             }
-            else
-            {
-                xPreVenda.Control_KeyDown(sender, e);
-            }
+            return false;
         }
 
         #endregion
