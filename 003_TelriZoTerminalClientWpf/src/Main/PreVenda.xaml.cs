@@ -21,8 +21,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
     /// </summary>
     public partial class PreVenda : UserControl
     {
-        public Principal frmPrincipal;
-
         /// <summary>
         /// Price table of the next items (F8); read by ConfirmarProduto.
         /// </summary>
@@ -71,7 +69,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
         public PreVenda(Principal principal)
         {
             InitializeComponent();
-            frmPrincipal = principal;
             ConfirmarProduto.PreVenda = this;
             Configuracoes.Cor_Terminal.InicializarCores(this);
             ImgVoltar.Loaded += Configuracoes.Cor_Terminal.ImageTerciaria_Loaded;
@@ -115,7 +112,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 xPedidosEcommerce = new PedidosEcommerceAdm();
                 xPedidosEcommerce.OnFechou += ValidaStatusPDV;
                 xPedidosEcommerce.OnPedidoImportado += Registro_ImportarPedidoEcommerce;
-                xPedidosEcommerce.OnPedidosEmAberto += (xNumPedidos) => Dispatcher.BeginInvoke(new Action(() => BtnAjuda.ToolTip = "Pedidos E-commerce em aberto: " + xNumPedidos));
                 xPedidosEcommerce.Registro_Carregar_Dados(!string.IsNullOrEmpty(IOTRecieverConfig.StringConnection));
                 xPedidosEcommerce.Registro_Inicar_Funcoes();
             }

@@ -13,13 +13,11 @@ namespace TelriZo.TerminalClient.Wpf.Main
     /// </summary>
     public partial class Terminal : UserControl
     {
-        public Principal frmPrincipal;
         private PreVenda xPreVenda;
 
         public Terminal(Principal principal)
         {
             InitializeComponent();
-            frmPrincipal = principal;
             Configuracoes.Cor_Terminal.InicializarCores(this);
             xPreVenda = new PreVenda(principal);
             xPreVenda.AtalhoTela = Registro_ExecutarAtalho;
