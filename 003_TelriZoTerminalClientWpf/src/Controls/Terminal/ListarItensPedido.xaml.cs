@@ -795,10 +795,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
             if (sender != null)
             {
                 Grid grid = ((Grid)((Button)sender).Content);
-                // The last child must convert to 0 for the panel to open. For rows built without
-                // an options block, that child is the hidden status text, so only status 0 rows
-                // open it there.
-                if ((Converte.ToInt((grid.Children[grid.Children.Count - 1] as TextBlock).Text) == 0))
+                // The hidden status text (child 7) must convert to 0 for the panel to open, so
+                // only status 0 rows open it.
+                if ((Converte.ToInt((grid.Children[7] as TextBlock).Text) == 0))
                 {
                     // 50* against the main column's 50* splits the width evenly.
                     colAcompanhamento.Width = new GridLength(50, GridUnitType.Star);
