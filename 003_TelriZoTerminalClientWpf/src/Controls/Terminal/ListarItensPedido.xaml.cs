@@ -721,6 +721,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
             // Setting Tag routes keyboard input to CancelarItem1 until CallBack_FecharTela clears
             // it.
             Tag = CancelarItem1;
+            BloquarComandoTela?.Invoke();
             CancelarItem1.Inicializar(xIdItem, xDescrProduto, xQuantidade);
             CancelarItem1.Visibility = Visibility.Visible;
         }
