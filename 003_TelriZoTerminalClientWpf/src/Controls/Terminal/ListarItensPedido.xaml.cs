@@ -193,7 +193,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                     // Read before FocoGrid is reset below, so the rebuilt row whose IdItem matches
                     // this value can take focus again. It stays 0 when no row was focused.
                     if (FocoGrid != null)
-                        xIdItemSel = Converte.ToInt(((TextBlock)((Grid)FocoGrid.Content).Children[0]).Text);
+                        xIdItemSel = Converte.ToInt(((Grid)FocoGrid.Content).Tag);
 
                     // Each builder returns the row matching xIdItemSel through its out parameter,
                     // or null when there is no match.
