@@ -84,8 +84,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
 
                 var cmdRetProc = Service.Itens.CancelarProdutoParcial(xIdItem, xQuantidade);
 
-                // retErro false is treated as failure here: retMsg is reported with status 3 and
-                // nothing reloads. The same check appears in every service call in this control.
+                // Item1 false is treated as failure here: Item2 is reported with status 3 and
+                // nothing reloads.
                 if (!cmdRetProc.Item1)
                 {
                     DefineRetorno?.Invoke(3, cmdRetProc.Item2);
