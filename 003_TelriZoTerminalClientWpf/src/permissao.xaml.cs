@@ -116,6 +116,7 @@ namespace TelriZo.TerminalClient.Wpf
                 if (xUser.Length == 0 || xSenha.Length == 0)
                 {
                     this.TxtRetorno.Text = "Usuário e Senha digitado é Inválido";
+                    Configuracoes.OcultarCarregando();
                     return;
                 }
             }
@@ -126,6 +127,7 @@ namespace TelriZo.TerminalClient.Wpf
             if (!PDVConfig.ValidarSenha(xUser, xSenha, false, out xUsuario, IsFromBiometria))
             {
                 this.TxtRetorno.Text = PDVConfig.RetTexto;
+                Configuracoes.OcultarCarregando();
                 TxtSenha.Focus();
                 return;
             }
