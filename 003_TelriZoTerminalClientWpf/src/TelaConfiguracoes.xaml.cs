@@ -2029,7 +2029,7 @@ namespace TelriZo.TerminalClient.Wpf
                 if (Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true)
                     .GetValue("Terminal Client") == null)
                 {
-                    Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true)
+                    Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true)
                     .SetValue("Terminal Client", "\"" + Funcoes.CurrentDirectory + "TelriZo.TerminalClient.Wpf.exe\"");
                 }
             }
@@ -2055,9 +2055,9 @@ namespace TelriZo.TerminalClient.Wpf
                 }
 
                 if (Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true)
-                    .GetValue("Terminal Client") == null)
+                    .GetValue("Terminal Client") != null)
                 {
-                    Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true)
+                    Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true)
                     .DeleteValue("Terminal Client");
                 }
             }
