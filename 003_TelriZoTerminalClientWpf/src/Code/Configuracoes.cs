@@ -2378,8 +2378,8 @@ namespace TelriZo.TerminalClient.Wpf.Code
 				sbConfig.Append(string.Format("<TempoEspera>{0}</TempoEspera>", xTempoEspera));
 				sbConfig.Append(string.Format("<ModoOperacaoAutoAtendimento>{0}</ModoOperacaoAutoAtendimento>", xModoOperacaoAutoAtendimento));
 				sbConfig.Append(string.Format("<SelOperaComanda>{0}</SelOperaComanda>", xSelOperaComanda ? 1 : 0));
-				// MsgInicial is always written empty; no parameter supplies it.
-				sbConfig.Append("<MsgInicial></MsgInicial>");
+				// No parameter supplies MsgInicial, so the value in force is written back.
+				sbConfig.Append("<MsgInicial>" + MsgInicialAutoAtendimentoBalanca + "</MsgInicial>");
 				sbConfig.Append(string.Format("<TipoInsercaoItem>{0}</TipoInsercaoItem>", xTipoInsercaoItem));
 				sbConfig.Append("<ImpressaoAutomatica>" + (xImpressaoAutomatica ? "1" : "0") + "</ImpressaoAutomatica>");
 				sbConfig.Append(string.Format("<MostrarMaisInfItem>{0}</MostrarMaisInfItem>", xMostrarMaisInfItem));
@@ -2455,6 +2455,7 @@ namespace TelriZo.TerminalClient.Wpf.Code
 				sbConfig.Append("<UtilizaPido>" + (utilizaPido ? "1" : "0") + "</UtilizaPido>");
 				sbConfig.Append("<PidoSenha>" + pidoSenha + "</PidoSenha>");
 				sbConfig.Append("<PidoUsuario>" + pidoUsuario + "</PidoUsuario>");
+				sbConfig.Append("<UtilizaZeDelivery>" + (ECommerce.ZeDelivery.UtilizaECommerce ? "1" : "0") + "</UtilizaZeDelivery>");
 
 				//Goo Go
 				sbConfig.Append("<UtilizaGo2Go>" + (utilizaGo2Go ? "1" : "0") + "</UtilizaGo2Go>");
