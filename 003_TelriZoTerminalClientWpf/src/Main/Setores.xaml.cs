@@ -1142,6 +1142,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
         {
             try
             {
+                dispatcherTimer.Stop();
                 Login _login = new Login();
 
                 // F12 reaches this with null arguments, which are not used.
