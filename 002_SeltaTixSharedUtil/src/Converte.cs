@@ -392,12 +392,12 @@ namespace SeltaTix.Shared.Util
 			return TokenContratoId(user);
 		}
 
-		public static Guid? ToUsuarioNome(this ClaimsPrincipal user)
+		public static string ToUsuarioNome(this ClaimsPrincipal user)
 		{
 			return TokenUsuarioNome(user);
 		}
 
-		public static Guid? ToUsuarioEmail(this ClaimsPrincipal user)
+		public static string ToUsuarioEmail(this ClaimsPrincipal user)
 		{
 			return TokenUsuarioEmail(user);
 		}
@@ -799,14 +799,14 @@ namespace SeltaTix.Shared.Util
 			}
 		}
 
-		private static Guid? TokenUsuarioNome(ClaimsPrincipal user)
+		private static string TokenUsuarioNome(ClaimsPrincipal user)
 		{
 			try
 			{
-				return Guid.Parse(user.Claims
+				return user.Claims
 									.Where(x => x.Type == "usuarioNome")
 									.Select(s => s.Value)
-									.FirstOrDefault());
+									.FirstOrDefault();
 			}
 			catch
 			{
@@ -814,14 +814,14 @@ namespace SeltaTix.Shared.Util
 			}
 		}
 
-		private static Guid? TokenUsuarioEmail(ClaimsPrincipal user)
+		private static string TokenUsuarioEmail(ClaimsPrincipal user)
 		{
 			try
 			{
-				return Guid.Parse(user.Claims
+				return user.Claims
 								.Where(x => x.Type == "usuarioEmail")
 								.Select(s => s.Value)
-								.FirstOrDefault());
+								.FirstOrDefault();
 			}
 			catch
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Claims;
 using SeltaTix.Shared.Util;
 
 namespace Tests.SharedUtil
@@ -58,6 +59,17 @@ namespace Tests.SharedUtil
             Assert.Null(((object)Guid.Empty.ToString()).ToGuid());
             Assert.Null(((object)"nao-e-guid").ToGuid());
             Assert.Null(((object)null).ToGuid());
+        }
+
+        [Fact]
+        public void Claims_DevolvemIdNomeEEmailDoUsuario()
+        {
+            var xId = Guid.NewGuid();
+            var xUsuario = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim("usuarioId", xId.ToString()), new Claim("usuarioNome", "Maria Souza"), new Claim("usuarioEmail", "maria@loja.example") }, "Bearer"));
+
+            Assert.Equal(xId, xUsuario.ToUsuarioId());
+            Assert.Equal<object>("Maria Souza", xUsuario.ToUsuarioNome());
+            Assert.Equal<object>("maria@loja.example", xUsuario.ToUsuarioEmail());
         }
 
         [Fact]
