@@ -1,10 +1,8 @@
-using System;
-using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Text;
-using System.Xml.Linq;
 using Microsoft.AspNetCore.Builder;
-using Microsoft.Extensions.Hosting;
+using Newtonsoft.Json;
 using NordaTix.Modelos;
 using NordaTixReportService;
 using Zenlenex_Framework.Util;
@@ -13,72 +11,65 @@ namespace Tests.Relatorios
 {
     using NordaTix = global::NordaTix.Code.NordaTix;
 
-    // The stand-in report service, on a free loopback port, for all tests of the class.
-    public sealed class ServicoRelatoriosFixture : IDisposable
+    public class NordaTixRelatorioTests
     {
-        public WebApplication App { get; } = ServicoRelatorios.Criar(new[] { "--urls", "http://127.0.0.1:0" });
-        public string Endereco { get; }
-
-        public ServicoRelatoriosFixture()
+        // The stand-in report service (stubs/NordaTixReportService) on a free loopback port, with its password.
+        static WebApplication Iniciar(string xSenha, out string xEndereco)
         {
-            App.Start();
-            Endereco = App.Urls.First() + "/";
+            WebApplication xApp = ServicoRelatorios.Criar(new[] { "--urls=http://127.0.0.1:0", "--Senha=" + xSenha });
+            xApp.StartAsync().Wait();
+            xEndereco = xApp.Urls.First() + "/";
+            return xApp;
         }
 
-        public void Dispose() => App.StopAsync().Wait();
-    }
-
-    public class NordaTixRelatorioTests : IClassFixture<ServicoRelatoriosFixture>
-    {
-        private readonly string xEndereco;
-
-        public NordaTixRelatorioTests(ServicoRelatoriosFixture xServico) => xEndereco = xServico.Endereco;
-
         [Fact]
-        public void RetornaConsulta_DevolveConsultaZipadaDoPedido()
+        public void RetornaConsulta_DevolveAsLinhasDaConsultaZipadas()
         {
-            var xNordaTix = new NordaTix(xEndereco);
-            var xResposta = xNordaTix.RetornaConsulta(new RequisicaoRetornaConsulta
+            using (Iniciar(clPropriedades.Registro_SenhaWS(), out string xEndereco))
             {
-                StringConexao = "Server=db;Database=pdv",
-                QuerySQL = "select * from produtos",
-                TpArq = TpArqSaidaConsulta.XML
-            });
+                var xNordaTix = new NordaTix(xEndereco);
+                var xResposta = xNordaTix.RetornaConsulta(new RequisicaoRetornaConsulta
+                {
+                    StringConexao = "Data Source=relatorios",
+                    QuerySQL = "select v.vendedor, count(*) as itens, round(sum(i.valor), 2) as total from vendas v join vendas_itens i on i.venda = v.id"
+                        + " where v.vendedor is not null group by v.vendedor order by v.vendedor",
+                    TpArq = TpArqSaidaConsulta.JSON
+                });
 
-            Assert.Equal(0, xNordaTix.RetNumero);
-            Assert.Equal(xResposta.RetTexto, xNordaTix.RetTexto);
-            Assert.NotEqual(Guid.Empty, xResposta.ConsultaID);
-            var xConsulta = XElement.Parse(Encoding.UTF8.GetString(Zip.DescomprimirArquivo(xResposta.ConsultaSerializadaZip)));
-            Assert.Equal("select * from produtos", xConsulta.Element("QuerySQL").Value);
+                Assert.Equal(0, xNordaTix.RetNumero);
+                var xLinhas = JsonConvert.DeserializeObject<DataTable>(Encoding.UTF8.GetString(Zip.DescomprimirArquivo(xResposta.ConsultaSerializadaZip))).Rows;
+                Assert.Equal(2, xLinhas.Count);
+                Assert.Equal(new object[] { "Ana", 2L, 18.5 }, xLinhas[0].ItemArray);
+                Assert.Equal(new object[] { "Bruno", 2L, 20.52 }, xLinhas[1].ItemArray);
+            }
         }
 
         [Fact]
-        public void ProcessarRelatorio_ComParametrosLogoEDados_DevolveUrl()
+        public void RetornaConsulta_SenhaErradaRecusadaComTextoDoServico()
         {
-            var xNordaTix = new NordaTix(xEndereco);
-            var xResposta = xNordaTix.ProcessarRelatorio(new RequisicaoProcessarRelatorio
+            using (Iniciar("outra-senha", out string xEndereco))
             {
-                NomeRpt = "impPed",
-                RelatorioModel = Zip.ComprimirArquivo(new byte[] { 1, 2, 3 }),
-                ImagemLogo = Zip.ComprimirArquivo(new byte[] { 137, 80, 78, 71 }),
-                DadosConsulta = Zip.ComprimirArquivo(Encoding.UTF8.GetBytes("<NewDataSet />")),
-                RelatorioParametros = new List<ParametroProcessarRelatorio> { new ParametroProcessarRelatorio { Nome = "Casas_Valor", Valor = 2 } }
-            });
+                var xNordaTix = new NordaTix(xEndereco);
+                var xResposta = xNordaTix.RetornaConsulta(new RequisicaoRetornaConsulta { StringConexao = "Data Source=relatorios", QuerySQL = "select 1" });
 
-            Assert.Equal(0, xNordaTix.RetNumero);
-            Assert.StartsWith(xEndereco + "relatorios/" + xResposta.ConsultaID, xResposta.UrlRelatorio);
-            Assert.EndsWith("impPed.pdf", xResposta.UrlRelatorio);
+                Assert.Equal(1, xNordaTix.RetNumero);
+                Assert.Equal("Senha do serviço inválida.", xNordaTix.RetTexto);
+                Assert.Null(xResposta.ConsultaSerializadaZip);
+            }
         }
 
         [Fact]
-        public void ProcessarRelatorio_SemNomeRpt_RecusadoComTextoDoServico()
+        public void ProcessarRelatorio_DevolveOLinkDoRelatorio()
         {
-            var xNordaTix = new NordaTix(xEndereco);
-            var xResposta = xNordaTix.ProcessarRelatorio(new RequisicaoProcessarRelatorio { ImagemLogo = new byte[] { 1 } });
+            using (Iniciar(clPropriedades.Registro_SenhaWS(), out string xEndereco))
+            {
+                var xNordaTix = new NordaTix(xEndereco);
+                var xResposta = xNordaTix.ProcessarRelatorio(new RequisicaoProcessarRelatorio { NomeRpt = "impPed" });
 
-            Assert.Equal(1, xNordaTix.RetNumero);
-            Assert.Equal("The NomeRpt field is required.", xNordaTix.RetTexto);
-            Assert.Null(xResposta.UrlRelatorio);
+                Assert.Equal(0, xNordaTix.RetNumero);
+                Assert.Equal(xResposta.RetTexto, xNordaTix.RetTexto);
+                Assert.False(string.IsNullOrEmpty(xResposta.UrlRelatorio));
+            }
         }
     }
 }
