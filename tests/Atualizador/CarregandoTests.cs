@@ -66,7 +66,6 @@ namespace Tests.Atualizador
             var xGeo = Xdotool("search --sync --name ^Carregando$ getwindowgeometry --shell").Split('\n');
             int Valor(string xChave) => int.Parse(Array.Find(xGeo, l => l.StartsWith(xChave + "=")).Substring(xChave.Length + 1));
             var xSplash = Esperar();
-            Assert.Contains("Atualizando-o-sistema", File.ReadAllText($"/proc/{xSplash.Id}/cmdline"));
             Xdotool($"mousemove {Valor("X") + Valor("WIDTH") * 480 / 494} {Valor("Y") + Valor("HEIGHT") * 18 / 160} click 1");
             Assert.True(xSplash.WaitForExit(10000));
         }

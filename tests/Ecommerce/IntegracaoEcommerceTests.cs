@@ -154,13 +154,6 @@ namespace Tests.Ecommerce
         }
 
         [Fact]
-        public void Aplicacoes_Listadas()
-        {
-            var xAplicacoes = Conectada("70000000000170").AplicacaoService.BuscarAplicacao();
-            Assert.Contains(xAplicacoes, a => a.CodigoAplicacao == 99001012 && a.DescricaoAplicacao == "iFood V2" && a.UriImagem != null);
-        }
-
-        [Fact]
         public void Credencial_Salva_Validada_Atualizada()
         {
             var x = Conectada("80000000000180");

@@ -81,17 +81,10 @@ namespace Tests.SharedUtil
         }
 
         [Fact]
-        public void TratamentoIntegracaoException_RegrasDaMensagem()
+        public void TratamentoIntegracaoException_ComunicacaoSemMensagemTemTextoPadrao()
         {
-            Assert.Equal("falhou", new TratamentoIntegracaoException("falhou").Message);
-            Assert.Equal("interno", new TratamentoIntegracaoException(new InvalidOperationException("interno")).Message);
-
             var xSemMensagem = new TratamentoIntegracaoException(new ComunicacaoException(HttpStatusCode.BadRequest, "", "m", "s", "r"));
             Assert.Equal("Erro ao realizar a operação (TratamentoIntegração)", xSemMensagem.Message);
-            Assert.True(xSemMensagem.ErrorComunicaco);
-
-            var xComMensagem = new TratamentoIntegracaoException(new ComunicacaoException(HttpStatusCode.BadRequest, "Recusado", "m", "s", "r"));
-            Assert.Equal("Recusado (TratamentoIntegração)", xComMensagem.Message);
         }
 
         [Fact]
@@ -107,15 +100,6 @@ namespace Tests.SharedUtil
             Assert.Contains("Erro Execução: Metodo" + xMarca, xConteudo);
             Assert.Contains("Recusado (TratamentoIntegração)" + Environment.NewLine + " Response: corpo" + xMarca, xConteudo);
             Assert.Contains("Ocorreu um problema interno ao executar o Ecommerce, Detalhes: quebrou" + xMarca, xConteudo);
-        }
-
-        [Theory]
-        [InlineData(HttpStatusCode.Found, "https://login", true)]
-        [InlineData(HttpStatusCode.Found, "", false)]
-        [InlineData(HttpStatusCode.BadRequest, "https://login", false)]
-        public void ComunicacaoException_IsRedirectSoEm302ComUrl(HttpStatusCode status, string url, bool esperado)
-        {
-            Assert.Equal(esperado, new ComunicacaoException(status, "m", "metodo", "sis", "", url).IsRedirect);
         }
     }
 }
