@@ -840,11 +840,6 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         var retorno = serielizadaWih.Pedidos.Select(x => x.ToGuid()).ToList();
                         var pedidos = Configuracoes.ECommerce.IntegracaoEcommerce.PedidoService.Registro_BuscarPedidos(retorno);
                         PedidoAtivos.AddRange(pedidos);
-                        if (ThreadSom == null && !IsActivceThreadSom)
-                        {
-                            ThreadSom = new Thread(() => { Registro_Func_Thread_Executar_Som(); });
-                            ThreadSom.Start();
-                        }
                         break;
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Aguardando:
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Finalizar:
@@ -898,11 +893,6 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         var retorno = serielizadaWih.Pedidos.Select(x => x.ToGuid()).ToList();
                         var pedidos = Configuracoes.ECommerce.IntegracaoEcommerce.PedidoService.Registro_BuscarPedidos(retorno);
                         PedidoAtivos.AddRange(pedidos);
-                        if (ThreadSom == null && !IsActivceThreadSom)
-                        {
-                            ThreadSom = new Thread(() => { Registro_Func_Thread_Executar_Som(); });
-                            ThreadSom.Start();
-                        }
                         break;
                     default:
                         IOTPedidosMensagem serielizadaWith = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
