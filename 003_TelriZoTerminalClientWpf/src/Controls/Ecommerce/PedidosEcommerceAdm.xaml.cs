@@ -1044,7 +1044,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             {
                 List<IPedidoZenlenex> convert = new List<IPedidoZenlenex>();
                 // With all three lists empty, every result is added as it is.
-                if (convert.Count == 0 && PedidosCancelados.Count == 0 && PedidoAtivos.Count == 0)
+                if (convert.Count == 0 && PedidosCancelados.Count == 0 && PedidoAtivos.Count == 0 && PedidosFinalizados.Count == 0)
                 {
                     convert.AddRange(xRetPedidos);
                 }
