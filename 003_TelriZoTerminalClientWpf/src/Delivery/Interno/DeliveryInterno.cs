@@ -82,10 +82,10 @@ namespace TelriZo.TerminalClient.Wpf.Delivery.Interno
             }
             catch (Exception ex)
             {
-                return (null, false, "Ocorreu um error ao buscar o pedidos, Motivo" + ex.Message);
+                return (new List<PedidoFrete>(), false, "Ocorreu um error ao buscar o pedidos, Motivo" + ex.Message);
             }
 
-            return (null, false, "Ocorreu um error ao buscar o pedidos");
+            return (new List<PedidoFrete>(), false, "Ocorreu um error ao buscar o pedidos");
         }
 
         public (List<PedidoFrete> Pedidos, bool Success, string Message) Registro_buscarPedidoEndereco(string xEndereco)
