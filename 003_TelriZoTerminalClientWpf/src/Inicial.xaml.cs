@@ -13,9 +13,9 @@ namespace TelriZo.TerminalClient.Wpf
     public partial class Inicial : Window
     {
         /// <summary>
-        /// The window that asked for the restart (TelaConfiguracoes); Login closes it once shown.
+        /// Set by Reiniciar: the settings screen asked for a restart.
         /// </summary>
-        private Window JanelaOrigem { get; set; }
+        private bool Reiniciando { get; set; }
 
         public Inicial()
         {
@@ -47,22 +47,30 @@ namespace TelriZo.TerminalClient.Wpf
         }
 
         /// <summary>
-        /// Called by TelaConfiguracoes after saving or going back: the settings are read again.
+        /// Called by TelaConfiguracoes after saving or going back, before ReinicializaPDV.
         /// </summary>
         public void Reiniciar(Window origem)
         {
-            JanelaOrigem = origem;
-            Registro_CarregarConfiguracoes();
+            Reiniciando = true;
         }
 
         /// <summary>
-        /// Opens Login, which hides this window and closes the window that asked for the restart.
+        /// At start-up opens Login, which hides this window. After Reiniciar the program is started
+        /// anew, so that all it builds from the settings (FreteHelper's deliveries, the e-commerce
+        /// store and its threads) is built from the new ones; this process ends as Login's Sair
+        /// ends it (Current_Exit closes the store), and if it still runs, the new one's
+        /// Registro_InicializarControleThreads ends it before reading the settings.
         /// </summary>
         public void ReinicializaPDV()
         {
+            if (Reiniciando)
+            {
+                System.Diagnostics.Process.Start(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
+                Configuracoes.FecharProjeto();
+                return;
+            }
             Login xLogin = new Login();
-            xLogin.Show(JanelaOrigem, true);
-            JanelaOrigem = null;
+            xLogin.Show(null, true);
         }
 
         /// <summary>
