@@ -144,7 +144,11 @@ namespace TelriZo.TerminalClient.Wpf.Main
             if (IdPedido > 0)
                 ListarItens.Show(IdPedido, false);
             else
+            {
+                ListarItens.IdPedido = 0;
+                ListarItens.FocoGrid = null;
                 ListarItens.LimparGrid();
+            }
         }
 
         /// <summary>
@@ -267,6 +271,13 @@ namespace TelriZo.TerminalClient.Wpf.Main
         /// </summary>
         private void Registro_CarregarPedido(int xIdPedido)
         {
+            // Another order: the one left (if any) is what F9 loads back, and no item of it stays current.
+            if (xIdPedido != IdPedido)
+            {
+                if (IdPedido > 0)
+                    IdUltimoPedido = IdPedido;
+                IdItemAtual = 0;
+            }
             IdPedido = xIdPedido;
             ClienteDoc = ClienteNome = ClienteTelefone = string.Empty;
             if (xIdPedido > 0)
@@ -386,9 +397,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
         /// </summary>
         private void Registro_ImportarPedidoEcommerce(IPedidoZenlenex pedido)
         {
-            IdUltimoPedido = IdPedido;
-            IdPedido = 0;
             Registro_Limpar_Produto(true);
+            Registro_CarregarPedido(0);
             Registro_InserirPedido(Configuracoes.CobrarCouvertGarcon, out int xIdPedido);
             if (xIdPedido == 0)
                 return;
@@ -402,7 +412,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 if (xItem.Indisponivel || xItem.Desistencia)
                     continue;
                 string xCodigo = string.IsNullOrEmpty(xItem.CodigoBarra) ? Configuracoes.ECommerce.CodigoProdutoGenerico : xItem.CodigoBarra;
-                ConfirmarProduto.Registro_SalvarItem(IdTabela, 0, IdPedido, 0, xCodigo, xItem.Valor, xItem.Quantidade, 0, Vendedor, null, Registro_InserirPedido, null,
+                ConfirmarProduto.Registro_SalvarItem(IdTabela, 0, IdPedido, 0, xCodigo, xItem.Valor, xItem.Quantidade, 0, Vendedor, ConfirmarProduto_onConfirmarTela, Registro_InserirPedido, Registro_CarregarPedido,
                     xItem.Descricao, true, xItem.Observacao, out int xRetNumero, out string xRetTexto,
                     Configuracoes.ECommerce.DocumentoLoja, pedido.CodigoAplicacao, pedido.DadosIntegracao?.NomeIntegrador, pedido.CodigoReferecia);
             }
@@ -609,7 +619,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     return true;
 
                 case Key.F7:
-                    IdUltimoPedido = IdPedido;
                     Registro_Limpar_Produto(true);
                     Registro_CarregarPedido(0);
                     return true;
@@ -726,10 +735,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     xLocalizarPedido.onRegistro_PedidoLocalizado += (xIdPedido) =>
                     {
                         if (xIdPedido > 0)
-                        {
-                            IdUltimoPedido = IdPedido;
                             Registro_CarregarPedido(xIdPedido);
-                        }
                         else
                             ValidaStatusPDV();
                     };
