@@ -52,12 +52,12 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
             if (ImportarPedido)
             {
-                txtTitulo.Text = "Localize o Pedido";
+                txtTitulo.Text = "Importar Pedido";
 
             }
             else
             {
-                txtTitulo.Text = "Importar Pedido";
+                txtTitulo.Text = "Localize o Pedido";
             }
 
 

@@ -243,14 +243,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
             try
             {
-                BasicHttpBinding xBind = new BasicHttpBinding();
-                xBind.SendTimeout = new TimeSpan(1, 0, 0);
-                xBind.ReceiveTimeout = new TimeSpan(1, 0, 0);
-                xBind.MaxReceivedMessageSize = int.MaxValue;
-                xBind.MaxBufferSize = int.MaxValue;
-                wsTerminalServer.TerminalClient xTerminal = new wsTerminalServer.TerminalClient(xBind, new EndpointAddress(Configuracoes.TerminalServer));
-
-                xIdPedido = xTerminal.PedidoSalvarV2(out string xMensagem, out int xStatus, Configuracoes.Usuario, string.Empty, xCobrarCouvert);
+                xIdPedido = Registro_Terminal().PedidoSalvarV2(out string xMensagem, out int xStatus, Configuracoes.Usuario, string.Empty, xCobrarCouvert);
                 if (xStatus != 0)
                 {
                     xIdPedido = 0;
@@ -264,6 +257,39 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 xIdPedido = 0;
                 Configuracoes.MostrarMensagem("Novo Pedido", "Não foi possível iniciar o Pedido.\n\nDetalhe: " + ex.Message, Mensagem.TpMensagem.Erro);
             }
+        }
+
+        private wsTerminalServer.TerminalClient Registro_Terminal()
+        {
+            BasicHttpBinding xBind = new BasicHttpBinding();
+            xBind.SendTimeout = new TimeSpan(1, 0, 0);
+            xBind.ReceiveTimeout = new TimeSpan(1, 0, 0);
+            xBind.MaxReceivedMessageSize = int.MaxValue;
+            xBind.MaxBufferSize = int.MaxValue;
+            return new wsTerminalServer.TerminalClient(xBind, new EndpointAddress(Configuracoes.TerminalServer));
+        }
+
+        /// <summary>
+        /// U: the chosen order is imported into the current one (created first when there is none)
+        /// by the server's PedidoImportar, for the seller of the next items; the current order is
+        /// then shown again.
+        /// </summary>
+        private void Registro_ImportarPedido(int xIdPedidoOrigem)
+        {
+            if (!Registro_IniciarPedido(() => Registro_ImportarPedido(xIdPedidoOrigem)))
+                return;
+
+            try
+            {
+                Registro_Terminal().PedidoImportar(out string xMensagem, out int xStatus, xIdPedidoOrigem, IdPedido, Vendedor);
+                if (xStatus != 0)
+                    Configuracoes.MostrarMensagem("Importar Pedido", xMensagem, Mensagem.TpMensagem.Erro);
+            }
+            catch (Exception ex)
+            {
+                Configuracoes.MostrarMensagem("Importar Pedido", "Não foi possível importar o Pedido.\n\nDetalhe: " + ex.Message, Mensagem.TpMensagem.Erro);
+            }
+            ValidaStatusPDV();
         }
 
         /// <summary>
@@ -732,9 +758,12 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 case Key.U:
                     LocalizarPedido xLocalizarPedido = new LocalizarPedido();
                     xLocalizarPedido.ImportarPedido = xTecla == Key.U;
+                    xLocalizarPedido.IdPedido = IdPedido;
                     xLocalizarPedido.onRegistro_PedidoLocalizado += (xIdPedido) =>
                     {
-                        if (xIdPedido > 0)
+                        if (xIdPedido > 0 && xTecla == Key.U)
+                            Registro_ImportarPedido(xIdPedido);
+                        else if (xIdPedido > 0)
                             Registro_CarregarPedido(xIdPedido);
                         else
                             ValidaStatusPDV();
