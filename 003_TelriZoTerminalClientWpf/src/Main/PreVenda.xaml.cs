@@ -673,7 +673,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         return true;
                     HistoricoCliente xHistorico = new HistoricoCliente();
                     xHistorico.Carregar(() => { ValidaStatusPDV(); return true; });
-                    xHistorico.onRegistro_ItensAdicionados += (xIdProduto, xQtde) => Registro_AdicionarProduto(Converte.CInt(xIdProduto), string.Empty, xQtde);
+                    xHistorico.onRegistro_ItensAdicionados += (xCodigo, xQtde) => Registro_AdicionarProduto(0, xCodigo, xQtde);
                     Registro_AbrirPainel(xHistorico, e => xHistorico.Control_KeyDown(this, e));
                     xHistorico.Mostrar_Tela(ClienteNome, ClienteDoc, ClienteTelefone, IdPedido);
                     return true;
