@@ -634,10 +634,10 @@ namespace TelriZo.TerminalClient.Wpf.Main
                             Registro_SalvarCliente(xDoc, xNome, xLgr, xNro, xCpl, xBairro, xMun, cMun, xUf, xCep, xTelefone, xInfAdic, xReferencia, xIe);
                         else if (xCadastrar)
                         {
-                            ClienteDoc = xDoc;
-                            ClienteTelefone = xTelefone;
-                            if (Registro_IniciarPedido(() => Registro_AbrirInformacoesCliente()))
-                                Registro_AbrirInformacoesCliente();
+                            // Set as the form opens: loading the comanda's order before it clears them.
+                            Action xCadastro = () => { ClienteDoc = xDoc; ClienteTelefone = xTelefone; Registro_AbrirInformacoesCliente(); };
+                            if (Registro_IniciarPedido(xCadastro))
+                                xCadastro();
                         }
                     };
                     Registro_AbrirPainel(xLocalizarCliente, e => xLocalizarCliente.Control_KeyDown(this, e));
