@@ -588,7 +588,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     };
                     xGrade.onRegistro_SairTela += ValidaStatusPDV;
                     Registro_AbrirPainel(xGrade, xGrade.KeyDownExecute);
-                    xGrade.Registro_Localizar();
                     xGrade.Show();
                     return true;
 
