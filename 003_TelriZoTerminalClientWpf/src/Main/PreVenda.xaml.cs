@@ -113,7 +113,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 xPedidosEcommerce.OnFechou += ValidaStatusPDV;
                 xPedidosEcommerce.OnPedidoImportado += Registro_ImportarPedidoEcommerce;
                 xPedidosEcommerce.Registro_Carregar_Dados(!string.IsNullOrEmpty(IOTRecieverConfig.StringConnection));
-                xPedidosEcommerce.Registro_Inicar_Funcoes();
+                // A failed set-up leaves no chime and no detail events for the threads to use.
+                if (xPedidosEcommerce.IsEnableService)
+                    xPedidosEcommerce.Registro_Inicar_Funcoes();
             }
 
             // The board's and the delivery board's threads end with the screen (back to Login).
