@@ -1046,8 +1046,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls
            TxtCodigoProduto.Text,
            Converte.CDecimal(TxtVUnCom.Text.Replace("R$", "").Replace(" ", ""), 10),
            Converte.CDecimal(TxtQtde.Text, 10),
-           0, TxtVendedor.Text, onConfirmarTela, null,
-           null, TxtDescricao.Text.ToString(), false, "", out xRetNumero, out xRetTexto);
+           0, TxtVendedor.Text, onConfirmarTela, onInserirPedido,
+           OnRecarregarItens, TxtDescricao.Text.ToString(), false, "", out xRetNumero, out xRetTexto);
         }
 
         private void TxtQtde_TouchDown(object sender, TouchEventArgs e)

@@ -94,8 +94,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
             }
 
             // The pieces that run in the background start with the screen.
-            principal.Detalhes1.AbrirBiometria += Registro_AbrirBiometria;
-
             if (Configuracoes.UtilizarDelivery)
             {
                 xPedidoDelivery = new PedidoDelivery();
@@ -490,14 +488,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
             Registro_AbrirPainel(xInformacoes, null);
             xInformacoes.Registro_Limpar();
             xInformacoes.Registro_LocalizarPedido(ClienteDoc, ClienteTelefone);
-        }
-
-        private void Registro_AbrirBiometria()
-        {
-            Biometria xBiometria = new Biometria();
-            xBiometria.OnFecharBiometria += ValidaStatusPDV;
-            Registro_AbrirPainel(xBiometria, xBiometria.ManipulaTeclaForm);
-            xBiometria.IniciarBio();
         }
 
         /// <summary>
