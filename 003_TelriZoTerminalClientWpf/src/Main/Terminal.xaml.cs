@@ -32,11 +32,13 @@ namespace TelriZo.TerminalClient.Wpf.Main
         }
 
         /// <summary>
-        /// V and F2, typed or chosen in the help; PreVenda runs every other shortcut.
+        /// V and F2, typed or chosen in the help; PreVenda runs every other shortcut. V follows this
+        /// terminal's "Selecionar Vendedor na Venda" (SelecionarVendedor); off, it does nothing, since
+        /// PreVenda's V (PermiteSelVendedor) is a pre-sale setting.
         /// </summary>
         private bool Registro_ExecutarAtalho(Key xTecla)
         {
-            if (xTecla == Key.V && Configuracoes.PermiteSelVendedor)
+            if (xTecla == Key.V && Configuracoes.SelecionarVendedor)
             {
                 ListarVendedores xVendedores = new ListarVendedores();
                 xVendedores.OnSelecionouVendedor += (xCodigo, xNome, xSeguirFluxo) => xPreVenda.Registro_SelecionarVendedor(xCodigo, xNome);
@@ -59,7 +61,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 xPreVenda.Registro_AbrirPainel(xGrade, xEvTecla => xGrade.Control_KeyDown(this, xEvTecla));
                 return true;
             }
-            return false;
+            return xTecla == Key.V;
         }
 
         #endregion
