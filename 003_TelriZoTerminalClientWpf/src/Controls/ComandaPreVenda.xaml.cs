@@ -259,6 +259,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 
 
             Registro_TratarFuncaoTeclado(_valor);
+            // The focused box would take the key as well.
+            e.Handled = _valor.Length > 0;
 
 
            

@@ -611,6 +611,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
                 if (xConteudo != TxtFiltro.Text)
                     GridCliente.Tag = null;
+                // Taken here, so the focused box does not type it a second time.
+                e.Handled = xConteudo != TxtFiltro.Text;
             }
 
             // An empty filter turns Enter back into "select or register" rather than "search".

@@ -799,6 +799,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 {
 
                     GridPedidos.Tag = null;
+                    // Taken here, so the focused box does not type it a second time.
+                    e.Handled = true;
 
 
                 }

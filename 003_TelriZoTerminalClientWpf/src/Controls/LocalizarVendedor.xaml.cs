@@ -445,13 +445,14 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 Digitou = true;
 
                 var sTextOld = TxtFiltro.Text;
-                // The key is applied to the filter text here because the text box does not take
-                // the key directly.
+                // The key is applied to the filter text here, and marked handled so the focused
+                // text box does not take it as well.
                 TxtFiltro.Text = Configuracoes.RetornaStringControle(TxtFiltro.Text, e);
 
                 // A changed filter drops the remembered first result.
                 if (sTextOld != TxtFiltro.Text)
                     GridVendedor.Tag = null;
+                e.Handled = sTextOld != TxtFiltro.Text;
             }
         }
     }
