@@ -54,7 +54,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
         public UserControl PainelAtual { get; private set; }
         private Action<KeyEventArgs> TeclaPainel { get; set; }
         /// <summary>
-        /// What was asked for before the order existed; run once the comanda opened it.
+        /// What was asked for before the order existed; run once the comanda opened it. In detail
+        /// mode also what follows the open ConfirmarProduto panel (a list's next items, the grid
+        /// they came from); run once it is done.
         /// </summary>
         private Action ProdutoPendente { get; set; }
         /// <summary>
@@ -200,6 +202,18 @@ namespace TelriZo.TerminalClient.Wpf.Main
             TeclaPainel = xAtivar ? ListarItens.KeyDownExecute : (Action<KeyEventArgs>)null;
         }
 
+        /// <summary>
+        /// A panel that adds product after product opens again after each one: at once, or in
+        /// detail mode once the ConfirmarProduto panel is done with it.
+        /// </summary>
+        public void Registro_VoltarPainel(UserControl xPainel, Action<KeyEventArgs> xTecla)
+        {
+            if (PainelAtual is ConfirmarProduto)
+                ProdutoPendente += () => Registro_VoltarPainel(xPainel, xTecla);
+            else if (PainelAtual == null)
+                Registro_AbrirPainel(xPainel, xTecla);
+        }
+
         private void BtnVoltar_Click(object sender, RoutedEventArgs e)
         {
             Login xLogin = new Login();
@@ -322,7 +336,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
         /// <summary>
         /// A product chosen anywhere (code, search, grid, history) goes through ConfirmarProduto:
-        /// the panel when TipoInsercaoItem is 1 (detailed), straight to the save otherwise.
+        /// the panel when TipoInsercaoItem is 1 (detailed), straight to the save otherwise and for
+        /// scale labels and # codes, which only the save reads.
         /// </summary>
         public void Registro_AdicionarProduto(int xIdProduto, string xCodigo, decimal xQtde)
         {
@@ -330,15 +345,12 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 return;
 
             decimal xQCom = QtdeDigitada > 0 ? QtdeDigitada : xQtde;
-            if (Configuracoes.TipoInsercaoItem == 1)
+            if (Configuracoes.TipoInsercaoItem == 1 && !xCodigo.Contains("#") && !Code.Helper.Util.CodigoBalanca(xCodigo))
             {
-                ConfirmarProduto xConfirmar = new ConfirmarProduto();
-                xConfirmar.IdPedido = IdPedido;
-                xConfirmar.onConfirmarTela += ConfirmarProduto_onConfirmarTela;
-                xConfirmar.onInserirPedido += Registro_InserirPedido;
-                xConfirmar.OnRecarregarItens += Registro_CarregarPedido;
-                Registro_AbrirPainel(xConfirmar, e => xConfirmar.Control_KeyDown(this, e));
-                xConfirmar.Registro_Preencher(xIdProduto, xCodigo, xQCom, ValorDigitado, Vendedor);
+                if (PainelAtual is ConfirmarProduto)
+                    ProdutoPendente += () => Registro_AdicionarProduto(xIdProduto, xCodigo, xQtde);
+                else
+                    Registro_AbrirConfirmar(xIdProduto, xCodigo, xQCom, ValorDigitado, Vendedor);
                 return;
             }
 
@@ -357,8 +369,24 @@ namespace TelriZo.TerminalClient.Wpf.Main
             ValidaStatusPDV();
         }
 
+        /// <summary>
+        /// The ConfirmarProduto panel (detail mode).
+        /// </summary>
+        private void Registro_AbrirConfirmar(int xIdProduto, string xCodigo, decimal xQtde, decimal xValor, string xVendedor)
+        {
+            ConfirmarProduto xConfirmar = new ConfirmarProduto();
+            xConfirmar.IdPedido = IdPedido;
+            xConfirmar.onConfirmarTela += ConfirmarProduto_onConfirmarTela;
+            xConfirmar.onInserirPedido += Registro_InserirPedido;
+            xConfirmar.OnRecarregarItens += Registro_CarregarPedido;
+            Registro_AbrirPainel(xConfirmar, e => xConfirmar.Control_KeyDown(this, e));
+            xConfirmar.Registro_Preencher(xIdProduto, xCodigo, xQtde, xValor, xVendedor);
+        }
+
         private void ConfirmarProduto_onConfirmarTela(bool xCancelou, string xCodigo, string xDescricao, string xUCom, decimal xQtde, decimal xVUnCom, int xIdItem)
         {
+            Action xProximo = ProdutoPendente;
+            ProdutoPendente = null;
             if (!xCancelou)
             {
                 if (xIdItem > 0)
@@ -366,6 +394,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 Registro_Limpar_Produto(true);
             }
             ValidaStatusPDV();
+            xProximo?.Invoke();
         }
 
         private void Registro_SalvarCliente(string xDoc, string xNome, string xLgr, string xNro, string xCpl, string xBairro, string xMun, int cMun,
@@ -575,8 +604,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     xGrade.OnSelecionou += (xIdProduto, xCodigo, xMeio, xFinalizar, xQuantidade) =>
                     {
                         Registro_AdicionarProduto(xIdProduto, xCodigo, xQuantidade);
-                        if (!xFinalizar && PainelAtual == null)
-                            Registro_AbrirPainel(xGrade, xGrade.KeyDownExecute);
+                        if (!xFinalizar)
+                            Registro_VoltarPainel(xGrade, xGrade.KeyDownExecute);
                     };
                     xGrade.onRegistro_SairTela += ValidaStatusPDV;
                     Registro_AbrirPainel(xGrade, xGrade.KeyDownExecute);
@@ -691,6 +720,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     return true;
 
                 case Key.D:
+                    if (Configuracoes.TipoInsercaoItem != 0)
+                        return false;
                     Controls.Terminal.Desconto xDesconto = new Controls.Terminal.Desconto();
                     xDesconto.Carregar((xValor, xPercentual) =>
                     {

@@ -54,8 +54,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 xGrade.onRegistro_AdicionarProduto += (xIdProduto, xCodigo, xQtde) =>
                 {
                     xPreVenda.Registro_AdicionarProduto(xIdProduto, xCodigo, xQtde);
-                    if (xPreVenda.PainelAtual == null)
-                        xPreVenda.Registro_AbrirPainel(xGrade, xEvTecla => xGrade.Control_KeyDown(this, xEvTecla));
+                    xPreVenda.Registro_VoltarPainel(xGrade, xEvTecla => xGrade.Control_KeyDown(this, xEvTecla));
                 };
                 xGrade.onRegistro_SairTela += xPreVenda.ValidaStatusPDV;
                 xPreVenda.Registro_AbrirPainel(xGrade, xEvTecla => xGrade.Control_KeyDown(this, xEvTecla));
