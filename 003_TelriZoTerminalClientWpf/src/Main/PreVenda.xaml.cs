@@ -199,7 +199,25 @@ namespace TelriZo.TerminalClient.Wpf.Main
         private void Registro_TeclasItens(bool xAtivar)
         {
             PainelAtual = xAtivar ? ListarItens : null;
-            TeclaPainel = xAtivar ? ListarItens.KeyDownExecute : (Action<KeyEventArgs>)null;
+            TeclaPainel = xAtivar ? Registro_TeclaItens : (Action<KeyEventArgs>)null;
+        }
+
+        /// <summary>
+        /// L again, on the focused item with none of the list's sub-panels open, changes its
+        /// quantity through ConfirmarProduto; every other key is the list's own.
+        /// </summary>
+        private void Registro_TeclaItens(KeyEventArgs e)
+        {
+            if (e.Key != Key.L || ListarItens.Tag != null || ListarItens.FocoGrid == null)
+            {
+                ListarItens.KeyDownExecute(e);
+                return;
+            }
+            int xIdItem = Converte.CInt(((Grid)ListarItens.FocoGrid.Content).Tag);
+            var xItem = new clPedidoService().Itens.LocalizarItensPedido(IdPedido).Item1?.Find(x => x.IdItem == xIdItem);
+            if (xItem != null)
+                Registro_AbrirConfirmar(xItem.IdProduto, xItem.CodProduto, xItem.QCom, xItem.VUnCom, xItem.CodVendedor ?? Vendedor, xIdItem);
+            e.Handled = true;
         }
 
         /// <summary>
@@ -370,9 +388,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
         }
 
         /// <summary>
-        /// The ConfirmarProduto panel (detail mode).
+        /// The ConfirmarProduto panel (detail mode, or L's change of the item xIdItem).
         /// </summary>
-        private void Registro_AbrirConfirmar(int xIdProduto, string xCodigo, decimal xQtde, decimal xValor, string xVendedor)
+        private void Registro_AbrirConfirmar(int xIdProduto, string xCodigo, decimal xQtde, decimal xValor, string xVendedor, int xIdItem = 0)
         {
             ConfirmarProduto xConfirmar = new ConfirmarProduto();
             xConfirmar.IdPedido = IdPedido;
@@ -380,7 +398,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             xConfirmar.onInserirPedido += Registro_InserirPedido;
             xConfirmar.OnRecarregarItens += Registro_CarregarPedido;
             Registro_AbrirPainel(xConfirmar, e => xConfirmar.Control_KeyDown(this, e));
-            xConfirmar.Registro_Preencher(xIdProduto, xCodigo, xQtde, xValor, xVendedor);
+            xConfirmar.Registro_Preencher(xIdProduto, xCodigo, xQtde, xValor, xVendedor, xIdItem);
         }
 
         private void ConfirmarProduto_onConfirmarTela(bool xCancelou, string xCodigo, string xDescricao, string xUCom, decimal xQtde, decimal xVUnCom, int xIdItem)
