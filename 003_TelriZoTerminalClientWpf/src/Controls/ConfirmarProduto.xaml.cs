@@ -553,6 +553,10 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                         }
                     }
 
+                    // No quantity given and none weighed: one unit.
+                    if (xQCom == 0)
+                        xQCom = 1;
+
                     //Verifica bloqueio de estoque
                     if (Code.Configuracoes.BloquearEstoque)
                     {

@@ -91,7 +91,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 GridConteudo.Children.Add(ModoGrade);
                 ModoGrade.Controle = GridConteudo;
                 ModoGrade.IdTabPreco = IdTabela;
-                ModoGrade.OnSelecionou += (xIdProduto, xCodigo) => Registro_AdicionarProduto(xIdProduto, xCodigo, 1);
+                ModoGrade.OnSelecionou += (xIdProduto, xCodigo) => Registro_AdicionarProduto(xIdProduto, xCodigo, 0);
                 ModoGrade.OnTrocarFoco += () => Registro_TeclasItens(true);
             }
 
@@ -355,7 +355,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
         /// <summary>
         /// A product chosen anywhere (code, search, grid, history) goes through ConfirmarProduto:
         /// the panel when TipoInsercaoItem is 1 (detailed), straight to the save otherwise and for
-        /// scale labels and # codes, which only the save reads.
+        /// scale labels and # codes, which only the save reads. A quantity of 0 (none given) has
+        /// the save weigh a weighed product, and take 1 of any other.
         /// </summary>
         public void Registro_AdicionarProduto(int xIdProduto, string xCodigo, decimal xQtde)
         {
@@ -575,7 +576,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 {
                     string xCodigo = Converte.CString(TxtCodigo.Tag);
                     if (xCodigo.Length > 0)
-                        Registro_AdicionarProduto(0, xCodigo, 1);
+                        Registro_AdicionarProduto(0, xCodigo, 0);
                     e.Handled = true;
                 }
                 else if (xTecla == Key.Escape)
