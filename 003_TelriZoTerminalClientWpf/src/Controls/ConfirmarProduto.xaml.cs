@@ -553,6 +553,10 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                         }
                     }
 
+                    // No quantity given and none weighed: one unit.
+                    if (xQCom == 0)
+                        xQCom = 1;
+
                     //Verifica bloqueio de estoque
                     if (Code.Configuracoes.BloquearEstoque)
                     {
@@ -1046,8 +1050,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls
            TxtCodigoProduto.Text,
            Converte.CDecimal(TxtVUnCom.Text.Replace("R$", "").Replace(" ", ""), 10),
            Converte.CDecimal(TxtQtde.Text, 10),
-           0, TxtVendedor.Text, onConfirmarTela, null,
-           null, TxtDescricao.Text.ToString(), false, "", out xRetNumero, out xRetTexto);
+           0, TxtVendedor.Text, onConfirmarTela, onInserirPedido,
+           OnRecarregarItens, TxtDescricao.Text.ToString(), false, "", out xRetNumero, out xRetTexto);
         }
 
         private void TxtQtde_TouchDown(object sender, TouchEventArgs e)

@@ -52,12 +52,12 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
             if (ImportarPedido)
             {
-                txtTitulo.Text = "Localize o Pedido";
+                txtTitulo.Text = "Importar Pedido";
 
             }
             else
             {
-                txtTitulo.Text = "Importar Pedido";
+                txtTitulo.Text = "Localize o Pedido";
             }
 
 
@@ -799,6 +799,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 {
 
                     GridPedidos.Tag = null;
+                    // Taken here, so the focused box does not type it a second time.
+                    e.Handled = true;
 
 
                 }

@@ -54,7 +54,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
         public UserControl PainelAtual { get; private set; }
         private Action<KeyEventArgs> TeclaPainel { get; set; }
         /// <summary>
-        /// What was asked for before the order existed; run once the comanda opened it.
+        /// What was asked for before the order existed; run once the comanda opened it. In detail
+        /// mode also what follows the open ConfirmarProduto panel (a list's next items, the grid
+        /// they came from); run once it is done.
         /// </summary>
         private Action ProdutoPendente { get; set; }
         /// <summary>
@@ -89,13 +91,11 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 GridConteudo.Children.Add(ModoGrade);
                 ModoGrade.Controle = GridConteudo;
                 ModoGrade.IdTabPreco = IdTabela;
-                ModoGrade.OnSelecionou += (xIdProduto, xCodigo) => Registro_AdicionarProduto(xIdProduto, xCodigo, 1);
+                ModoGrade.OnSelecionou += (xIdProduto, xCodigo) => Registro_AdicionarProduto(xIdProduto, xCodigo, 0);
                 ModoGrade.OnTrocarFoco += () => Registro_TeclasItens(true);
             }
 
             // The pieces that run in the background start with the screen.
-            principal.Detalhes1.AbrirBiometria += Registro_AbrirBiometria;
-
             if (Configuracoes.UtilizarDelivery)
             {
                 xPedidoDelivery = new PedidoDelivery();
@@ -113,7 +113,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 xPedidosEcommerce.OnFechou += ValidaStatusPDV;
                 xPedidosEcommerce.OnPedidoImportado += Registro_ImportarPedidoEcommerce;
                 xPedidosEcommerce.Registro_Carregar_Dados(!string.IsNullOrEmpty(IOTRecieverConfig.StringConnection));
-                xPedidosEcommerce.Registro_Inicar_Funcoes();
+                // A failed set-up leaves no chime and no detail events for the threads to use.
+                if (xPedidosEcommerce.IsEnableService)
+                    xPedidosEcommerce.Registro_Inicar_Funcoes();
             }
 
             // The board's and the delivery board's threads end with the screen (back to Login).
@@ -144,7 +146,11 @@ namespace TelriZo.TerminalClient.Wpf.Main
             if (IdPedido > 0)
                 ListarItens.Show(IdPedido, false);
             else
+            {
+                ListarItens.IdPedido = 0;
+                ListarItens.FocoGrid = null;
                 ListarItens.LimparGrid();
+            }
         }
 
         /// <summary>
@@ -193,7 +199,37 @@ namespace TelriZo.TerminalClient.Wpf.Main
         private void Registro_TeclasItens(bool xAtivar)
         {
             PainelAtual = xAtivar ? ListarItens : null;
-            TeclaPainel = xAtivar ? ListarItens.KeyDownExecute : (Action<KeyEventArgs>)null;
+            TeclaPainel = xAtivar ? Registro_TeclaItens : (Action<KeyEventArgs>)null;
+        }
+
+        /// <summary>
+        /// L again, on the focused item with none of the list's sub-panels open, changes its
+        /// quantity through ConfirmarProduto; every other key is the list's own.
+        /// </summary>
+        private void Registro_TeclaItens(KeyEventArgs e)
+        {
+            if (e.Key != Key.L || ListarItens.Tag != null || ListarItens.FocoGrid == null)
+            {
+                ListarItens.KeyDownExecute(e);
+                return;
+            }
+            int xIdItem = Converte.CInt(((Grid)ListarItens.FocoGrid.Content).Tag);
+            var xItem = new clPedidoService().Itens.LocalizarItensPedido(IdPedido).Item1?.Find(x => x.IdItem == xIdItem);
+            if (xItem != null)
+                Registro_AbrirConfirmar(xItem.IdProduto, xItem.CodProduto, xItem.QCom, xItem.VUnCom, xItem.CodVendedor ?? Vendedor, xIdItem);
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// A panel that adds product after product opens again after each one: at once, or in
+        /// detail mode once the ConfirmarProduto panel is done with it.
+        /// </summary>
+        public void Registro_VoltarPainel(UserControl xPainel, Action<KeyEventArgs> xTecla)
+        {
+            if (PainelAtual is ConfirmarProduto)
+                ProdutoPendente += () => Registro_VoltarPainel(xPainel, xTecla);
+            else if (PainelAtual == null)
+                Registro_AbrirPainel(xPainel, xTecla);
         }
 
         private void BtnVoltar_Click(object sender, RoutedEventArgs e)
@@ -239,14 +275,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
             try
             {
-                BasicHttpBinding xBind = new BasicHttpBinding();
-                xBind.SendTimeout = new TimeSpan(1, 0, 0);
-                xBind.ReceiveTimeout = new TimeSpan(1, 0, 0);
-                xBind.MaxReceivedMessageSize = int.MaxValue;
-                xBind.MaxBufferSize = int.MaxValue;
-                wsTerminalServer.TerminalClient xTerminal = new wsTerminalServer.TerminalClient(xBind, new EndpointAddress(Configuracoes.TerminalServer));
-
-                xIdPedido = xTerminal.PedidoSalvarV2(out string xMensagem, out int xStatus, Configuracoes.Usuario, string.Empty, xCobrarCouvert);
+                xIdPedido = Registro_Terminal().PedidoSalvarV2(out string xMensagem, out int xStatus, Configuracoes.Usuario, string.Empty, xCobrarCouvert);
                 if (xStatus != 0)
                 {
                     xIdPedido = 0;
@@ -262,11 +291,51 @@ namespace TelriZo.TerminalClient.Wpf.Main
             }
         }
 
+        private wsTerminalServer.TerminalClient Registro_Terminal()
+        {
+            BasicHttpBinding xBind = new BasicHttpBinding();
+            xBind.SendTimeout = new TimeSpan(1, 0, 0);
+            xBind.ReceiveTimeout = new TimeSpan(1, 0, 0);
+            xBind.MaxReceivedMessageSize = int.MaxValue;
+            xBind.MaxBufferSize = int.MaxValue;
+            return new wsTerminalServer.TerminalClient(xBind, new EndpointAddress(Configuracoes.TerminalServer));
+        }
+
+        /// <summary>
+        /// U: the chosen order is imported into the current one (created first when there is none)
+        /// by the server's PedidoImportar, for the seller of the next items; the current order is
+        /// then shown again.
+        /// </summary>
+        private void Registro_ImportarPedido(int xIdPedidoOrigem)
+        {
+            if (!Registro_IniciarPedido(() => Registro_ImportarPedido(xIdPedidoOrigem)))
+                return;
+
+            try
+            {
+                Registro_Terminal().PedidoImportar(out string xMensagem, out int xStatus, xIdPedidoOrigem, IdPedido, Vendedor);
+                if (xStatus != 0)
+                    Configuracoes.MostrarMensagem("Importar Pedido", xMensagem, Mensagem.TpMensagem.Erro);
+            }
+            catch (Exception ex)
+            {
+                Configuracoes.MostrarMensagem("Importar Pedido", "Não foi possível importar o Pedido.\n\nDetalhe: " + ex.Message, Mensagem.TpMensagem.Erro);
+            }
+            ValidaStatusPDV();
+        }
+
         /// <summary>
         /// Makes xIdPedido the current order and reads its comanda and customer.
         /// </summary>
         private void Registro_CarregarPedido(int xIdPedido)
         {
+            // Another order: the one left (if any) is what F9 loads back, and no item of it stays current.
+            if (xIdPedido != IdPedido)
+            {
+                if (IdPedido > 0)
+                    IdUltimoPedido = IdPedido;
+                IdItemAtual = 0;
+            }
             IdPedido = xIdPedido;
             ClienteDoc = ClienteNome = ClienteTelefone = string.Empty;
             if (xIdPedido > 0)
@@ -285,7 +354,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
         /// <summary>
         /// A product chosen anywhere (code, search, grid, history) goes through ConfirmarProduto:
-        /// the panel when TipoInsercaoItem is 1 (detailed), straight to the save otherwise.
+        /// the panel when TipoInsercaoItem is 1 (detailed), straight to the save otherwise and for
+        /// scale labels and # codes, which only the save reads. A quantity of 0 (none given) has
+        /// the save weigh a weighed product, and take 1 of any other.
         /// </summary>
         public void Registro_AdicionarProduto(int xIdProduto, string xCodigo, decimal xQtde)
         {
@@ -293,15 +364,12 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 return;
 
             decimal xQCom = QtdeDigitada > 0 ? QtdeDigitada : xQtde;
-            if (Configuracoes.TipoInsercaoItem == 1)
+            if (Configuracoes.TipoInsercaoItem == 1 && !xCodigo.Contains("#") && !Code.Helper.Util.CodigoBalanca(xCodigo))
             {
-                ConfirmarProduto xConfirmar = new ConfirmarProduto();
-                xConfirmar.IdPedido = IdPedido;
-                xConfirmar.onConfirmarTela += ConfirmarProduto_onConfirmarTela;
-                xConfirmar.onInserirPedido += Registro_InserirPedido;
-                xConfirmar.OnRecarregarItens += Registro_CarregarPedido;
-                Registro_AbrirPainel(xConfirmar, e => xConfirmar.Control_KeyDown(this, e));
-                xConfirmar.Registro_Preencher(xIdProduto, xCodigo, xQCom, ValorDigitado, Vendedor);
+                if (PainelAtual is ConfirmarProduto)
+                    ProdutoPendente += () => Registro_AdicionarProduto(xIdProduto, xCodigo, xQtde);
+                else
+                    Registro_AbrirConfirmar(xIdProduto, xCodigo, xQCom, ValorDigitado, Vendedor);
                 return;
             }
 
@@ -320,8 +388,24 @@ namespace TelriZo.TerminalClient.Wpf.Main
             ValidaStatusPDV();
         }
 
+        /// <summary>
+        /// The ConfirmarProduto panel (detail mode, or L's change of the item xIdItem).
+        /// </summary>
+        private void Registro_AbrirConfirmar(int xIdProduto, string xCodigo, decimal xQtde, decimal xValor, string xVendedor, int xIdItem = 0)
+        {
+            ConfirmarProduto xConfirmar = new ConfirmarProduto();
+            xConfirmar.IdPedido = IdPedido;
+            xConfirmar.onConfirmarTela += ConfirmarProduto_onConfirmarTela;
+            xConfirmar.onInserirPedido += Registro_InserirPedido;
+            xConfirmar.OnRecarregarItens += Registro_CarregarPedido;
+            Registro_AbrirPainel(xConfirmar, e => xConfirmar.Control_KeyDown(this, e));
+            xConfirmar.Registro_Preencher(xIdProduto, xCodigo, xQtde, xValor, xVendedor, xIdItem);
+        }
+
         private void ConfirmarProduto_onConfirmarTela(bool xCancelou, string xCodigo, string xDescricao, string xUCom, decimal xQtde, decimal xVUnCom, int xIdItem)
         {
+            Action xProximo = ProdutoPendente;
+            ProdutoPendente = null;
             if (!xCancelou)
             {
                 if (xIdItem > 0)
@@ -329,6 +413,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 Registro_Limpar_Produto(true);
             }
             ValidaStatusPDV();
+            xProximo?.Invoke();
         }
 
         private void Registro_SalvarCliente(string xDoc, string xNome, string xLgr, string xNro, string xCpl, string xBairro, string xMun, int cMun,
@@ -386,9 +471,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
         /// </summary>
         private void Registro_ImportarPedidoEcommerce(IPedidoZenlenex pedido)
         {
-            IdUltimoPedido = IdPedido;
-            IdPedido = 0;
             Registro_Limpar_Produto(true);
+            Registro_CarregarPedido(0);
             Registro_InserirPedido(Configuracoes.CobrarCouvertGarcon, out int xIdPedido);
             if (xIdPedido == 0)
                 return;
@@ -402,7 +486,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 if (xItem.Indisponivel || xItem.Desistencia)
                     continue;
                 string xCodigo = string.IsNullOrEmpty(xItem.CodigoBarra) ? Configuracoes.ECommerce.CodigoProdutoGenerico : xItem.CodigoBarra;
-                ConfirmarProduto.Registro_SalvarItem(IdTabela, 0, IdPedido, 0, xCodigo, xItem.Valor, xItem.Quantidade, 0, Vendedor, null, Registro_InserirPedido, null,
+                ConfirmarProduto.Registro_SalvarItem(IdTabela, 0, IdPedido, 0, xCodigo, xItem.Valor, xItem.Quantidade, 0, Vendedor, ConfirmarProduto_onConfirmarTela, Registro_InserirPedido, Registro_CarregarPedido,
                     xItem.Descricao, true, xItem.Observacao, out int xRetNumero, out string xRetTexto,
                     Configuracoes.ECommerce.DocumentoLoja, pedido.CodigoAplicacao, pedido.DadosIntegracao?.NomeIntegrador, pedido.CodigoReferecia);
             }
@@ -454,14 +538,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
             xInformacoes.Registro_LocalizarPedido(ClienteDoc, ClienteTelefone);
         }
 
-        private void Registro_AbrirBiometria()
-        {
-            Biometria xBiometria = new Biometria();
-            xBiometria.OnFecharBiometria += ValidaStatusPDV;
-            Registro_AbrirPainel(xBiometria, xBiometria.ManipulaTeclaForm);
-            xBiometria.IniciarBio();
-        }
-
         /// <summary>
         /// Asks a value for the next product (F4 quantity, P unit value).
         /// </summary>
@@ -500,7 +576,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 {
                     string xCodigo = Converte.CString(TxtCodigo.Tag);
                     if (xCodigo.Length > 0)
-                        Registro_AdicionarProduto(0, xCodigo, 1);
+                        Registro_AdicionarProduto(0, xCodigo, 0);
                     e.Handled = true;
                 }
                 else if (xTecla == Key.Escape)
@@ -547,12 +623,11 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     xGrade.OnSelecionou += (xIdProduto, xCodigo, xMeio, xFinalizar, xQuantidade) =>
                     {
                         Registro_AdicionarProduto(xIdProduto, xCodigo, xQuantidade);
-                        if (!xFinalizar && PainelAtual == null)
-                            Registro_AbrirPainel(xGrade, xGrade.KeyDownExecute);
+                        if (!xFinalizar)
+                            Registro_VoltarPainel(xGrade, xGrade.KeyDownExecute);
                     };
                     xGrade.onRegistro_SairTela += ValidaStatusPDV;
                     Registro_AbrirPainel(xGrade, xGrade.KeyDownExecute);
-                    xGrade.Registro_Localizar();
                     xGrade.Show();
                     return true;
 
@@ -598,10 +673,10 @@ namespace TelriZo.TerminalClient.Wpf.Main
                             Registro_SalvarCliente(xDoc, xNome, xLgr, xNro, xCpl, xBairro, xMun, cMun, xUf, xCep, xTelefone, xInfAdic, xReferencia, xIe);
                         else if (xCadastrar)
                         {
-                            ClienteDoc = xDoc;
-                            ClienteTelefone = xTelefone;
-                            if (Registro_IniciarPedido(() => Registro_AbrirInformacoesCliente()))
-                                Registro_AbrirInformacoesCliente();
+                            // Set as the form opens: loading the comanda's order before it clears them.
+                            Action xCadastro = () => { ClienteDoc = xDoc; ClienteTelefone = xTelefone; Registro_AbrirInformacoesCliente(); };
+                            if (Registro_IniciarPedido(xCadastro))
+                                xCadastro();
                         }
                     };
                     Registro_AbrirPainel(xLocalizarCliente, e => xLocalizarCliente.Control_KeyDown(this, e));
@@ -609,7 +684,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     return true;
 
                 case Key.F7:
-                    IdUltimoPedido = IdPedido;
                     Registro_Limpar_Produto(true);
                     Registro_CarregarPedido(0);
                     return true;
@@ -638,7 +712,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         return true;
                     HistoricoCliente xHistorico = new HistoricoCliente();
                     xHistorico.Carregar(() => { ValidaStatusPDV(); return true; });
-                    xHistorico.onRegistro_ItensAdicionados += (xIdProduto, xQtde) => Registro_AdicionarProduto(Converte.CInt(xIdProduto), string.Empty, xQtde);
+                    xHistorico.onRegistro_ItensAdicionados += (xCodigo, xQtde) => Registro_AdicionarProduto(0, xCodigo, xQtde);
                     Registro_AbrirPainel(xHistorico, e => xHistorico.Control_KeyDown(this, e));
                     xHistorico.Mostrar_Tela(ClienteNome, ClienteDoc, ClienteTelefone, IdPedido);
                     return true;
@@ -665,6 +739,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     return true;
 
                 case Key.D:
+                    if (Configuracoes.TipoInsercaoItem != 0)
+                        return false;
                     Controls.Terminal.Desconto xDesconto = new Controls.Terminal.Desconto();
                     xDesconto.Carregar((xValor, xPercentual) =>
                     {
@@ -723,13 +799,13 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 case Key.U:
                     LocalizarPedido xLocalizarPedido = new LocalizarPedido();
                     xLocalizarPedido.ImportarPedido = xTecla == Key.U;
+                    xLocalizarPedido.IdPedido = IdPedido;
                     xLocalizarPedido.onRegistro_PedidoLocalizado += (xIdPedido) =>
                     {
-                        if (xIdPedido > 0)
-                        {
-                            IdUltimoPedido = IdPedido;
+                        if (xIdPedido > 0 && xTecla == Key.U)
+                            Registro_ImportarPedido(xIdPedido);
+                        else if (xIdPedido > 0)
                             Registro_CarregarPedido(xIdPedido);
-                        }
                         else
                             ValidaStatusPDV();
                     };
