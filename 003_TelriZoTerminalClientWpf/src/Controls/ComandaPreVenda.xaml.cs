@@ -250,6 +250,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             else if(e.Key == Key.Back)
             {
                   this.TxtComanda.Text = Configuracoes.RetornaStringControle(this.TxtComanda.Text, e, false, false);
+                  e.Handled = true;
                  return;
             }
 
