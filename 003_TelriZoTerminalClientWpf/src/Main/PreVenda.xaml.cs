@@ -7,7 +7,6 @@ using TelriZo.TerminalClient.Wpf.Controls;
 using TelriZo.TerminalClient.Wpf.Controls.Ecommerce;
 using TelriZo.TerminalClient.Wpf.Imp;
 using System;
-using System.ServiceModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -275,7 +274,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
             try
             {
-                xIdPedido = Registro_Terminal().PedidoSalvarV2(out string xMensagem, out int xStatus, Configuracoes.Usuario, string.Empty, xCobrarCouvert);
+                xIdPedido = ServiceHelper.GetTerminalClient().PedidoSalvarV2(out string xMensagem, out int xStatus, Configuracoes.Usuario, string.Empty, xCobrarCouvert);
                 if (xStatus != 0)
                 {
                     xIdPedido = 0;
@@ -291,16 +290,6 @@ namespace TelriZo.TerminalClient.Wpf.Main
             }
         }
 
-        private wsTerminalServer.TerminalClient Registro_Terminal()
-        {
-            BasicHttpBinding xBind = new BasicHttpBinding();
-            xBind.SendTimeout = new TimeSpan(1, 0, 0);
-            xBind.ReceiveTimeout = new TimeSpan(1, 0, 0);
-            xBind.MaxReceivedMessageSize = int.MaxValue;
-            xBind.MaxBufferSize = int.MaxValue;
-            return new wsTerminalServer.TerminalClient(xBind, new EndpointAddress(Configuracoes.TerminalServer));
-        }
-
         /// <summary>
         /// U: the chosen order is imported into the current one (created first when there is none)
         /// by the server's PedidoImportar, for the seller of the next items; the current order is
@@ -313,7 +302,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
             try
             {
-                Registro_Terminal().PedidoImportar(out string xMensagem, out int xStatus, xIdPedidoOrigem, IdPedido, Vendedor);
+                ServiceHelper.GetTerminalClient().PedidoImportar(out string xMensagem, out int xStatus, xIdPedidoOrigem, IdPedido, Vendedor);
                 if (xStatus != 0)
                     Configuracoes.MostrarMensagem("Importar Pedido", xMensagem, Mensagem.TpMensagem.Erro);
             }

@@ -13,7 +13,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
 
         protected internal ServiceHelper()
         {
-            this._terminalClient = this.GetTerminalClient();
+            this._terminalClient = GetTerminalClient();
         }
 
         protected internal ServiceHelper(TimeSpan span)
@@ -28,7 +28,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         /// <summary>
         /// Defaults to a one-hour send and receive timeout.
         /// </summary>
-        private TelriZo.TerminalClient.Wpf.wsTerminalServer.TerminalClient GetTerminalClient()
+        internal static TelriZo.TerminalClient.Wpf.wsTerminalServer.TerminalClient GetTerminalClient()
         {
             BasicHttpBinding binding = new BasicHttpBinding();
             binding.SendTimeout = new TimeSpan(1, 0, 0);
