@@ -79,7 +79,7 @@ namespace SeltaTix.Shared.Util
 
 			timeZone = "E. South America Standard Time";
 
-			value = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZoneInfo.FindSystemTimeZoneById(timeZone));
+			value = TimeZoneInfo.ConvertTime(value, TimeZoneInfo.FindSystemTimeZoneById(timeZone));
 			return value;
 		}
 
@@ -185,7 +185,7 @@ namespace SeltaTix.Shared.Util
 			}
 			protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
 			{
-				return base.CreateProperties(InterfaceType, memberSerialization);
+				return base.CreateProperties(InterfaceType.IsAssignableFrom(type) ? InterfaceType : type, memberSerialization);
 			}
 		}
 
@@ -334,25 +334,25 @@ namespace SeltaTix.Shared.Util
 		/// <summary> Coverte o objeto em decimal</summary>
 		public static decimal ToDecimal(this XElement xValor)
 		{
-			return CDecimal(xValor?.Value.Replace(",", "").Replace(".", ","), 2);
+			return CDecimal(xValor?.Value.Replace(",", "").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), 2);
 		}
 
 		/// <summary> Coverte o objeto em decimal com casas decimais definida</summary>
 		public static decimal ToDecimal(this XElement xValor, int xCasas)
 		{
-			return CDecimal(xValor?.Value.Replace(",", "").Replace(".", ","), xCasas);
+			return CDecimal(xValor?.Value.Replace(",", "").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), xCasas);
 		}
 
 		/// <summary> Coverte o objeto em decimal</summary>
 		public static decimal ToDecimal(this XAttribute xValor)
 		{
-			return CDecimal(xValor?.Value.Replace(",", "").Replace(".", ","), 2);
+			return CDecimal(xValor?.Value.Replace(",", "").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), 2);
 		}
 
 		/// <summary> Coverte o objeto em decimal com casas definidas</summary>
 		public static decimal ToDecimal(this XAttribute xValor, int xCasas)
 		{
-			return CDecimal(xValor?.Value.Replace(",", "").Replace(".", ","), xCasas);
+			return CDecimal(xValor?.Value.Replace(",", "").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), xCasas);
 		}
 
 		/// <summary> Coverte o objeto em um valor boleano</summary>

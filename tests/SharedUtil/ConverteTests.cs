@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security.Claims;
+using System.Xml.Linq;
 using SeltaTix.Shared.Util;
 
 namespace Tests.SharedUtil
@@ -35,6 +37,21 @@ namespace Tests.SharedUtil
             Assert.Equal(0m, ((object)"abc").ToDecimal());
         }
 
+        [Theory]
+        [InlineData("")]
+        [InlineData("pt-BR")]
+        public void ToDecimal_XmlComPontoDecimal_EmQualquerCultura(string cultura)
+        {
+            var xCultura = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo(cultura);
+            try
+            {
+                Assert.Equal(10.5m, new XElement("vProd", "10.50").ToDecimal());
+                Assert.Equal(2.35m, new XAttribute("qCom", "2.345").ToDecimal(2));
+            }
+            finally { CultureInfo.CurrentCulture = xCultura; }
+        }
+
         [Fact]
         public void ToBoolean_SoAceitaTextoBooleano()
         {
@@ -49,6 +66,12 @@ namespace Tests.SharedUtil
             Assert.Equal(new DateTime(2024, 3, 5), ((object)"2024-03-05").ToDate());
             Assert.Equal(DateTime.MinValue, ((object)"").ToDate());
             Assert.Equal(DateTime.MinValue, ((object)"05/xx").ToDate());
+        }
+
+        [Fact]
+        public void ToDateTimeUTCBR_ConverteADataInformada()
+        {
+            Assert.Equal(new DateTime(2024, 5, 10, 12, 0, 0), new DateTime(2024, 5, 10, 15, 0, 0, DateTimeKind.Utc).ToDateTimeUTCBR());
         }
 
         [Fact]

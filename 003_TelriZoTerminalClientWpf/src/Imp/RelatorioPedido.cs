@@ -3,6 +3,7 @@ using TelriZo.TerminalClient.Wpf.Code;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -139,10 +140,10 @@ namespace TelriZo.TerminalClient.Wpf.Imp
                 var xRowData = xTbVendaGeral.Select().FirstOrDefault();
 
                 xRowDadosPedido["NroComanda"] = xRowData.Field<string>("nrocomanda");
-                // The XML uses "." as the decimal separator. It is replaced with "," before
-                // ToDecimal, e.g. "10.50" becomes "10,50".
-                xRowDadosPedido["PercGarcom"] = xRowData.Field<string>("pgarcon").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
-                xRowDadosPedido["VCouvert"] = xRowData.Field<string>("couvert").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
+                // The XML uses "." as the decimal separator. It is replaced with the culture's separator before
+                // ToDecimal, e.g. "10.50" becomes "10,50" on a pt-BR machine.
+                xRowDadosPedido["PercGarcom"] = xRowData.Field<string>("pgarcon").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
+                xRowDadosPedido["VCouvert"] = xRowData.Field<string>("couvert").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
             }
 
             // Sum of all pag entries, e.g. 30.00 and 20.50 give 50.50. It stays 0 when there is no
@@ -154,7 +155,7 @@ namespace TelriZo.TerminalClient.Wpf.Imp
             {
                 foreach (DataRow xRowData in xTbPrePgtos.Select())
                 {
-                    xPrePgto = xPrePgto + xRowData.Field<string>("vPag").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
+                    xPrePgto = xPrePgto + xRowData.Field<string>("vPag").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
                 }
             }
             xRowDadosPedido["Ped_ValorPrePagamento"] = xPrePgto;
@@ -176,7 +177,7 @@ namespace TelriZo.TerminalClient.Wpf.Imp
 
                     xDr["Pag_id"] = xRowData.Field<string>("idPag").ToInt();
                     xDr["Pag_desc"] = xRowData.Field<string>("desc");
-                    xDr["Pag_valor"] = xRowData.Field<string>("vPag").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
+                    xDr["Pag_valor"] = xRowData.Field<string>("vPag").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
 
                     dsPagamentos.Tables["PrePagamento"].Rows.Add(xDr);
                 }
@@ -200,8 +201,8 @@ namespace TelriZo.TerminalClient.Wpf.Imp
                 // Every row with that code is then removed, so the fee is never listed as an item.
                 if (xRowValorFrete != null)
                 {
-                    xValorFrete = xRowValorFrete.Field<string>("vprod").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde)
-                                - xRowValorFrete.Field<string>("vdesc").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
+                    xValorFrete = xRowValorFrete.Field<string>("vprod").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde)
+                                - xRowValorFrete.Field<string>("vdesc").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
 
                     // Select returns an array, so removing rows inside this loop does not disturb
                     // the iteration.
@@ -219,15 +220,15 @@ namespace TelriZo.TerminalClient.Wpf.Imp
                     xDr["Prod_vendedor"] = xRowData.Field<string>("xvendedor");
                     xDr["Prod_codProd"] = xRowData.Field<string>("codprod");
                     xDr["Prod_descProd"] = xRowData.Field<string>("descprod");
-                    xDr["Prod_qCom"] = xRowData.Field<string>("qcom").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
+                    xDr["Prod_qCom"] = xRowData.Field<string>("qcom").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
 
-                    xDr["Prod_vOrig"] = xRowData.Field<string>("vorig").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
-                    xDr["Prod_vUnCom"] = xRowData.Field<string>("vuncom").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
-                    xDr["Prod_vProd"] = xRowData.Field<string>("vprod").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
+                    xDr["Prod_vOrig"] = xRowData.Field<string>("vorig").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
+                    xDr["Prod_vUnCom"] = xRowData.Field<string>("vuncom").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
+                    xDr["Prod_vProd"] = xRowData.Field<string>("vprod").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
 
 
                     xDr["Prod_vFrete"] = xRowData.Field<string>("vfrete").ToInt(); ;
-                    xDr["Prod_vDesc"] = xRowData.Field<string>("vdesc").Replace(".", ",").ToDecimal(Configuracoes.CasasQtde);
+                    xDr["Prod_vDesc"] = xRowData.Field<string>("vdesc").Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator).ToDecimal(Configuracoes.CasasQtde);
                     xDr["Prod_vSeg"] = xRowData.Field<string>("vseg").ToInt(); ;
                     xDr["Prod_vOutro"] = xRowData.Field<string>("voutro").ToInt(); ;
                     xDr["Prod_infAdic"] = xRowData.Field<string>("infadic");

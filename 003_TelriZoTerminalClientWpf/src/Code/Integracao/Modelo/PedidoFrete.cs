@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using Zenlenex_Framework.Util;
@@ -65,9 +66,9 @@ namespace TelriZo.TerminalClient.Wpf.Code.Integracao.Modelo
                             pedidoFrete.PedIdEntrega = Converte.ToInt(dr["ped_idEntrega"]);
                             pedidoFrete.Endereco = dr["ped_endereco"].ToString();
                             pedidoFrete.IdPedido = Converte.ToInt(dr["ped_idPedido"]);
-                            // Dots become commas before conversion, so "12.50" reaches
-                            // Converte.ToDecimal as "12,50".
-                            pedidoFrete.ValorPedido = Converte.ToDecimal(dr["ped_valorPedido"].ToString().Replace(".", ","));
+                            // Dots become the culture's decimal separator before conversion, so "12.50" reaches
+                            // Converte.ToDecimal as "12,50" on a pt-BR machine.
+                            pedidoFrete.ValorPedido = Converte.ToDecimal(dr["ped_valorPedido"].ToString().Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator));
 
                             pedidoFrete.Sys_dInsert = Converte.ToDate(dr["sys_dInsert"]);
                             // The integer is cast straight to StatusPedido. A value with no
