@@ -122,7 +122,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Controllers
                     {
                         // The sound starts three seconds after the call.
                         await Task.Delay(3000);
-                        player.Play();
+                        player.PlaySync();
                         player.Stop();
                     }
                 });
