@@ -68,9 +68,9 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                 // Uses the full unit price. Example: 0.350 × 42.90 = 15.015.
                 ValorTotalProduto = xQcom * dadosProduto.ValorUnitario;
 
-                // Every path returns (false, ""), so callers get the product data only through the
-                // static fields.
-                return (false, "");
+                // Success returns (true, ""); callers get the product data through the static
+                // fields.
+                return (true, "");
             }
             catch (Exception ex)
             {
