@@ -351,7 +351,8 @@ namespace TelriZo.TerminalClient.Wpf.Code.Integracao
                 LogEcommerce($"     Status da loja não encontrada, ou loja se encontra fechada.");
                 LogEcommerce($"         Iniciando a loja e verificando os Pedidos em aberto.");
                 Configuracoes.MostrarCarregando("E-commerce", "Iniciando a loja e verificando os Pedidos em aberto.");
-                IntegracaoEcommerce.LojaService.Registro_AbrirLoja(LojaServico.Id.Value);
+                if (LojaServico != null)
+                    IntegracaoEcommerce.LojaService.Registro_AbrirLoja(LojaServico.Id.Value);
                 EcommerceThreadsSession.Registro_Func_Thread_Loja();
             }
             else
@@ -392,7 +393,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Integracao
                 LogEcommerce($"     Configurações obtidas.");
             }
 
-            if (isEnableIot)
+            if (isEnableIot && LojaServico != null)
             {
                 LogEcommerce($"     IOT ativo");
                 // The terminal is linked only when its Id is not already among the store's linked
