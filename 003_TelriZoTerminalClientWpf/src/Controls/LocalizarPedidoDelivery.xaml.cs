@@ -66,7 +66,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 ListFrete = DeliveryInterno.Registro_buscarPedidos().Item1;                
                 if (Configuracoes.ZappLivery.UtilizaZappLivery)
                 {
-                    ListFrete.AddRange(FreteHelper.ZappLivery.Registro_buscarPedidos().Item1);
+                    ListFrete.AddRange(FreteHelper.ZappLivery.Registro_buscarPedidos().Item1 ?? new List<PedidoFrete>());
                 }
 
                 PedidoFrete pedido = ListFrete.Where(x => x.IdPedido == TxtNroPedido.Text.ToInt()).FirstOrDefault();

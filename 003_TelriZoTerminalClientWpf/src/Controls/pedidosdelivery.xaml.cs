@@ -272,7 +272,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
 
                 ListFrete = FreteHelper.DeliveryInterno.Registro_buscarPedidos().Item1;
-                if (Configuracoes.ZappLivery.UtilizaZappLivery) ListFrete.AddRange(FreteHelper.ZappLivery.Registro_buscarPedidos().Item1);
+                if (Configuracoes.ZappLivery.UtilizaZappLivery) ListFrete.AddRange(FreteHelper.ZappLivery.Registro_buscarPedidos().Item1 ?? new List<PedidoFrete>());
 
                 // An OpSelected outside 0 to 5 leaves the list unfiltered.
                 switch (OpSelected)

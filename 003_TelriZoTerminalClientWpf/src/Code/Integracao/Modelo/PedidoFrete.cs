@@ -36,8 +36,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Integracao.Modelo
 
         /// <summary>
         /// Takes compressed XML holding a DataSet and reads only the PedidodadosEntrega table. Null
-        /// input or a missing table gives an empty list. Any exception is swallowed, and the rows
-        /// parsed before it stay in the returned list.
+        /// input or a missing table gives an empty list. Any exception is passed on to the caller.
         /// </summary>
         public static List<PedidoFrete> ReturnToPedidoEntrega(byte[] xRet)
         {
@@ -83,7 +82,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Integracao.Modelo
             }
             catch (Exception ex )
             {
-
+                throw;
             }
 
             return pedidoFretes;
