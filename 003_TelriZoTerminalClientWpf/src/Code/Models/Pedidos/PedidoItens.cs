@@ -10,8 +10,8 @@ namespace TelriZo.TerminalClient.Wpf.Code.Models.Pedidos
     public class PedidoItens
     {
         /// <summary>
-        /// There is no null check. A null row throws inside the try, the exception is swallowed,
-        /// and every property stays at its default.
+        /// There is no null check. A null row throws inside the try, and the exception is rethrown
+        /// to the caller.
         /// </summary>
         public PedidoItens(DataRow dataRow)
         {
@@ -46,6 +46,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Models.Pedidos
             }
             catch
             {
+                throw;
                
 
             }
