@@ -292,7 +292,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 TxtValorPromocao.Text = Configuracoes.RetornaValor(vPromocao.VPromocao);
 
                 TxtDInicial.Text = vPromocao.DInicio.Value.ToString("dd/MM/yyyy");
-                TxtDFinal.Text = vPromocao.DFinal.Value.ToString("dd/MM/yyyy");
+                TxtDFinal.Text = vPromocao.DFinal?.ToString("dd/MM/yyyy") ?? "-";
                 TxtValorMinimo.Text = Configuracoes.RetornaValor(vPromocao.VMinimo.Value);
                 TxtQuantidade.Text = vPromocao.QPromocao.ToString("F" + Configuracoes.CasasQtde.ToString());
 

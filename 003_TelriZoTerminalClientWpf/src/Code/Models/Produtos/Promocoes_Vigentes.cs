@@ -85,10 +85,10 @@ namespace TelriZo.TerminalClient.Wpf.Code.Models.Produtos
 
         public DateTime? DFinal
         {
-            get { return Converte.CDate(dfinal); }
+            get { return Converte.CDateNullable(dfinal); }
             set
             {
-                dfinal = Converte.CDate(value);
+                dfinal = Converte.CDateNullable(value);
             }
         }
 
