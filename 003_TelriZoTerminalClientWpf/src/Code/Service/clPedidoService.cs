@@ -347,6 +347,8 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                             item.IdPedido, item.CodVendedor, item.CodProduto, item.UCom, item.VOrig,
                             item.VUnCom, item.QCom, item.InfAdic, item.DescProduto, null, null, item.DescSetor, item.Localizacao,
                             Configuracoes.VariavelSalaoSetor);
+
+                        if (retNumero != 0) return (false, retTexto);
                     }
 
                     return (true, "Produtos Salvos com sucesso");
