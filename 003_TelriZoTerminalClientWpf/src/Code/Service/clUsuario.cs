@@ -119,7 +119,12 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     Vendedores.Add(new UsuarioTerminal(dtrLinha));
                 }
 
+                if (codigo > 0)
+                    Vendedores = Vendedores.Where(s => s.IdUsuario.ToString() == codigo.ToString()).ToList();
+
                 var Vendedor = Vendedores.OrderBy(s => s.Nome).FirstOrDefault();
+
+                if (Vendedor == null) return null;
 
                 if (Vendedor.PermAbrirTerminal == false)
                 {
