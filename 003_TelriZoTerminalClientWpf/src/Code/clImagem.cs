@@ -54,7 +54,7 @@ namespace TelriZo.TerminalClient.Wpf.Code
 
         public static BitmapSource MontaImagem(BitmapSource ImgSource, int xRed, int xGreen, int xBlue)
         {
-            BmsEngine.Init(ImgSource);
+            BmsEngine.Init(new FormatConvertedBitmap(ImgSource, System.Windows.Media.PixelFormats.Bgra32, null, 0));
 
             var ImagemColorida = BmsEngine.GetRgbData();
 
