@@ -626,6 +626,10 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             {
                 OnAcaoSelecionada?.Invoke("Q");
             }
+            else if (xEvTecla.Key == Key.U)
+            {
+                OnAcaoSelecionada?.Invoke("U");
+            }
 
             // Every key that reaches here is marked handled, including keys with no branch above
             // such as F11. None of them passes on to other handlers.
