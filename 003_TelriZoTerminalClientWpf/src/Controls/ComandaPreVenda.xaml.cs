@@ -54,7 +54,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
             try
             {
-                if (TxtComanda.Text.Length == 0)
+                if (TxtComanda.Text.Length == 0 || TxtComanda.Text == "Informe a Comanda")
                 {
                     Configuracoes.OcultarCarregando();
                     Configuracoes.MostrarMensagem("Confrimar Comanda", "Informe a Comanda para Prosseguir", TpMensagem.Pergunta, new string[] { "OK" }, "OK", Window.GetWindow(this), true, true);
@@ -94,7 +94,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 // _status 1 means the server reported an error, with the text in _msg.
                 if (_status == 1)
                 {
+                    Configuracoes.OcultarCarregando();
                     Configuracoes.MostrarMensagem("Confirmar Comanda", _msg, TpMensagem.Erro, new string[] { "OK" }, "OK", Window.GetWindow(this), true, true);
+                    return;
                 }
                 //Se não possui nenhum pedido com essa comanda cria-se um novo
                 if (_dtPedidos == null || _dtPedidos.Rows.Count == 0)
