@@ -171,19 +171,19 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             try
             {
                 decimal xDesc = decimal.Round(Converte.ToDecimal(TxtDescAcresc.Text.Replace("%", "")), decimals: Code.Configuracoes.CasasQtde);
-                decimal xVOrig = decimal.Round(Converte.ToDecimal(TxtVOriginal.Text.Replace("R$ ", "")), decimals: Code.Configuracoes.CasasQtde);
-                decimal xVUnCom = decimal.Round(Converte.ToDecimal(TxtVUnCom.Text.Replace("R$ ", "")), decimals: Code.Configuracoes.CasasQtde);
+                decimal xVOrig = decimal.Round(Converte.ToDecimal(TxtVOriginal.Text.Replace("R$ ", "")), decimals: Code.Configuracoes.CasasValor);
+                decimal xVUnCom = decimal.Round(Converte.ToDecimal(TxtVUnCom.Text.Replace("R$ ", "")), decimals: Code.Configuracoes.CasasValor);
 
                 decimal xQtde = decimal.Round(Converte.ToDecimal(TxtQtde.Text), decimals: Code.Configuracoes.CasasQtde);
-                decimal xVProd = decimal.Round(Converte.ToDecimal(TxtVProd.Text.Replace("R$ ", "")), decimals: Code.Configuracoes.CasasQtde);
-                decimal xVCompra = decimal.Round(Converte.ToDecimal(TxtVCompra.Text.Replace("R$ ", "")), decimals: Code.Configuracoes.CasasQtde);
+                decimal xVProd = decimal.Round(Converte.ToDecimal(TxtVProd.Text.Replace("R$ ", "")), decimals: Code.Configuracoes.CasasValor);
+                decimal xVCompra = decimal.Round(Converte.ToDecimal(TxtVCompra.Text.Replace("R$ ", "")), decimals: Code.Configuracoes.CasasValor);
                 decimal xMargem = decimal.Round(Converte.ToDecimal(TxtMargem.Text.Replace("%", "")), decimals: Code.Configuracoes.CasasQtde);
 
                 if (xQtde <= 0) xQtde = 1;
 
                 if (this.Tag == (object)TxtVProd)
                 {
-                    xVUnCom = decimal.Round((xVProd / xQtde), decimals: Code.Configuracoes.CasasQtde);
+                    xVUnCom = decimal.Round((xVProd / xQtde), decimals: Code.Configuracoes.CasasValor);
                     if (xVOrig > 0)
                         xDesc = xVUnCom * 100 / xVOrig - 100;
                     if (xVCompra > 0)
@@ -192,7 +192,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
                 if (this.Tag == (object)TxtMargem)
                 {
-                    xVUnCom = decimal.Round(xVCompra + ((xVCompra * xMargem) / 100), decimals: Code.Configuracoes.CasasQtde);
+                    xVUnCom = decimal.Round(xVCompra + ((xVCompra * xMargem) / 100), decimals: Code.Configuracoes.CasasValor);
                     if (xVOrig > 0)
                         xDesc = xVUnCom * 100 / xVOrig - 100;
                 }
@@ -262,7 +262,11 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 var xDados = new clProdutoService().BucarProdutoCodigo(xIdProduto, xCodigoProduto, PreVenda.IdTabela, out xMensagemRetorno, out xRetNumero);
 
                 if (xRetNumero == 1)
+                {
+                    Code.Configuracoes.OcultarCarregando();
+                    Code.Configuracoes.MostrarMensagem("Localizar Produto", xMensagemRetorno, Mensagem.TpMensagem.Alerta, new string[] { "OK" }, "OK", Window.GetWindow(this));
                     return;
+                }
 
                 TxtCodigoProduto.Text = xDados.CodigoProduto;
 
@@ -371,7 +375,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                         break;
 
                     //Verifica se o pedido já foi criado
-                    if (xIdPedido == 0)
+                    if (xIdPedido == 0 && xInserirPedido != null)
                         xInserirPedido(Code.Configuracoes.CobrarCouvertGarcon, out xIdPedido);
 
 
@@ -385,7 +389,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                         if (xTelaConfirmada != null)
                         {
                             Code.Configuracoes.OcultarCarregando();
-                            xRecarregarPedido(xIdPedido);
+                            xRecarregarPedido?.Invoke(xIdPedido);
                             xTelaConfirmada(false);
                             return xIdItem;
                         }
@@ -951,7 +955,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                         var xAux = xText.ToString();
                         if (xText.Length > Code.Configuracoes.CasasValor)
                         {
-                            if (Code.Configuracoes.CasasQtde > 0)
+                            if (Code.Configuracoes.CasasValor > 0)
                                 xAux = xAux.Substring(0, (xAux.Length - Code.Configuracoes.CasasValor)) + "," + xAux.Substring(xAux.Length - Code.Configuracoes.CasasValor);
                             else
                                 xAux = xAux.Substring(0, (xAux.Length - Code.Configuracoes.CasasValor));
@@ -1213,9 +1217,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
             TxtMetragemTotal.Text = Converte.ToDecimal(MetragemTotal, Decimal).ToString();
 
-            decimal xVOriginal = Converte.ToDecimal(txtValorMetragem.Tag, Decimal);
+            decimal xVOriginal = Converte.ToDecimal(txtValorMetragem.Tag, Configuracoes.CasasValor);
 
-            TxtVTotalMetragem.Text = Converte.ToDecimal(xVOriginal * MetragemTotal, Decimal).ToString();
+            TxtVTotalMetragem.Text = Converte.ToDecimal(xVOriginal * MetragemTotal, Configuracoes.CasasValor).ToString();
         }
 
         private void BtnCancelarCalMetragem_Click(object sender, RoutedEventArgs e)
