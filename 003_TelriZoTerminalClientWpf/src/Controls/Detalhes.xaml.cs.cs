@@ -97,6 +97,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 if (xExibirTeclado == null) { BtnTeclado.Visibility = Visibility.Collapsed; }
                 else if (xExibirTeclado.Value && Configuracoes.TecladoVirtual)
                 {
+                    BtnTeclado.Visibility = Visibility.Visible;
                     BtnTeclado.Opacity = 1;
                 }
             }
@@ -243,7 +244,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 try
                 {
                     int i = 0;
-                    while (ThVerificarServer != null)
+                    while (ThVerificarServer == Thread.CurrentThread)
                     {
                         //Verifica se está na rede para exibir isso na tela.                    
                         ComunicacaoServidor = Configuracoes.ValidarAtivacao(inicial);
@@ -273,11 +274,11 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
                         // With ii running 0 to 10, each pass sleeps 11 × 100 ms, about 1.1 s.
                         // Checking the static field between sleeps lets the loop stop within about
-                        // 100 ms once it is set to null.
-                        for (int ii = 0; ThVerificarServer != null && ii <= 10; ii++)
+                        // 100 ms once it no longer holds this thread.
+                        for (int ii = 0; ThVerificarServer == Thread.CurrentThread && ii <= 10; ii++)
                         {
                             Thread.Sleep(100);
-                            if (ThVerificarServer == null) { return; }
+                            if (ThVerificarServer != Thread.CurrentThread) { return; }
                         }
                         i++;
                     }
@@ -289,6 +290,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                     ComunicacaoServidor = false;
                 }
             });
+            ThVerificarServer.IsBackground = true;
             ThVerificarServer.Start();
         }
 
@@ -316,7 +318,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
         private void Registro_AlterarPropriedades(SizeChangedEventArgs e)
         {
-            if (!CarregandoTela)
+            if (!CarregandoTela && Janela.WindowState != WindowState.Minimized)
             {
                 Configuracoes.WidthTela = Janela.Width;
                 Configuracoes.HeightTela = Janela.Height;
