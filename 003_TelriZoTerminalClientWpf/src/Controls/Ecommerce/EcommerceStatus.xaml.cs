@@ -95,6 +95,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                     {
                         // Rebuilt on every call, so buttons from the previous Show do not remain.
                         GridPrdutos.Children.Clear();
+                        GridPrdutos.RowDefinitions.Clear();
                     }
 
                     foreach (var eCommerce in _status.ecommerceConfiguracaos)
@@ -124,6 +125,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                     if (GridPrdutos != null)
                     {
                         GridPrdutos.Children.Clear();
+                        GridPrdutos.RowDefinitions.Clear();
                     }
 
                     var cor = Registro_RetornaCor(ativo);
@@ -162,9 +164,10 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (GridPrdutos != null)
                 {
                     GridPrdutos.Children.Clear();
+                    GridPrdutos.RowDefinitions.Clear();
                 }
 
-                var cor = Registro_RetornaCor(ativo);
+                var cor = Registro_RetornaCor(false);
 
                 statusServico.Background = cor;
                 txtServicoRetorno.Text = "Estamos com um problema para se conectar ao serviço, verifique a conexão de rede.";
