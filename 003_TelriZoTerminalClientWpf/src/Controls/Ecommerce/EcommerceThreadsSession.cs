@@ -104,7 +104,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                                 catch (Exception e)
                                 {
                                     tentativasNoEnvio++;
-                                    EcommerceConfiguracao.LogEcommerce(e, $"2 Registro_Func_Thread_Loja(Registro_AbrirLoja | ECommerce.LojaServico.id: {TelriZo.TerminalClient.Wpf.Code.Configuracoes.ECommerce.LojaServico.Id.Value})");
+                                    EcommerceConfiguracao.LogEcommerce(e, $"2 Registro_Func_Thread_Loja(Registro_AbrirLoja | ECommerce.LojaServico.id: {TelriZo.TerminalClient.Wpf.Code.Configuracoes.ECommerce.LojaServico?.Id})");
                                     Thread.Sleep((int)TimeSpan.FromSeconds(20).TotalMilliseconds);
 
                                     // Six failures 20 s apart, about two minutes, trigger a new
@@ -133,6 +133,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
                     if (!ThreadParalisada)
                     {
+                        if (ThreadAgendamentoLoja == Thread.CurrentThread)
+                            ThreadAgendamentoLoja = null;
                         Registro_Func_Thread_Loja();
                     }
                 });
@@ -181,6 +183,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                             // thread, which continues on the ten-minute cycle.
                             ThreadAgendamentoLoja = null;
                             Registro_Func_Thread_Loja();
+                            return;
                         }
 
                         EcommerceConfiguracao.LogEcommerce("Registro_Func_Thread_Loja Stituação: Parada");
