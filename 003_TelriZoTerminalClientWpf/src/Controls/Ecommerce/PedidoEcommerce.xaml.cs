@@ -96,6 +96,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             this.TxtStatusPedido.Text = string.Empty;
             this.txtDescontoAplicacao.Text = string.Empty;
             this.GridPrdutos.Children.Clear();
+            this.GridPrdutos.RowDefinitions.Clear();
         }
 
         /// <summary>
@@ -766,7 +767,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 this.SituacaoComando_Rejeitar = false;
 
                 // Mudar Entre as opções de Importar Pedido 
-                if (!btnMudarStatus.IsEnabled && btnImportar.IsEnabled)
+                if (btnRejeitarPedido.IsEnabled && !btnMudarStatus.IsEnabled && btnImportar.IsEnabled)
                 {
                     if (e.Key == Key.Left)
                     {
@@ -780,7 +781,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         this.SituacaoComando_Importar = true;
                     }
                 }
-                else if (!btnRejeitarPedido.IsEnabled && btnImportar.IsEnabled)
+                else if (!btnRejeitarPedido.IsEnabled && btnMudarStatus.IsEnabled && btnImportar.IsEnabled)
                 {
                     // When reject is disabled and import is enabled, Left chooses change status
                     // and Right chooses import.
