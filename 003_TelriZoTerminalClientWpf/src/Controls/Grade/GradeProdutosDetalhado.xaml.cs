@@ -147,9 +147,10 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Grade
 
         private void BtnCancelar_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Only hides the editing border; OnFecharModal is not raised, so the parent's key
-            // routing is not reset.
+            // Hides the editing border and raises OnFecharModal, so the parent's key routing is
+            // reset.
             this.BrdEditaProduto.Visibility = System.Windows.Visibility.Collapsed;
+            OnFecharModal?.Invoke();
         }
 
         private void BtnAplicar_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -308,6 +309,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Grade
         {
             // Sets the quantity to 0 rather than subtracting a half, and re-enables the whole-unit
             // buttons.
+            this.ProdutoMeio = false;
             ExibirBotes(false);
             this.TxtQuantidade.Text = Configuracoes.RetornaQuantidade(0);
             Registro_CalcularValorTotal();
