@@ -1890,9 +1890,11 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Grade
                 
                 if (this.GridGrade.Tag == this.GridScrollEsquerda) {
                     // Return replays the click of the current button of the focused panel.
-                    SfButtonCat_Click(this.GridScrollEsquerda.Tag, null);
+                    if (this.GridScrollEsquerda.Tag is Button)
+                        SfButtonCat_Click(this.GridScrollEsquerda.Tag, null);
                 } else {
-                    sfButtonProd_Click(this.GridScrollRegDetalhe.Tag, null);
+                    if (this.GridScrollRegDetalhe.Tag is Button)
+                        sfButtonProd_Click(this.GridScrollRegDetalhe.Tag, null);
                 }
 
                 xEvTecla.Handled = true;
