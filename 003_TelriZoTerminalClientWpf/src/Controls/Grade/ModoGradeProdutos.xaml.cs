@@ -1734,9 +1734,12 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Grade
                 // sender.
                 if (GridGrade.Tag == GridScrollCategorias)
                 {
-                    SfButtonCat_Click(GridScrollCategorias.Tag, null);
+                    if (GridScrollCategorias.Tag is Button)
+                    {
+                        SfButtonCat_Click(GridScrollCategorias.Tag, null);
+                    }
                 }
-                else
+                else if (GridScrollRegDetalhe.Tag is Button)
                 {
                     sfButtonProd_Click(GridScrollRegDetalhe.Tag, null);
                 }
