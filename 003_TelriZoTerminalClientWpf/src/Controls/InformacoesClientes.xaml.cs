@@ -43,6 +43,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 			this.TxtComplemento.Text = string.Empty;
 			this.TxtBairro.Text = string.Empty;
 			this.TxtMunicipio.Text = string.Empty;
+			this.TxtMunicipio.Tag = 0;
 
 			// After clearing, the state defaults to SP.
 			this.CmbUF.Text = "SP";
@@ -50,6 +51,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 			this.TxtTelefone.Text = string.Empty;
 
 			this.TxtInfAdic.Text = string.Empty;
+			this.TxtInfAdic.Tag = string.Empty;
 			this.TxtIE.Text = string.Empty;
 			
 			Registro_AtualizarEdicaoIe();
@@ -85,22 +87,22 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
 			var xMensagemErro = string.Empty;
 			int iErro;
-			var dtb = _terminalClient.LocalizarPedidoTable(out xMensagemErro,out iErro,Code.Configuracoes.Usuario,this.IdPedido);
-
-			if (iErro == 1)
-			{
-                MostrarMensagem("Consulta Pedido", "Erro na consulta do Pedido: " + xMensagemErro, Mensagem.TpMensagem.Alerta, new string[] { "OK" });
-				return;
-			}
-
-			if (dtb == null || dtb.Rows.Count == 0)
-			{
-                MostrarMensagem("Consulta Pedido", "Pedido não encontrado" , Mensagem.TpMensagem.Alerta, new string[] { "OK" });
-				return;
-			}
-
 			try
 			{
+				var dtb = _terminalClient.LocalizarPedidoTable(out xMensagemErro,out iErro,Code.Configuracoes.Usuario,this.IdPedido);
+
+				if (iErro == 1)
+				{
+	                MostrarMensagem("Consulta Pedido", "Erro na consulta do Pedido: " + xMensagemErro, Mensagem.TpMensagem.Alerta, new string[] { "OK" });
+					return;
+				}
+
+				if (dtb == null || dtb.Rows.Count == 0)
+				{
+	                MostrarMensagem("Consulta Pedido", "Pedido não encontrado" , Mensagem.TpMensagem.Alerta, new string[] { "OK" });
+					return;
+				}
+
                 this.TxtCliente.Text = "Pedido " + this.IdPedido.ToString();
                 this.TxtRazao.Text = Converte.CString(dtb.Rows[0]["ped_xNomeCliente"]);
 
@@ -201,8 +203,18 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 			int iCodCidade, iResultado;
 			int iErro;
 
-			var xStatus = _terminalClient.LocalizarCep(out xEndereco, out xBairro, out xCidade, out xUF, out iCodCidade,
-				out iResultado, out iErro, out xMensagemErro, this.TxtCEP.Text.Replace("-", ""));
+			bool xStatus;
+			try
+			{
+				xStatus = _terminalClient.LocalizarCep(out xEndereco, out xBairro, out xCidade, out xUF, out iCodCidade,
+					out iResultado, out iErro, out xMensagemErro, this.TxtCEP.Text.Replace("-", ""));
+			}
+			catch (Exception exc)
+			{
+                MostrarMensagem("Consulta CEP", "Erro na consulta do CEP: " + exc.Message, Mensagem.TpMensagem.Alerta, new string[] { "OK" });
+                this.TxtEndereco.Focus();
+				return;
+			}
 
 			// Either a false return or iErro 1 counts as a failure.
 			if (!xStatus || iErro == 1)
@@ -469,6 +481,13 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                     // and the validation regex only accepts the formatted text.
                     this.TxtTelefone.Text = Configuracoes.FormatarTelefone(this.TxtTelefone.Text);
                     BtnAtualizar_Click(null, null);
+                    break;
+                case Key.Back:
+                case Key.End:
+                case Key.Home:
+                case Key.Left:
+                case Key.Right:
+                case Key.Delete:
                     break;
                 default:
                     // At 11 characters the text is unformatted digits (GotFocus strips the mask).
