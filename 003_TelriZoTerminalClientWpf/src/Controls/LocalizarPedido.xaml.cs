@@ -571,6 +571,12 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
 
                 }
+                if (Row == 0)
+                {
+                    Configuracoes.OcultarCarregando();
+                    Registro_LimparGrid("Nenhum Pedido com o Filtro escolhido foi Encontrado");
+                    return;
+                }
                 // GridPedidos.Tag holds the selected tile. Control_KeyDown opens it on Enter, and
                 // a null Tag means Enter opens nothing.
                 GridPedidos.Tag = xButtonSelecionado;
