@@ -913,15 +913,15 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
             RowDefinition vRDrows = new RowDefinition();
             vRDrows.Height = new GridLength(5);
-            mainGrid.RowDefinitions.Add(vRDrows);
+            mainGrid.RowDefinitions.Insert(0, vRDrows);
 
             RowDefinition vRDrowHeadProd = new RowDefinition();
             vRDrowHeadProd.Height = GridLength.Auto;
-            mainGrid.RowDefinitions.Add(vRDrowHeadProd);
+            mainGrid.RowDefinitions.Insert(1, vRDrowHeadProd);
 
             RowDefinition vRRowDescPro = new RowDefinition();
             vRRowDescPro.Height = GridLength.Auto;
-            mainGrid.RowDefinitions.Add(vRRowDescPro);
+            mainGrid.RowDefinitions.Insert(2, vRRowDescPro);
 
             RowDefinition vRDrows1 = new RowDefinition();
             vRDrows1.Height = new GridLength(5);
