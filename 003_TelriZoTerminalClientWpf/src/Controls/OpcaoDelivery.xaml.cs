@@ -219,11 +219,13 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 // The service reports failure with retNumero 1 and puts the reason in retTexto.
                 if (retNumero == 1)
                 {
+                    Configuracoes.OcultarCarregando();
                     Configuracoes.MostrarMensagem("Consulta Pedido", "Erro na consulta do Pedido: " + retTexto, Mensagem.TpMensagem.Alerta);
                     return;
                 }
                 if (pedido == null || pedido.Rows.Count == 0)
                 {
+                    Configuracoes.OcultarCarregando();
                     Configuracoes.MostrarMensagem("Consulta Pedido", "Pedido não encontrado", Mensagem.TpMensagem.Alerta);
                     return;
                 }
@@ -380,6 +382,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             }
             catch (Exception ex)
             {
+                Configuracoes.OcultarCarregando();
                 Configuracoes.MostrarMensagem("Consulta Pedido", "Erro na consulta do Pedido: " + ex.Message, Mensagem.TpMensagem.Alerta);
             }
         }
@@ -734,6 +737,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 // entered. InformacoesClientes_OnFechar reloads this screen afterwards.
                 this.Visibility = Visibility.Collapsed;
                 OnAbrirInformacaoDelivery?.Invoke(IdPedido, SeguirFluxo);
+                return true;
             }
             // Two-step flow. The first confirm only fetches the courier quote and returns. A
             // second confirm, once FreteZappLiveryCalculado is set, actually sends the order.
@@ -1336,6 +1340,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 // PedidoZappLivery stops without sending and FreteZappLiveryCalculado stays false.
                 if (ErrorCode == 400)
                 {
+                    Configuracoes.OcultarCarregando();
                     if (Configuracoes.MostrarMensagem("Endereço Não Encontrado", "O endereço precisa ser válido para continuar, favor verificar o endereço de origem e o endereço de destino\nDeseja Alterar o endereço de destino?", Mensagem.TpMensagem.Alerta, new[] { "Sim", "Não" }, "Sim", Window.GetWindow(this)) != "Não")
                     {
                         this.Visibility = Visibility.Collapsed;
@@ -1365,12 +1370,14 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 }
                 else
                 {
+                    Configuracoes.OcultarCarregando();
                     Configuracoes.MostrarMensagem("Pedido ZapLivery", "Erro ao calcular frete, Motivo: " + ErrorMessage, Mensagem.TpMensagem.Alerta);
                     return false;
                 }
             }
             catch
             {
+                Configuracoes.OcultarCarregando();
                 Configuracoes.MostrarMensagem("Pedido ZapLivery", "Erro ao calcular frete, favor tente novamente. Se o erro persistir verifique o login do  ZappLivery", Mensagem.TpMensagem.Alerta);
                 return false;
             }
