@@ -296,6 +296,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             System.ServiceModel.EndpointAddress endpoint = new System.ServiceModel.EndpointAddress(Configuracoes.TerminalServer);
 
             //Configura o Client
+            try
+            {
             wsTerminalServer.TerminalClient client = new wsTerminalServer.TerminalClient(binding, endpoint);
             client.ClientCredentials.Windows.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Anonymous;
 
@@ -328,6 +330,13 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 }
             }
 
+
+            }
+            catch (Exception erro)
+            {
+                Configuracoes.MostrarMensagem("Seleção de Opção", "Não foi possível gravar a opção. Detalhes: " + erro.Message, Mensagem.TpMensagem.Erro, new[] { "Ok" }, "Ok");
+                return;
+            }
 
             //Recarrega os registros e coloca o ponteiro do grid na posição anterior
             Registro_LocalizarItem(this.IndexAnterior);
