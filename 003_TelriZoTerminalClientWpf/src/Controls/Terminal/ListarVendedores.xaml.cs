@@ -334,7 +334,19 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         /// </summary>
         private void BtnConfirmar_Click(object sender, RoutedEventArgs e)
         {
-            Registro_Localizar(txtVendedor.Text.ToString());
+            try
+            {
+                Registro_Localizar(txtVendedor.Text.ToString());
+            }
+            catch (Exception ex)
+            {
+                Dispatcher.Invoke(() =>
+                {
+                    Code.Configuracoes.MostrarMensagem("Enviar Solicitação", "Houve um erro ao executar o Processo. Detalhe: " + ex.Message, Mensagem.TpMensagem.Erro,
+                    new string[] { "OK" }, "OK", Window.GetWindow(this));
+                });
+                DefineRetorno?.Invoke(3, "Erro ao Executar o Comando");
+            }
         }
 
         private void sfButtonAcomp_Click(object sender, RoutedEventArgs e)
