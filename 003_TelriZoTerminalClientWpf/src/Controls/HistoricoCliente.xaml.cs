@@ -346,6 +346,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             try
             {
                 GridPedido.Children.Clear();
+                GridPedido.RowDefinitions.Clear();
                 GridPedido.Tag = null;
 
                 BasicHttpBinding basicHttpBinding = new BasicHttpBinding();
@@ -1024,6 +1025,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 try
                 {
                     GridPedido.Children.Clear();
+                    GridPedido.RowDefinitions.Clear();
                     MontarGrids(Pedidos);
                 }
                 catch (Exception ex)
@@ -1041,6 +1043,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 try
                 {
                     GridPedido.Children.Clear();
+                    GridPedido.RowDefinitions.Clear();
                     MontarGrids(Pedidos);
                 }
                 catch (Exception ex)
@@ -1137,6 +1140,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             if (!string.IsNullOrEmpty(TxtFiltro.Text) && Pedidos != null)
             {
                 GridPedido.Children.Clear();
+                GridPedido.RowDefinitions.Clear();
                 //Copia da lista para fazer o filtro
                 string filtro = TxtFiltro.Text.ToLower();
 
@@ -1182,6 +1186,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             if (Pedidos != null)
             {
                 GridPedido.Children.Clear();
+                GridPedido.RowDefinitions.Clear();
                 MontarGrids(Pedidos);
             }
 

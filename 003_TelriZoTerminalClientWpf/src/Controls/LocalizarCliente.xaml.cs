@@ -60,6 +60,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
         {
             TxtFiltro.Text = string.Empty;
             GridCliente.Children.Clear();
+            GridCliente.RowDefinitions.Clear();
             Registro_LimparGrid("Clique aqui ou pressione 'Enter' para cadastrar um novo Cliente");
             TxtFiltro.Focus();
         }
@@ -312,6 +313,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             try
             {
                 GridCliente.Children.Clear();
+                GridCliente.RowDefinitions.Clear();
                 GridCliente.Tag = null;
 
                 BasicHttpBinding basicHttpBinding = new BasicHttpBinding();

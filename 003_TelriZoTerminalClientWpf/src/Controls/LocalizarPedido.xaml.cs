@@ -432,6 +432,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             try
             {
                 GridPedidos.Children.Clear();
+                GridPedidos.RowDefinitions.Clear();
                 GridPedidos.Tag = null;
 
           

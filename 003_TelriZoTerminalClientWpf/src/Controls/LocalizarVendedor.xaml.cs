@@ -203,6 +203,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             try
             {
                 GridVendedor.Children.Clear();
+                GridVendedor.RowDefinitions.Clear();
                 GridVendedor.Tag = null;
 
                 var binding = new System.ServiceModel.BasicHttpBinding();

@@ -401,6 +401,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             {
                 // LIMPA O GRID
                 xGrid.Children.Clear();
+                xGrid.RowDefinitions.Clear();
 
                 Button btn = null;
 

@@ -85,6 +85,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             if (xListEntregador.Count > 0)
             {
                 xGrid.Children.Clear();
+                xGrid.RowDefinitions.Clear();
 
                 foreach (var item in xListEntregador)
                 {
@@ -289,6 +290,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
 
             xGrid.Children.Clear();
+            xGrid.RowDefinitions.Clear();
             // Clearing the Tag means Enter does nothing while only the placeholder message is
             // shown.
             xGrid.Tag = null;

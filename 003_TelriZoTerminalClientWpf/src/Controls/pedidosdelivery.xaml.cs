@@ -335,6 +335,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
             // Limpa as linhas existentes
             xGrid.Children.Clear();
+            xGrid.RowDefinitions.Clear();
 
             foreach (PedidoFrete item in xListPed)
             {
@@ -1052,6 +1053,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
         {
             // Limpa as linhas existentes
             xGrid.Children.Clear();
+            xGrid.RowDefinitions.Clear();
             xGrid.Tag = null;
 
             // Adiciona 1 linha na grid

@@ -119,6 +119,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 // The Tag is cleared so no sector or item stays marked as focused while only the
                 // message is shown.
                 xGrid.Children.Clear();
+                xGrid.RowDefinitions.Clear();
                 xGrid.Tag = null;
 
                 RowDefinition _Row = new RowDefinition();

@@ -87,7 +87,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         {
             DefineRetorno?.Invoke(1, "Buscando Acompanhamentos do Item");
 
-            this.Dispatcher.Invoke(new System.Action(() => { GridScrollAcompanhamentos.Children.Clear(); }));
+            this.Dispatcher.Invoke(new System.Action(() => { GridScrollAcompanhamentos.Children.Clear(); GridScrollAcompanhamentos.RowDefinitions.Clear(); }));
 
             try
             {
@@ -152,6 +152,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                 this.Dispatcher.Invoke(new System.Action(() => {
 
                     GridScrollAcompanhamentos.Children.Clear();
+                    GridScrollAcompanhamentos.RowDefinitions.Clear();
 
                     if (retAcompanhamentos.Count == 0)
                     {

@@ -185,7 +185,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                     }
 
                     GridControleProdutos.Children.Clear();
+                    GridControleProdutos.RowDefinitions.Clear();
                     GridControleProdutosConfirmados.Children.Clear();
+                    GridControleProdutosConfirmados.RowDefinitions.Clear();
 
                     Button BtnPedFoco;
                     Button BtnPedFocoFinalizados;

@@ -141,6 +141,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                 Dispatcher.Invoke(() =>
                 {
                     GridScrollVemdedores.Children.Clear();
+                    GridScrollVemdedores.RowDefinitions.Clear();
 
                     if (vendedores.Count == 0)
                     {
