@@ -520,8 +520,10 @@ namespace TelriZo.TerminalClient.Wpf
 
                 Configuracoes.OcultarCarregando();
             }
-            catch
+            catch (Exception ex)
             {
+                Configuracoes.OcultarCarregando();
+                Configuracoes.MostrarMensagem("Validação de Login", ex.Message, Mensagem.TpMensagem.Alerta, new string[] { "OK" }, "OK");
             }
         }
         private bool ValidarVersao()
