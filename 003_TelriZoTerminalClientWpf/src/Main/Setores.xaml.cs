@@ -310,7 +310,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             {
                 Button btn = new Button();
 
-                btn.Name = "btnSetor" + xSetor + "_" + xProcesso.ToString();
+                btn.Name = NomeValido("btnSetor" + xSetor + "_" + xProcesso.ToString());
                 btn.Focusable = false;
                 btn.Tag = GridConteudo;
 
@@ -356,7 +356,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 gridConteudoBtn.Children.Add(txtTitulo);
 
                 ScrollViewer scrollConteudo = new ScrollViewer();
-                scrollConteudo.Name = "ScrollSetor" + xSetor + "_" + xProcesso.ToString();
+                scrollConteudo.Name = NomeValido("ScrollSetor" + xSetor + "_" + xProcesso.ToString());
                 scrollConteudo.HorizontalScrollBarVisibility = ScrollBarVisibility.Disabled;
                 scrollConteudo.VerticalAlignment = VerticalAlignment.Top;
                 scrollConteudo.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
@@ -366,7 +366,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 gridConteudoBtn.Children.Add(scrollConteudo);
 
                 Grid gridConteudo = new Grid();
-                gridConteudo.Name = "GridSetor" + xSetor + "_" + xProcesso.ToString();
+                gridConteudo.Name = NomeValido("GridSetor" + xSetor + "_" + xProcesso.ToString());
                 gridConteudo.Margin = new Thickness(10);
                 gridConteudo.VerticalAlignment = VerticalAlignment.Top;
 
@@ -821,6 +821,12 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 Configuracoes.MostrarMensagem("Ocorreu um Problema", "Houve um problema durante a execução  \n " + ex.Message + " -7", Mensagem.TpMensagem.Erro);
                 return null;
             }
+        }
+
+        private static string NomeValido(string xValor)
+        {
+            // Element names accept only letters, digits and '_'; any other character becomes '_'.
+            return new string(xValor.Select(ch => char.IsLetterOrDigit(ch) || ch == '_' ? ch : '_').ToArray());
         }
 
         private static void DataParaHora(DateTime? dataPedido, TextBlock txtDataPedido)
