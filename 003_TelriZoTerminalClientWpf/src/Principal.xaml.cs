@@ -32,6 +32,7 @@ namespace TelriZo.TerminalClient.Wpf
                 // Removing the old screen first keeps exactly one screen control in GridControles.
                 // If a constructor below throws, the message is shown and the grid stays empty.
                 GridControles.Children.Clear();
+                xControleTela = null;
                 Detalhes1.BtnBiometria.Visibility = Visibility.Collapsed;
 
                 if (TelaAtual == TpTelaAtual.PreVenda)
@@ -222,6 +223,10 @@ namespace TelriZo.TerminalClient.Wpf
                     // WPF reports Alt combinations as Key.System with the real key in SystemKey.
                     // Marking Alt+F4 handled keeps the terminal window from closing.
                     e.Handled = true;
+                }
+                else if (xControleTela == null)
+                {
+                    // No screen control was created, so there is nothing to forward the key to.
                 }
                 else if (TelaAtual == TpTelaAtual.Terminal)
                 {
