@@ -699,12 +699,11 @@ namespace SeltaTix.Code.Comunicacao
 
             public (bool, string) Registro_Atualizar_Status_Carga_Produtos(Guid idLoja, Guid idProcessamento, ProdutosProcessamento produtosProcessados)
             {
-                System.Diagnostics.Debugger.Launch();
                 var retorno = ComunicacoHelper.Post<object, ProblemDetails>(_httpClient(), Urls.Post_Produtos_Atualizar(idLoja, idProcessamento), produtosProcessados, false);
                 if (retorno.success)
                     return (true, "Produtos foram enviados para processamento");
                 else
-                    return (false, retorno.problemDetails.Title);
+                    return (false, retorno.problemDetails?.Title ?? "Ocorreu um problema inesperado durante a execução");
             }
 
             /// <summary>
@@ -808,7 +807,7 @@ namespace SeltaTix.Code.Comunicacao
                 var retorno = ComunicacoHelper.Get<List<Credencial>, ProblemDetails>(_httpClient(), Urls.GetCredencial(idloja));
 
                 if (!retorno.success)
-                    return (null, retorno.success, retorno.problemDetails.Title);
+                    return (null, retorno.success, retorno.problemDetails?.Title ?? "Ocorreu um problema inesperado durante a execução");
 
                 return (retorno.response1, true, "Credencial localizda");
             }
@@ -818,7 +817,7 @@ namespace SeltaTix.Code.Comunicacao
                 var retorno = ComunicacoHelper.Get<Credencial, ProblemDetails>(_httpClient(), Urls.GetCredencial(idloja, idCredencial));
 
                 if (!retorno.success)
-                    return (null, retorno.success, retorno.problemDetails.Title);
+                    return (null, retorno.success, retorno.problemDetails?.Title ?? "Ocorreu um problema inesperado durante a execução");
 
                 return (retorno.response1, true, "Credencial localizda");
             }
@@ -828,7 +827,7 @@ namespace SeltaTix.Code.Comunicacao
                 var retorno = ComunicacoHelper.Post<Credencial, ProblemDetails>(_httpClient(), Urls.PostCredencial(idloja), value);
 
                 if (!retorno.success)
-                    return (null, retorno.success, retorno.problemDetails.Title);
+                    return (null, retorno.success, retorno.problemDetails?.Title ?? "Ocorreu um problema inesperado durante a execução");
 
                 return (retorno.response1, true, "Credencial Inserida");
             }
@@ -838,7 +837,7 @@ namespace SeltaTix.Code.Comunicacao
                 var retorno = ComunicacoHelper.Put<Credencial, ProblemDetails>(_httpClient(), Urls.PutCredencial(idloja, idCredencial), value);
 
                 if (!retorno.success)
-                    return (null, retorno.success, retorno.problemDetails.Title);
+                    return (null, retorno.success, retorno.problemDetails?.Title ?? "Ocorreu um problema inesperado durante a execução");
 
                 return (retorno.response1, true, "Credencial Atualizada");
             }
@@ -848,7 +847,7 @@ namespace SeltaTix.Code.Comunicacao
                 var reposta = ComunicacoHelper.Delete<object, ProblemDetails>(_httpClient(), Urls.DeleteCredencial(idloja, idCredencial));
 
                 if (!reposta.success)
-                    return (reposta.success, reposta.problemDetails.Title);
+                    return (reposta.success, reposta.problemDetails?.Title ?? "Ocorreu um problema inesperado durante a execução");
 
                 return (true, "Credencial deletada");
             }
@@ -860,7 +859,7 @@ namespace SeltaTix.Code.Comunicacao
                 var retorno = ComunicacoHelper.Patch<Credencial, ProblemDetails>(_httpClient(), Urls.PachCredencial(idloja, idCredencial), null, false);
 
                 if (!retorno.success)
-                    return (null, retorno.success, retorno.problemDetails.Title);
+                    return (null, retorno.success, retorno.problemDetails?.Title ?? "Ocorreu um problema inesperado durante a execução");
 
                 return (retorno.response1, true, "Credencial valida");
 
