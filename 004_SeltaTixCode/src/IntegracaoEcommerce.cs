@@ -803,6 +803,8 @@ namespace SeltaTix.Code
 
                     // This runs only after the check above, so Variacao is non-null for every
                     // product at this point.
+                    var valoresOriginais = produtos.SelectMany(x => x.Variacao).Select(x => (Variacao: x, Estoque: x.EstoqueAtual, Ativo: x.Ativo)).ToList();
+
                     produtos.SelectMany(x => x.Variacao).ToList().ForEach(x =>
                     {
                         // Both bounds are exclusive, so values of 0, 100 or more leave stock
@@ -838,19 +840,32 @@ namespace SeltaTix.Code
 
                     // The token is checked only after the stock adjustments, so a missing token is
                     // reported after the variations have already been processed.
-                    var _token = _GetToken();
-                    var _comunicacao = this._comunicacao();
-
-                    if (_token.IsNullOrWhiteSpace())
+                    try
                     {
-                        throw new TratamentoIntegracaoException("Não foi iniciar a loja pois o token esta invalido", "Registro_Atualizar_Produtos", nameof(IntegracaoEcommerce));
+                        var _token = _GetToken();
+                        var _comunicacao = this._comunicacao();
+
+                        if (_token.IsNullOrWhiteSpace())
+                        {
+                            throw new TratamentoIntegracaoException("Não foi iniciar a loja pois o token esta invalido", "Registro_Atualizar_Produtos", nameof(IntegracaoEcommerce));
+                        }
+
+
+                        // resetarProdutos and the other parameters are passed straight to the upload;
+                        // percEstoque, tratarNegativosEZero and desativarPrecoZero are used only by
+                        // the client-side adjustments above.
+                        return _comunicacao.Produto.Registro_Enviar_Carga_Produtos(produtos, idLoja, codigoAplicacao, usuario, resetarProdutos);
                     }
-
-
-                    // resetarProdutos and the other parameters are passed straight to the upload;
-                    // percEstoque, tratarNegativosEZero and desativarPrecoZero are used only by
-                    // the client-side adjustments above.
-                    return _comunicacao.Produto.Registro_Enviar_Carga_Produtos(produtos, idLoja, codigoAplicacao, usuario, resetarProdutos);
+                    catch
+                    {
+                        // On failure the caller's variations get their original values back.
+                        foreach (var item in valoresOriginais)
+                        {
+                            item.Variacao.EstoqueAtual = item.Estoque;
+                            item.Variacao.Ativo = item.Ativo;
+                        }
+                        throw;
+                    }
 
 
                 }

@@ -193,6 +193,18 @@ namespace Tests.Ecommerce
         }
 
         [Fact]
+        public void Produtos_EnvioQueFalha_DeixaAsVariacoesComoEstavam()
+        {
+            var xVariacao = new ProdutoVariacao { EstoqueAtual = 10.7m, Valor = 0, Ativo = true };
+            var xProdutos = new List<Produtos> { new Produtos { id = "1", Descricao = "Arroz", Variacao = new List<ProdutoVariacao> { xVariacao } } };
+
+            Assert.Throws<TratamentoIntegracaoException>(() => Integracao("13000000000113").ProdutoService.Registro_Atualizar_Produtos(xProdutos, Guid.NewGuid(), 1, null, 10, false, true, true));
+            Assert.Throws<TratamentoIntegracaoException>(() => Conectada("13000000000113").ProdutoService.Registro_Atualizar_Produtos(xProdutos, Guid.NewGuid(), 1, null, 10, false, true, true));
+            Assert.Equal(10.7m, xVariacao.EstoqueAtual);
+            Assert.True(xVariacao.Ativo);
+        }
+
+        [Fact]
         public void SemToken_ChamadaRecusadaAntesDeQualquerRequisicao()
         {
             var e = Assert.Throws<TratamentoIntegracaoException>(() => Integracao("10000000000110").LojaService.Registro_BuscarLoja("10000000000110"));
