@@ -17,7 +17,8 @@ namespace Zenlenex_Framework.Util
 		public static decimal CDecimal(object xValor, int xCasas) { return S.ToDecimal(xValor, xCasas); }
 		public static decimal? CDecimalNullable(object xValor, int xCasas) { return S.ToDecimalNullable(xValor, xCasas); }
 		public static Guid CGuidEmpty(object xValor) { return S.ToGuidEmpty(xValor); }
-		public static int CInt(object xValor) { return S.ToInt(xValor); }
+		// An enum gives its value (the settings store TipoImportacao and the like as numbers).
+		public static int CInt(object xValor) { return xValor is Enum ? Convert.ToInt32(xValor) : S.ToInt(xValor); }
 		public static int? CIntNullable(object xValor) { return S.ToIntNullable(xValor); }
 		public static string CString(object xValor) { return S.ToString(xValor, 0); }
 		public static string CString(object xValor, int xTamanho) { return S.ToString(xValor, xTamanho); }
