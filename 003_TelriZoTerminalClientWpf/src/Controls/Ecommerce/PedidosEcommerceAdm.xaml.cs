@@ -352,7 +352,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 }
                 Tag = null;
                 // Redraws from memory at once, then queries the server again for the current tab.
-                Reigstro_Apresentar_PedidosStatus(StatusAtual);
+                Registro_Apresentar_PedidosStatus(StatusAtual);
                 ctrlPedidosEcommerce.Hide();
                 ctrlPedidosEcommerce.Visibility = Visibility.Collapsed;
 
@@ -395,7 +395,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             // Setting IsChecked on an already checked radio raises no Checked event, so the list
             // is redrawn here explicitly.
-            Reigstro_Apresentar_PedidosStatus(StatusAtual);
+            Registro_Apresentar_PedidosStatus(StatusAtual);
             CtrlStatusServico_OnFechar();
             CtrlSincronizarPedidos_OnFechar();
             ctrlSincronizarPedidos.Visibility = Visibility.Collapsed;
@@ -644,7 +644,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
         /// Redraws only from memory, with no server call. It is skipped while a redraw is already
         /// pending.
         /// </summary>
-        private void Reigstro_Apresentar_PedidosStatus(SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum status)
+        private void Registro_Apresentar_PedidosStatus(SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum status)
         {
             if (!GerarPedidoTela)
                 Registro_Gerar_Pedidos_Tela(status);
@@ -868,7 +868,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         break;
                 }
 
-                Reigstro_Apresentar_PedidosStatus(StatusAtual);
+                Registro_Apresentar_PedidosStatus(StatusAtual);
             }
             catch (Exception ex)
             {
@@ -928,7 +928,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         }
                         break;
                 }
-                Reigstro_Apresentar_PedidosStatus(StatusAtual);
+                Registro_Apresentar_PedidosStatus(StatusAtual);
             }
             catch (Exception ex)
             {
@@ -1068,7 +1068,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             if (StatusAtual == StatusPedidoEnum.Confirmado || StatusAtual == StatusPedidoEnum.Novo)
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
                 }));
         }
 
@@ -1133,7 +1133,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         {
                             Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
+                                Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
                             }));
                         }
                     }
@@ -1176,7 +1176,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Finalizar;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Finalizar);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Finalizar);
                 }
                 else
                 {
@@ -1205,7 +1205,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Aguardando;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Aguardando);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Aguardando);
                 }
                 else
                 {
@@ -1225,7 +1225,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Finalizado;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Finalizado);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Finalizado);
                 }
                 else
                 {
@@ -1244,7 +1244,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Cancelado;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Cancelado);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Cancelado);
                 }
                 else
                 {
@@ -1263,7 +1263,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Confirmado;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
                 }
                 else
                 {
