@@ -329,9 +329,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
                 if (status == StatusPedidoEnum.Aguardando)
                 {
-                    var Pedidoca = PedidoAtivos.FirstOrDefault(x => x.Id == xRet.Id);
-                    if (Pedidoca != null)
-                        Pedidoca.TpStatusPedido = status;
+                    var xPedidoAtivo = PedidoAtivos.FirstOrDefault(x => x.Id == xRet.Id);
+                    if (xPedidoAtivo != null)
+                        xPedidoAtivo.TpStatusPedido = status;
                     // Passes the order as received from the detail view, not xRet.
                     OnPedidoImportado?.Invoke(pedido);
                 }
