@@ -1349,7 +1349,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 return;
             }
 
-            List<IPedidoZenlenex> xPedidosRepetirdosRemovidos = new List<IPedidoZenlenex>();
+            List<IPedidoZenlenex> xPedidosRepetidosRemovidos = new List<IPedidoZenlenex>();
             // Groups by the pair CodigoReferecia and CodigoAplicacao, since push handlers append
             // fetched orders without checking for repeats. One entry per pair is kept.
             var xDadosAgrupados = xDados.GroupBy(x => new { x.CodigoReferecia, x.CodigoAplicacao })
@@ -1361,7 +1361,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                     try
                     {
                         var xItemMaisAtualizado = xDados.Where(x => x.CodigoReferecia == agrupado.CodigoReferecia && x.CodigoAplicacao == agrupado.CodigoAplicacao).OrderBy(x => x.DUpdate).FirstOrDefault();
-                        xPedidosRepetirdosRemovidos.Add(xItemMaisAtualizado);
+                        xPedidosRepetidosRemovidos.Add(xItemMaisAtualizado);
                     }
                     catch(Exception ex)
                     {
@@ -1382,7 +1382,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             else
             {
-                xDados = xPedidosRepetirdosRemovidos.Take(_paginacao).ToList();
+                xDados = xPedidosRepetidosRemovidos.Take(_paginacao).ToList();
                 foreach (var item in xDados)
                 {
                     Registro_GerarNovoFilhoGrid(item);
