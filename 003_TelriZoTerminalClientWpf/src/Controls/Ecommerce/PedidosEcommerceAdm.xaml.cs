@@ -37,15 +37,15 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
     {
         private readonly int _paginacao;
         public static Thread ThreadSom;
-        public static bool IsActivceThreadSom;
+        public static bool IsActiveThreadSom;
 
         public static int CountConsultaPedidoStatus;
         public static Thread ThreadConsultaPedidosStatus;
-        public static bool IsActivceConsultaPedidosStatus;
+        public static bool IsActiveConsultaPedidosStatus;
 
         public static int CountConsultaNovosPedidos = 0;
         public static Thread ThreadConsultaPedidosNovos;
-        public static bool IsActivceThreadConsultaPedidosNovos;
+        public static bool IsActiveThreadConsultaPedidosNovos;
         public string MensagemApi { get; set; }
         /// <summary>
         /// Key of the tab shown. The Novos tab uses Confirmado.
@@ -432,7 +432,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 else
                 {
                     // Started only when no thread is recorded and no loop reports itself active.
-                    if (ThreadConsultaPedidosNovos == null && !IsActivceThreadConsultaPedidosNovos)
+                    if (ThreadConsultaPedidosNovos == null && !IsActiveThreadConsultaPedidosNovos)
                     {
                         ThreadConsultaPedidosNovos = new Thread(() => { Registro_Func_Thread_Consultar_Novos_Pedidos(); });
                         ThreadConsultaPedidosNovos.Start();
@@ -441,7 +441,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                     else
                         EcommerceConfiguracao.LogEcommerce("Função ja em execução ThreadConsultaPedidosNovos");
 
-                    if (ThreadConsultaPedidosStatus == null && !IsActivceConsultaPedidosStatus)
+                    if (ThreadConsultaPedidosStatus == null && !IsActiveConsultaPedidosStatus)
                     {
                         ThreadConsultaPedidosStatus = new Thread(() => { Registro_Func_Thread_Consultar_Pedidos_Status(); });
                         ThreadConsultaPedidosStatus.Start();
@@ -451,7 +451,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         EcommerceConfiguracao.LogEcommerce("Função ja em execução ThreadConsultaPedidosStatus");
 
                 }
-                if (ThreadSom == null && !IsActivceThreadSom)
+                if (ThreadSom == null && !IsActiveThreadSom)
                 {
                     ThreadSom = new Thread(() => { Registro_Func_Thread_Executar_Som(); });
                     ThreadSom.Start();
@@ -947,13 +947,13 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 // 3 s. Values under 100 give 0 slices, so the loop repeats with no pause.
                 int xSegundos = ControllerEcommerceThreads.TimeThreadSom / 100;
 
-                // ThreadSom being null is the stop signal. IsActivceThreadSom tells
+                // ThreadSom being null is the stop signal. IsActiveThreadSom tells
                 // Registro_Inicar_Funcoes that a loop is still running.
                 while (ThreadSom != null)
                 {
                     try
                     {
-                        IsActivceThreadSom = true;
+                        IsActiveThreadSom = true;
                         // Novo and Confirmado count as waiting. While any exists, the chime plays
                         // on every tick and the open count follows the countdown below.
                         if (PedidoAtivos != null && PedidoAtivos.Any(x => x.TpStatusPedido == StatusPedidoEnum.Novo || x.TpStatusPedido == StatusPedidoEnum.Confirmado))
@@ -1020,7 +1020,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             finally
             {
                 // Cleared on every exit so Registro_Inicar_Funcoes can start a new sound thread.
-                IsActivceThreadSom = false;
+                IsActiveThreadSom = false;
             }
         }
 
@@ -1030,7 +1030,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
         /// </summary>
         public void Registro_Consultar_Novos_Pedidos()
         {
-            IsActivceThreadConsultaPedidosNovos = true;
+            IsActiveThreadConsultaPedidosNovos = true;
             // VERIFICA OS NOVOS PEDIDOS
             EcommerceConfiguracao.LogEcommerce($"Realizando Consulta de Pedidos ({nameof(Registro_Func_Thread_Consultar_Novos_Pedidos)})");
             List<IPedidoZenlenex> xRetPedidos = Registro_Busca_Novos_Pedidos();
@@ -1102,7 +1102,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             finally
             {
-                IsActivceThreadConsultaPedidosNovos = false;
+                IsActiveThreadConsultaPedidosNovos = false;
             }
         }
 
@@ -1116,7 +1116,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 {
                     try
                     {
-                        IsActivceConsultaPedidosStatus = true;
+                        IsActiveConsultaPedidosStatus = true;
                         // On the Novos tab the novos thread already fetches, so this only redraws
                         // from memory. Other tabs get a server query, run on the UI thread through
                         // the dispatcher.
@@ -1161,7 +1161,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             finally
             {
-                IsActivceConsultaPedidosStatus = false;
+                IsActiveConsultaPedidosStatus = false;
             }
         }
         #endregion
