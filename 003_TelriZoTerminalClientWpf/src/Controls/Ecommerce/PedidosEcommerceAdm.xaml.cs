@@ -829,15 +829,15 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
         {
             try
             {
-                IOTPedidosMensagem serielizadaWih = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem);
-                Guid? xIdPedido = serielizadaWih.Pedidos.FirstOrDefault().ToGuid();
+                IOTPedidosMensagem xMensagemPedidos = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem);
+                Guid? xIdPedido = xMensagemPedidos.Pedidos.FirstOrDefault().ToGuid();
 
-                switch (serielizadaWih.TpStatus)
+                switch (xMensagemPedidos.TpStatus)
                 {
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Removido:
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Novo:
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Confirmado:
-                        var retorno = serielizadaWih.Pedidos.Select(x => x.ToGuid()).ToList();
+                        var retorno = xMensagemPedidos.Pedidos.Select(x => x.ToGuid()).ToList();
                         var pedidos = Configuracoes.ECommerce.IntegracaoEcommerce.PedidoService.Registro_BuscarPedidos(retorno);
                         PedidoAtivos.AddRange(pedidos);
                         break;
@@ -846,7 +846,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         // The status changes in place and the order stays in PedidoAtivos.
                         if (PedidoAtivos.Any(x => x.Id == xIdPedido))
                         {
-                            PedidoAtivos.FirstOrDefault(x => x.Id == xIdPedido).TpStatusPedido = serielizadaWih.TpStatus;
+                            PedidoAtivos.FirstOrDefault(x => x.Id == xIdPedido).TpStatusPedido = xMensagemPedidos.TpStatus;
                         }
                         break;
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Finalizado:
@@ -889,15 +889,15 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 switch (mensagem.Tipo)
                 {
                     case ObvaVan.Models.IOTMensagem.TpMensagem.EnviarPedidos:
-                        IOTPedidosMensagem serielizadaWih = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
-                        var retorno = serielizadaWih.Pedidos.Select(x => x.ToGuid()).ToList();
+                        IOTPedidosMensagem xMensagemPedidos = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
+                        var retorno = xMensagemPedidos.Pedidos.Select(x => x.ToGuid()).ToList();
                         var pedidos = Configuracoes.ECommerce.IntegracaoEcommerce.PedidoService.Registro_BuscarPedidos(retorno);
                         PedidoAtivos.AddRange(pedidos);
                         break;
                     default:
-                        IOTPedidosMensagem serielizadaWith = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
-                        Guid? xIdPedido = serielizadaWith.Pedidos.FirstOrDefault().ToGuid();
-                        switch (serielizadaWith.TpStatus)
+                        IOTPedidosMensagem xMensagemStatus = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
+                        Guid? xIdPedido = xMensagemStatus.Pedidos.FirstOrDefault().ToGuid();
+                        switch (xMensagemStatus.TpStatus)
                         {
                             case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Removido:
                             case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Novo:
@@ -906,7 +906,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                             case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Finalizar:
                                 if (PedidoAtivos.Any(x => x.Id == xIdPedido))
                                 {
-                                    PedidoAtivos.FirstOrDefault(x => x.Id == xIdPedido).TpStatusPedido = serielizadaWith.TpStatus;
+                                    PedidoAtivos.FirstOrDefault(x => x.Id == xIdPedido).TpStatusPedido = xMensagemStatus.TpStatus;
                                 }
                                 break;
                             case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Finalizado:
