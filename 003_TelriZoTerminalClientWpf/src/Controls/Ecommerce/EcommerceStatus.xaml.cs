@@ -118,7 +118,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
                     Visibility = Visibility.Visible;
 
-                    Registro_Executar_Fehcamento();
+                    Registro_Executar_Fechamento();
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
                     Visibility = Visibility.Visible;
 
-                    Registro_Executar_Fehcamento();
+                    Registro_Executar_Fechamento();
                 }
             }
             catch (Exception ex)
@@ -191,7 +191,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
                 Visibility = Visibility.Visible;
 
-                Registro_Executar_Fehcamento();
+                Registro_Executar_Fechamento();
             }
         }
 
@@ -215,7 +215,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
         /// Sleeps off the UI thread so the panel stays responsive. It then returns through the
         /// Dispatcher, because Visibility may only be set on the thread that owns the control.
         /// </summary>
-        private void Registro_Executar_Fehcamento()
+        private void Registro_Executar_Fechamento()
         {
             ThreadFechamento = new Thread(() =>
             {
