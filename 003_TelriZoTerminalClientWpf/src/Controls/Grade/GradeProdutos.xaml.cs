@@ -68,9 +68,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Grade
         } 
 
         /// <summary>
-        /// Resgistro_ExibirDetalhado
+        /// Registro_ExibirDetalhado
         /// </summary>
-        private void Resgistro_ExibirDetalhado()
+        private void Registro_ExibirDetalhado()
         {
         }
 
