@@ -109,18 +109,18 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
                         if (pedido.PedidoPrestador != null)
                         {
-                            List<PedidoPrestador> prestaor = pedido.PedidoPrestador;
-                            if (prestaor.Count > 0)
+                            List<PedidoPrestador> prestadores = pedido.PedidoPrestador;
+                            if (prestadores.Count > 0)
                             {
-                                PedidoPrestador presta = prestaor.FirstOrDefault();
-                                if (presta != null)
+                                PedidoPrestador prestador = prestadores.FirstOrDefault();
+                                if (prestador != null)
                                 {
                                     // Value throws when StatusPedidoID is null, which lands in the
                                     // catch and ends the pass. Provider ids map to local status
                                     // numbers as 1,10→0; 2,9→2; 3,4,7→3; 5,11→4; 6,8→5. Nothing
                                     // maps to 1, and an id with no case keeps its own value.
                                     // Example: provider id 9 becomes 2.
-                                    int StatuslvImportado = (int)presta.StatusPedidoID.Value;
+                                    int StatuslvImportado = (int)prestador.StatusPedidoID.Value;
                                     switch (StatuslvImportado)
                                     {
                                         case 1:
