@@ -42,13 +42,13 @@ namespace TelriZo.TerminalClient.Wpf.Imp
                 // call before it goes into the request.
                 byte[] xDllRpt = Zip.ComprimirArquivo(xArquivoRPT);
 
-                MemoryStream xMemmory = new MemoryStream();
+                MemoryStream xMemoria = new MemoryStream();
                 if (xDataSet != null)
                 {
                     // WriteSchema puts the schema next to the rows, so the data can be read back
                     // with its tables and column types.
-                    xDataSet.WriteXml(xMemmory, XmlWriteMode.WriteSchema);
-                    xdta = Zip.ComprimirArquivo(xMemmory.ToArray());
+                    xDataSet.WriteXml(xMemoria, XmlWriteMode.WriteSchema);
+                    xdta = Zip.ComprimirArquivo(xMemoria.ToArray());
                 }
                 byte[] xlg = Zip.ComprimirArquivo(xLogo);
 
