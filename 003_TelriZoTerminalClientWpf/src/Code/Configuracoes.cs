@@ -93,7 +93,7 @@ namespace TelriZo.TerminalClient.Wpf.Code
 
 		static int tipoterminal = 0;
 
-		static int cassaQuantidade = 4;
+		static int casasQuantidade = 4;
 
 		static int casasvalor = 2;
 
@@ -462,8 +462,8 @@ namespace TelriZo.TerminalClient.Wpf.Code
 		/// </summary>
 		public static int CasasQtde
 		{
-			get { return cassaQuantidade; }
-			private set { cassaQuantidade = value == 0 ? 4 : value; }
+			get { return casasQuantidade; }
+			private set { casasQuantidade = value == 0 ? 4 : value; }
 		}
 		/// <summary>
 		/// 0 and anything above 2 become 2: 3 gives 2, while 1 stays 1.
