@@ -917,33 +917,31 @@ namespace TelriZo.TerminalClient.Wpf.Code
 
 		/// <summary>
 		/// Shows the shared message window modally and returns its Retorno, which callers compare
-		/// with the button captions. While the dialog is open, the Tag of xWindow is handed to the
+		/// with the button captions. While the dialog is open, the Tag of owner is handed to the
 		/// dialog and cleared. Afterwards the window's Tag is replaced by the dialog's Tag, so data
 		/// can travel both ways through it.
 		/// </summary>
 		public static string MostrarMensagem(string Titulo, string Mensagem, Mensagem.TpMensagem Tipo, string[] Botoes = null, string Default = null, Window owner = null, bool waitWindow = true, bool focus = true)
 		{
-			Window xWindow = owner;
-			bool xBackground = waitWindow, topMost = focus;
 			// Without buttons the same ones as the three-argument form are shown.
 			if (Botoes == null)
 				Botoes = Tipo == Wpf.Mensagem.TpMensagem.Pergunta ? new string[] { "Não", "Sim" } : new string[] { "OK" };
 			object xTag = null;
-			if (xWindow != null)
+			if (owner != null)
 			{
-				xTag = xWindow.Tag;
-				xWindow.Tag = null;
+				xTag = owner.Tag;
+				owner.Tag = null;
 			}
 
 			// One window instance is reused while it is still loaded; it is rebuilt only when it
 			// was closed or never created.
 			if (FrmMensagem == null || !FrmMensagem.IsLoaded)
 			{
-				FrmMensagem = new Mensagem(Titulo, Mensagem, Tipo, Botoes, Default, xTag, xBackground);
+				FrmMensagem = new Mensagem(Titulo, Mensagem, Tipo, Botoes, Default, xTag, waitWindow);
 			}
 			else
 			{
-				FrmMensagem.Registro_IniciarForm(Titulo, Mensagem, Tipo, Botoes, Default, xTag, xBackground, topMost);
+				FrmMensagem.Registro_IniciarForm(Titulo, Mensagem, Tipo, Botoes, Default, xTag, waitWindow, focus);
 			}
 			try
 			{
@@ -987,9 +985,9 @@ namespace TelriZo.TerminalClient.Wpf.Code
 			}
 			catch { }
 			// Runs even when ShowDialog threw, because that exception is swallowed.
-			if (xWindow != null)
+			if (owner != null)
 			{
-				xWindow.Tag = FrmMensagem.Tag;
+				owner.Tag = FrmMensagem.Tag;
 			}
 
 			return FrmMensagem.Retorno;
