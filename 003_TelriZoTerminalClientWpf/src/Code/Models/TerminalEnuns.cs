@@ -3,7 +3,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Models
     public struct TerminalEnuns
     {
         /// <summary>
-        /// NaoAplicavel is 0, so it is the default. Unitatrio stays as written.
+        /// NaoAplicavel is 0, so it is the default.
         /// </summary>
         public enum TipoBalanca
         {
