@@ -9,7 +9,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Models
         {
             NaoAplicavel = 0,
             Balanca = 1,
-            Unitatrio = 2
+            Unitario = 2
         }
     }
 }
