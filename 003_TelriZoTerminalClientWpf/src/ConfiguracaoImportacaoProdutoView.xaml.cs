@@ -4,6 +4,6 @@
 public enum TipoImportacaoProdutoEnum
 {
     ImportarProdutoEAcompanhamento,
-    ImportarASomentecampoanhamento,
+    ImportarSomenteAcompanhamento,
     ImportarSomenteProduto
 }

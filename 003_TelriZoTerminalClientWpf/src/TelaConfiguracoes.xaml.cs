@@ -486,7 +486,7 @@ namespace TelriZo.TerminalClient.Wpf
                 }
                 else if (Converte.ToBoolean(ImportarOpcoes.IsChecked))
                 {
-                    xTipoImportacao = TipoImportacaoProdutoEnum.ImportarASomentecampoanhamento;
+                    xTipoImportacao = TipoImportacaoProdutoEnum.ImportarSomenteAcompanhamento;
                 }
                 else
                 {
@@ -1711,7 +1711,7 @@ namespace TelriZo.TerminalClient.Wpf
                     case TipoImportacaoProdutoEnum.ImportarProdutoEAcompanhamento:
                         ImportarItens.IsChecked = true;
                         break;
-                    case TipoImportacaoProdutoEnum.ImportarASomentecampoanhamento:
+                    case TipoImportacaoProdutoEnum.ImportarSomenteAcompanhamento:
                         ImportarOpcoes.IsChecked = true;
                         break;
                     case TipoImportacaoProdutoEnum.ImportarSomenteProduto:
