@@ -1,3 +1,0 @@
-namespace TelriZo.TerminalClient.Wpf.Code
-{
-}
