@@ -78,7 +78,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             CodigoComLetra = Configuracoes.CodigoLetraAtivo;
 
             ListarItens.DefineRetorno += (xStatus, xTexto) => Dispatcher.BeginInvoke(new Action(() => TxtRetorno.Text = xStatus == 3 ? xTexto : string.Empty));
-            ListarItens.BloquarComandoTela += () => Registro_TeclasItens(true);
+            ListarItens.BloquearComandoTela += () => Registro_TeclasItens(true);
             ListarItens.DesbloquarComandoTela += () => Registro_TeclasItens(false);
             ListarItens.FecharTela += ValidaStatusPDV;
 

@@ -67,7 +67,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         public event OnPedidoAlterado PedidoAlterado;
         public delegate void OnPedidoAlterado(int xIdPedido);
 
-        public event Code.Service.HelperTerminal.OnExecutar BloquarComandoTela;
+        public event Code.Service.HelperTerminal.OnExecutar BloquearComandoTela;
         public event Code.Service.HelperTerminal.OnExecutar DesbloquarComandoTela;
         public event Code.Service.HelperTerminal.OnExecutar FecharTela;
 
@@ -723,7 +723,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
             // Setting Tag routes keyboard input to CancelarItem1 until CallBack_FecharTela clears
             // it.
             Tag = CancelarItem1;
-            BloquarComandoTela?.Invoke();
+            BloquearComandoTela?.Invoke();
             CancelarItem1.Inicializar(xIdItem, xDescrProduto, xQuantidade);
             CancelarItem1.Visibility = Visibility.Visible;
         }
@@ -806,7 +806,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                     colAcompanhamento.Width = new GridLength(50, GridUnitType.Star);
                     RdAcompanhamentos.IsChecked = true;
 
-                    BloquarComandoTela?.Invoke();
+                    BloquearComandoTela?.Invoke();
                     Acompanhamento.Show(Converte.ToInt(grid.Tag), ((TextBlock)grid.Children[1]).Text);
 
                     // Keys now go to Acompanhamento until the panel is closed.
