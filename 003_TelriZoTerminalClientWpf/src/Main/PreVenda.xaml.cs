@@ -79,7 +79,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
             ListarItens.DefineRetorno += (xStatus, xTexto) => Dispatcher.BeginInvoke(new Action(() => TxtRetorno.Text = xStatus == 3 ? xTexto : string.Empty));
             ListarItens.BloquearComandoTela += () => Registro_TeclasItens(true);
-            ListarItens.DesbloquarComandoTela += () => Registro_TeclasItens(false);
+            ListarItens.DesbloquearComandoTela += () => Registro_TeclasItens(false);
             ListarItens.FecharTela += ValidaStatusPDV;
 
             if (Configuracoes.VisualizacaoTelaPrincipalPreVenda == Configuracoes.EnumVisualizacaoTelaPrincipalPreVenda.Grade)

@@ -50,7 +50,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         /// </summary>
         private void CallBack_FecharTela()
         {
-            DesbloquarComandoTela?.Invoke();
+            DesbloquearComandoTela?.Invoke();
             Acompanhamento.Visibility = Visibility.Collapsed;
             CancelarItem1.Visibility = Visibility.Collapsed;
             Tag = null;
@@ -68,7 +68,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         public delegate void OnPedidoAlterado(int xIdPedido);
 
         public event Code.Service.HelperTerminal.OnExecutar BloquearComandoTela;
-        public event Code.Service.HelperTerminal.OnExecutar DesbloquarComandoTela;
+        public event Code.Service.HelperTerminal.OnExecutar DesbloquearComandoTela;
         public event Code.Service.HelperTerminal.OnExecutar FecharTela;
 
         /// <summary>
@@ -863,7 +863,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         /// </summary>
         public void Hide()
         {
-            DesbloquarComandoTela?.Invoke();
+            DesbloquearComandoTela?.Invoke();
             LimparGrid();
             FecharTela?.Invoke();
         }
