@@ -360,7 +360,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                 }
             }
 
-            public (int, bool, string) TranferirItem(int idItem, string comanda)
+            public (int, bool, string) TransferirItem(int idItem, string comanda)
             {
                 bool retBool = false;
                 string retTexto = String.Empty;

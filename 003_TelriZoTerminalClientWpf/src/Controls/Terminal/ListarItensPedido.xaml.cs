@@ -763,7 +763,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                     DefineRetorno?.Invoke(3, "Item não Encontrado");
 
                 Code.Service.clPedidoService Service = new Code.Service.clPedidoService();
-                var cmdRetProc = Service.Itens.TranferirItem(xIdItem, xNumComandaDestino);
+                var cmdRetProc = Service.Itens.TransferirItem(xIdItem, xNumComandaDestino);
 
                 if (!cmdRetProc.Item2)
                 {
