@@ -50,7 +50,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             return StatusPedidoEnum.Nenhum;
         }
 
-        public void ExecutarSicronizacao()
+        public void ExecutarSincronizacao()
         {
             try
             {
@@ -246,7 +246,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
         private void btnSincronizarDados_Click(object sender, RoutedEventArgs e)
         {
-            ExecutarSicronizacao();
+            ExecutarSincronizacao();
         }
 
         private void btnCancelarSincronizacao_Click(object sender, RoutedEventArgs e)
