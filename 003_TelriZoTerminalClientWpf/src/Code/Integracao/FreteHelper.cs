@@ -12,7 +12,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Integracao
     public static class FreteHelper
     {
         /// <summary>
-        /// Every member needs a case in Registro_RetornaIstanciaIntegracao, or asking for it
+        /// Every member needs a case in Registro_RetornaInstanciaIntegracao, or asking for it
         /// throws.
         /// </summary>
         public enum TpIntegracaoFrete
@@ -65,7 +65,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Integracao
         /// </summary>
         /// <param name="xIntegracao"></param>
         /// <returns></returns>
-        public static IEFrete Registro_RetornaIstanciaIntegracao(TpIntegracaoFrete xIntegracao)
+        public static IEFrete Registro_RetornaInstanciaIntegracao(TpIntegracaoFrete xIntegracao)
         {
             // Returns the static field as it stands, which is null if Registro_IniciaIntegracoes
             // has not run.
