@@ -76,11 +76,11 @@ namespace TelriZo.TerminalClient.Wpf.Code.Integracao.Modelo
         /// Service errors are not rethrown. Instead xRetNumero becomes 1 and xRetTexto carries the
         /// exception message.
         /// </summary>
-        public void SalvarEntregador(string xUsuario, int xIdPedido, string xCodEntegador, out string xRetTexto, out int xRetNumero)
+        public void SalvarEntregador(string xUsuario, int xIdPedido, string xCodEntregador, out string xRetTexto, out int xRetNumero)
         {
             try
             {
-                Term.PedidoSalvarEntregador(out xRetTexto, out xRetNumero, xUsuario, xIdPedido, xCodEntegador);
+                Term.PedidoSalvarEntregador(out xRetTexto, out xRetNumero, xUsuario, xIdPedido, xCodEntregador);
             }
             catch (Exception ex)
             {
