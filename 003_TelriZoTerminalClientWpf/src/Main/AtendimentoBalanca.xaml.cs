@@ -116,7 +116,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     }
                 }
                 FrmPrincipal.Detalhes1.ExibirTeclado(false);
-                controllerAtendimentoBalanca.VerificarVendendor();
+                controllerAtendimentoBalanca.VerificarVendedor();
             }
             catch (Exception ex)
             {

@@ -100,7 +100,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                 if (dadosProduto != null)
                 {
                     // Runs before the save, and only when the product was found.
-                    atendimentoBalanca.VerificarVendendor();
+                    atendimentoBalanca.VerificarVendedor();
                     
                     // Unit value and sale value get the same number. DescricaoSetor is passed
                     // twice.

@@ -11,7 +11,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Services
         /// Sets the attendant for weighed items from the logged-in user. If the name is empty, it
         /// falls back to code "1".
         /// </summary>
-        public void VerificarVendendor()
+        public void VerificarVendedor()
         {
             try
             {
