@@ -3,13 +3,13 @@ namespace TelriZo.TerminalClient.Wpf.Code.Models
     public struct TerminalEnuns
     {
         /// <summary>
-        /// NaoAplicavel is 0, so it is the default. Unitatrio stays as written.
+        /// NaoAplicavel is 0, so it is the default.
         /// </summary>
         public enum TipoBalanca
         {
             NaoAplicavel = 0,
             Balanca = 1,
-            Unitatrio = 2
+            Unitario = 2
         }
     }
 }

@@ -37,15 +37,15 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
     {
         private readonly int _paginacao;
         public static Thread ThreadSom;
-        public static bool IsActivceThreadSom;
+        public static bool IsActiveThreadSom;
 
         public static int CountConsultaPedidoStatus;
         public static Thread ThreadConsultaPedidosStatus;
-        public static bool IsActivceConsultaPedidosStatus;
+        public static bool IsActiveConsultaPedidosStatus;
 
         public static int CountConsultaNovosPedidos = 0;
         public static Thread ThreadConsultaPedidosNovos;
-        public static bool IsActivceThreadConsultaPedidosNovos;
+        public static bool IsActiveThreadConsultaPedidosNovos;
         public string MensagemApi { get; set; }
         /// <summary>
         /// Key of the tab shown. The Novos tab uses Confirmado.
@@ -329,9 +329,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
                 if (status == StatusPedidoEnum.Aguardando)
                 {
-                    var Pedidoca = PedidoAtivos.FirstOrDefault(x => x.Id == xRet.Id);
-                    if (Pedidoca != null)
-                        Pedidoca.TpStatusPedido = status;
+                    var xPedidoAtivo = PedidoAtivos.FirstOrDefault(x => x.Id == xRet.Id);
+                    if (xPedidoAtivo != null)
+                        xPedidoAtivo.TpStatusPedido = status;
                     // Passes the order as received from the detail view, not xRet.
                     OnPedidoImportado?.Invoke(pedido);
                 }
@@ -352,7 +352,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 }
                 Tag = null;
                 // Redraws from memory at once, then queries the server again for the current tab.
-                Reigstro_Apresentar_PedidosStatus(StatusAtual);
+                Registro_Apresentar_PedidosStatus(StatusAtual);
                 ctrlPedidosEcommerce.Hide();
                 ctrlPedidosEcommerce.Visibility = Visibility.Collapsed;
 
@@ -395,7 +395,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             // Setting IsChecked on an already checked radio raises no Checked event, so the list
             // is redrawn here explicitly.
-            Reigstro_Apresentar_PedidosStatus(StatusAtual);
+            Registro_Apresentar_PedidosStatus(StatusAtual);
             CtrlStatusServico_OnFechar();
             CtrlSincronizarPedidos_OnFechar();
             ctrlSincronizarPedidos.Visibility = Visibility.Collapsed;
@@ -432,7 +432,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 else
                 {
                     // Started only when no thread is recorded and no loop reports itself active.
-                    if (ThreadConsultaPedidosNovos == null && !IsActivceThreadConsultaPedidosNovos)
+                    if (ThreadConsultaPedidosNovos == null && !IsActiveThreadConsultaPedidosNovos)
                     {
                         ThreadConsultaPedidosNovos = new Thread(() => { Registro_Func_Thread_Consultar_Novos_Pedidos(); });
                         ThreadConsultaPedidosNovos.Start();
@@ -441,7 +441,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                     else
                         EcommerceConfiguracao.LogEcommerce("Função ja em execução ThreadConsultaPedidosNovos");
 
-                    if (ThreadConsultaPedidosStatus == null && !IsActivceConsultaPedidosStatus)
+                    if (ThreadConsultaPedidosStatus == null && !IsActiveConsultaPedidosStatus)
                     {
                         ThreadConsultaPedidosStatus = new Thread(() => { Registro_Func_Thread_Consultar_Pedidos_Status(); });
                         ThreadConsultaPedidosStatus.Start();
@@ -451,7 +451,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         EcommerceConfiguracao.LogEcommerce("Função ja em execução ThreadConsultaPedidosStatus");
 
                 }
-                if (ThreadSom == null && !IsActivceThreadSom)
+                if (ThreadSom == null && !IsActiveThreadSom)
                 {
                     ThreadSom = new Thread(() => { Registro_Func_Thread_Executar_Som(); });
                     ThreadSom.Start();
@@ -644,7 +644,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
         /// Redraws only from memory, with no server call. It is skipped while a redraw is already
         /// pending.
         /// </summary>
-        private void Reigstro_Apresentar_PedidosStatus(SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum status)
+        private void Registro_Apresentar_PedidosStatus(SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum status)
         {
             if (!GerarPedidoTela)
                 Registro_Gerar_Pedidos_Tela(status);
@@ -829,15 +829,15 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
         {
             try
             {
-                IOTPedidosMensagem serielizadaWih = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem);
-                Guid? xIdPedido = serielizadaWih.Pedidos.FirstOrDefault().ToGuid();
+                IOTPedidosMensagem xMensagemPedidos = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem);
+                Guid? xIdPedido = xMensagemPedidos.Pedidos.FirstOrDefault().ToGuid();
 
-                switch (serielizadaWih.TpStatus)
+                switch (xMensagemPedidos.TpStatus)
                 {
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Removido:
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Novo:
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Confirmado:
-                        var retorno = serielizadaWih.Pedidos.Select(x => x.ToGuid()).ToList();
+                        var retorno = xMensagemPedidos.Pedidos.Select(x => x.ToGuid()).ToList();
                         var pedidos = Configuracoes.ECommerce.IntegracaoEcommerce.PedidoService.Registro_BuscarPedidos(retorno);
                         PedidoAtivos.AddRange(pedidos);
                         break;
@@ -846,7 +846,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         // The status changes in place and the order stays in PedidoAtivos.
                         if (PedidoAtivos.Any(x => x.Id == xIdPedido))
                         {
-                            PedidoAtivos.FirstOrDefault(x => x.Id == xIdPedido).TpStatusPedido = serielizadaWih.TpStatus;
+                            PedidoAtivos.FirstOrDefault(x => x.Id == xIdPedido).TpStatusPedido = xMensagemPedidos.TpStatus;
                         }
                         break;
                     case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Finalizado:
@@ -868,7 +868,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         break;
                 }
 
-                Reigstro_Apresentar_PedidosStatus(StatusAtual);
+                Registro_Apresentar_PedidosStatus(StatusAtual);
             }
             catch (Exception ex)
             {
@@ -889,15 +889,15 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 switch (mensagem.Tipo)
                 {
                     case ObvaVan.Models.IOTMensagem.TpMensagem.EnviarPedidos:
-                        IOTPedidosMensagem serielizadaWih = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
-                        var retorno = serielizadaWih.Pedidos.Select(x => x.ToGuid()).ToList();
+                        IOTPedidosMensagem xMensagemPedidos = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
+                        var retorno = xMensagemPedidos.Pedidos.Select(x => x.ToGuid()).ToList();
                         var pedidos = Configuracoes.ECommerce.IntegracaoEcommerce.PedidoService.Registro_BuscarPedidos(retorno);
                         PedidoAtivos.AddRange(pedidos);
                         break;
                     default:
-                        IOTPedidosMensagem serielizadaWith = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
-                        Guid? xIdPedido = serielizadaWith.Pedidos.FirstOrDefault().ToGuid();
-                        switch (serielizadaWith.TpStatus)
+                        IOTPedidosMensagem xMensagemStatus = JsonConvert.DeserializeObject<IOTPedidosMensagem>(mensagem.Conteudo);
+                        Guid? xIdPedido = xMensagemStatus.Pedidos.FirstOrDefault().ToGuid();
+                        switch (xMensagemStatus.TpStatus)
                         {
                             case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Removido:
                             case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Novo:
@@ -906,7 +906,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                             case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Finalizar:
                                 if (PedidoAtivos.Any(x => x.Id == xIdPedido))
                                 {
-                                    PedidoAtivos.FirstOrDefault(x => x.Id == xIdPedido).TpStatusPedido = serielizadaWith.TpStatus;
+                                    PedidoAtivos.FirstOrDefault(x => x.Id == xIdPedido).TpStatusPedido = xMensagemStatus.TpStatus;
                                 }
                                 break;
                             case SeltaTix.Estrutura.Models.Enums.StatusPedidoEnum.Finalizado:
@@ -928,7 +928,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         }
                         break;
                 }
-                Reigstro_Apresentar_PedidosStatus(StatusAtual);
+                Registro_Apresentar_PedidosStatus(StatusAtual);
             }
             catch (Exception ex)
             {
@@ -947,13 +947,13 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 // 3 s. Values under 100 give 0 slices, so the loop repeats with no pause.
                 int xSegundos = ControllerEcommerceThreads.TimeThreadSom / 100;
 
-                // ThreadSom being null is the stop signal. IsActivceThreadSom tells
+                // ThreadSom being null is the stop signal. IsActiveThreadSom tells
                 // Registro_Inicar_Funcoes that a loop is still running.
                 while (ThreadSom != null)
                 {
                     try
                     {
-                        IsActivceThreadSom = true;
+                        IsActiveThreadSom = true;
                         // Novo and Confirmado count as waiting. While any exists, the chime plays
                         // on every tick and the open count follows the countdown below.
                         if (PedidoAtivos != null && PedidoAtivos.Any(x => x.TpStatusPedido == StatusPedidoEnum.Novo || x.TpStatusPedido == StatusPedidoEnum.Confirmado))
@@ -1020,7 +1020,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             finally
             {
                 // Cleared on every exit so Registro_Inicar_Funcoes can start a new sound thread.
-                IsActivceThreadSom = false;
+                IsActiveThreadSom = false;
             }
         }
 
@@ -1030,7 +1030,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
         /// </summary>
         public void Registro_Consultar_Novos_Pedidos()
         {
-            IsActivceThreadConsultaPedidosNovos = true;
+            IsActiveThreadConsultaPedidosNovos = true;
             // VERIFICA OS NOVOS PEDIDOS
             EcommerceConfiguracao.LogEcommerce($"Realizando Consulta de Pedidos ({nameof(Registro_Func_Thread_Consultar_Novos_Pedidos)})");
             List<IPedidoZenlenex> xRetPedidos = Registro_Busca_Novos_Pedidos();
@@ -1068,7 +1068,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             if (StatusAtual == StatusPedidoEnum.Confirmado || StatusAtual == StatusPedidoEnum.Novo)
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
                 }));
         }
 
@@ -1102,7 +1102,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             finally
             {
-                IsActivceThreadConsultaPedidosNovos = false;
+                IsActiveThreadConsultaPedidosNovos = false;
             }
         }
 
@@ -1116,7 +1116,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 {
                     try
                     {
-                        IsActivceConsultaPedidosStatus = true;
+                        IsActiveConsultaPedidosStatus = true;
                         // On the Novos tab the novos thread already fetches, so this only redraws
                         // from memory. Other tabs get a server query, run on the UI thread through
                         // the dispatcher.
@@ -1133,7 +1133,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                         {
                             Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
+                                Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
                             }));
                         }
                     }
@@ -1161,7 +1161,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             finally
             {
-                IsActivceConsultaPedidosStatus = false;
+                IsActiveConsultaPedidosStatus = false;
             }
         }
         #endregion
@@ -1176,7 +1176,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Finalizar;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Finalizar);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Finalizar);
                 }
                 else
                 {
@@ -1205,7 +1205,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Aguardando;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Aguardando);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Aguardando);
                 }
                 else
                 {
@@ -1225,7 +1225,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Finalizado;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Finalizado);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Finalizado);
                 }
                 else
                 {
@@ -1244,7 +1244,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Cancelado;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Cancelado);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Cancelado);
                 }
                 else
                 {
@@ -1263,7 +1263,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 if (IsEnableIOT)
                 {
                     StatusAtual = StatusPedidoEnum.Confirmado;
-                    Reigstro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
+                    Registro_Apresentar_PedidosStatus(StatusPedidoEnum.Confirmado);
                 }
                 else
                 {
@@ -1349,7 +1349,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                 return;
             }
 
-            List<IPedidoZenlenex> xPedidosRepetirdosRemovidos = new List<IPedidoZenlenex>();
+            List<IPedidoZenlenex> xPedidosRepetidosRemovidos = new List<IPedidoZenlenex>();
             // Groups by the pair CodigoReferecia and CodigoAplicacao, since push handlers append
             // fetched orders without checking for repeats. One entry per pair is kept.
             var xDadosAgrupados = xDados.GroupBy(x => new { x.CodigoReferecia, x.CodigoAplicacao })
@@ -1361,7 +1361,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                     try
                     {
                         var xItemMaisAtualizado = xDados.Where(x => x.CodigoReferecia == agrupado.CodigoReferecia && x.CodigoAplicacao == agrupado.CodigoAplicacao).OrderBy(x => x.DUpdate).FirstOrDefault();
-                        xPedidosRepetirdosRemovidos.Add(xItemMaisAtualizado);
+                        xPedidosRepetidosRemovidos.Add(xItemMaisAtualizado);
                     }
                     catch(Exception ex)
                     {
@@ -1382,7 +1382,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
             }
             else
             {
-                xDados = xPedidosRepetirdosRemovidos.Take(_paginacao).ToList();
+                xDados = xPedidosRepetidosRemovidos.Take(_paginacao).ToList();
                 foreach (var item in xDados)
                 {
                     Registro_GerarNovoFilhoGrid(item);

@@ -50,7 +50,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         /// </summary>
         private void CallBack_FecharTela()
         {
-            DesbloquarComandoTela?.Invoke();
+            DesbloquearComandoTela?.Invoke();
             Acompanhamento.Visibility = Visibility.Collapsed;
             CancelarItem1.Visibility = Visibility.Collapsed;
             Tag = null;
@@ -67,8 +67,8 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         public event OnPedidoAlterado PedidoAlterado;
         public delegate void OnPedidoAlterado(int xIdPedido);
 
-        public event Code.Service.HelperTerminal.OnExecutar BloquarComandoTela;
-        public event Code.Service.HelperTerminal.OnExecutar DesbloquarComandoTela;
+        public event Code.Service.HelperTerminal.OnExecutar BloquearComandoTela;
+        public event Code.Service.HelperTerminal.OnExecutar DesbloquearComandoTela;
         public event Code.Service.HelperTerminal.OnExecutar FecharTela;
 
         /// <summary>
@@ -723,7 +723,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
             // Setting Tag routes keyboard input to CancelarItem1 until CallBack_FecharTela clears
             // it.
             Tag = CancelarItem1;
-            BloquarComandoTela?.Invoke();
+            BloquearComandoTela?.Invoke();
             CancelarItem1.Inicializar(xIdItem, xDescrProduto, xQuantidade);
             CancelarItem1.Visibility = Visibility.Visible;
         }
@@ -763,7 +763,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                     DefineRetorno?.Invoke(3, "Item não Encontrado");
 
                 Code.Service.clPedidoService Service = new Code.Service.clPedidoService();
-                var cmdRetProc = Service.Itens.TranferirItem(xIdItem, xNumComandaDestino);
+                var cmdRetProc = Service.Itens.TransferirItem(xIdItem, xNumComandaDestino);
 
                 if (!cmdRetProc.Item2)
                 {
@@ -806,7 +806,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
                     colAcompanhamento.Width = new GridLength(50, GridUnitType.Star);
                     RdAcompanhamentos.IsChecked = true;
 
-                    BloquarComandoTela?.Invoke();
+                    BloquearComandoTela?.Invoke();
                     Acompanhamento.Show(Converte.ToInt(grid.Tag), ((TextBlock)grid.Children[1]).Text);
 
                     // Keys now go to Acompanhamento until the panel is closed.
@@ -863,7 +863,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         /// </summary>
         public void Hide()
         {
-            DesbloquarComandoTela?.Invoke();
+            DesbloquearComandoTela?.Invoke();
             LimparGrid();
             FecharTela?.Invoke();
         }
