@@ -163,12 +163,12 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     .Select(p => p.CodigoProduto)
                     .Where(c => !string.IsNullOrWhiteSpace(c) && c != "DEFAULT_ZENLENEX")
                     .Distinct());
-                string text;
-                int num;
+                string retTexto;
+                int retNumero;
                 // This method is static and has no client of its own, so it builds a whole service
                 // instance, with a new client, for each save. The server's reply text and number
                 // are discarded, and exceptions are swallowed.
-                new clProdutoService()._terminalClient.SalvarFavoritos(out text, out num, Configuracoes.Usuario, codigoLista);
+                new clProdutoService()._terminalClient.SalvarFavoritos(out retTexto, out retNumero, Configuracoes.Usuario, codigoLista);
             }
             catch
             {
@@ -183,21 +183,21 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         public ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal>, string, bool> BuscarCategorias(string categoria = "")
         {
             System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal> list = new System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal>();
-            string text = string.Empty;
-            int num = 0;
-            System.Data.DataTable dataTable = this._terminalClient.LocalizarProdutoCategoria(out text, out num, Configuracoes.Usuario, categoria);
+            string retTexto = string.Empty;
+            int retNumero = 0;
+            System.Data.DataTable dataTable = this._terminalClient.LocalizarProdutoCategoria(out retTexto, out retNumero, Configuracoes.Usuario, categoria);
             // Rows are read only when the server returned 0.
-            bool item = num == 0;
-            if (!item)
+            bool sucesso = retNumero == 0;
+            if (!sucesso)
             {
-                return new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal>, string, bool>(list, text, item);
+                return new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal>, string, bool>(list, retTexto, sucesso);
             }
             foreach (object obj in dataTable.Rows)
             {
-                TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal item2 = new TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal((System.Data.DataRow)obj);
-                list.Add(item2);
+                TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal categoriaTerminal = new TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal((System.Data.DataRow)obj);
+                list.Add(categoriaTerminal);
             }
-            return new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal>, string, bool>(list, text, item);
+            return new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.CategoriasTerminal>, string, bool>(list, retTexto, sucesso);
         }
 
         /// <summary>
@@ -206,20 +206,20 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         public ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal>, string, bool> BuscarSubCategorias(string categoria = "", string subCategoria = "")
         {
             System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal> list = new System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal>();
-            string text = string.Empty;
-            int num = 0;
-            System.Data.DataTable dataTable = this._terminalClient.LocalizarProdutoSubCategoria(out text, out num, Configuracoes.Usuario, categoria, subCategoria);
-            bool item = num == 0;
-            if (!item)
+            string retTexto = string.Empty;
+            int retNumero = 0;
+            System.Data.DataTable dataTable = this._terminalClient.LocalizarProdutoSubCategoria(out retTexto, out retNumero, Configuracoes.Usuario, categoria, subCategoria);
+            bool sucesso = retNumero == 0;
+            if (!sucesso)
             {
-                return new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal>, string, bool>(list, text, item);
+                return new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal>, string, bool>(list, retTexto, sucesso);
             }
             foreach (object obj in dataTable.Rows)
             {
-                TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal item2 = new TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal((System.Data.DataRow)obj);
-                list.Add(item2);
+                TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal subCategoriaTerminal = new TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal((System.Data.DataRow)obj);
+                list.Add(subCategoriaTerminal);
             }
-            return new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal>, string, bool>(list, text, item);
+            return new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.SubCategoriaTerminal>, string, bool>(list, retTexto, sucesso);
         }
 
         /// <summary>
@@ -269,14 +269,14 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
             ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>, string, bool> result;
             try
             {
-                string text = string.Empty;
-                int num = 1;
-                bool item = false;
-                System.Data.DataTable dataTable = this._terminalClient.LocalizarProduto(out text, out num, Configuracoes.Usuario, categoria, subCategoria, Configuracoes.FormatarCodigoLocalizar(codProduto, tabelaPreco), descricao, marca);
-                item = (num == 0);
-                if (!item || dataTable == null || dataTable.Rows.Count == 0)
+                string retTexto = string.Empty;
+                int retNumero = 1;
+                bool sucesso = false;
+                System.Data.DataTable dataTable = this._terminalClient.LocalizarProduto(out retTexto, out retNumero, Configuracoes.Usuario, categoria, subCategoria, Configuracoes.FormatarCodigoLocalizar(codProduto, tabelaPreco), descricao, marca);
+                sucesso = (retNumero == 0);
+                if (!sucesso || dataTable == null || dataTable.Rows.Count == 0)
                 {
-                    result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>, string, bool>(list, text, item);
+                    result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>, string, bool>(list, retTexto, sucesso);
                 }
                 else
                 {
@@ -285,7 +285,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                         System.Data.DataRow drProdutoDetalhes = (System.Data.DataRow)obj;
                         list.Add(new TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal(drProdutoDetalhes));
                     }
-                    result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>, string, bool>(list, text, item);
+                    result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>, string, bool>(list, retTexto, sucesso);
                 }
             }
             catch (System.Exception ex)
@@ -339,21 +339,21 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         public TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal BucarProdutoCodigo(int idProduto, string codProduto, int tabelaPreco, out string retTexto, out int retNumero)
         {
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result = null;
-            System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> source = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
-            bool flag = SeltaTix.Shared.Util.Converte.IsNullOrEmpty(source);
+            System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> produtos = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
+            bool flag = SeltaTix.Shared.Util.Converte.IsNullOrEmpty(produtos);
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result2;
             if (flag)
             {
-                string text = string.Empty;
+                string mensagem = string.Empty;
                 if (!string.IsNullOrWhiteSpace(codProduto) && codProduto.Length > 0)
                 {
-                    text = "Não foi localizado nenhum produto com o código: " + codProduto;
+                    mensagem = "Não foi localizado nenhum produto com o código: " + codProduto;
                 }
                 else
                 {
-                    text = string.Format("Não foi localizado nenhum produto com o ID: {0}", idProduto);
+                    mensagem = string.Format("Não foi localizado nenhum produto com o ID: {0}", idProduto);
                 }
-                Configuracoes.MostrarMensagem("Localizar Produto", text, Mensagem.TpMensagem.Alerta, new string[]
+                Configuracoes.MostrarMensagem("Localizar Produto", mensagem, Mensagem.TpMensagem.Alerta, new string[]
                 {
                     "Ok"
                 }, "Ok", null, true, true);
@@ -368,11 +368,11 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                 {
                     try
                     {
-                        result = source.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
+                        result = produtos.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
                         bool flag2 = result == null;
                         if (flag2)
                         {
-                            result = source.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
+                            result = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                         }
                     }
                     catch
@@ -381,7 +381,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                 }
                 else
                 {
-                    result = source.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
+                    result = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                 }
                 result2 = result;
             }
@@ -395,7 +395,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         public TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal BucarProdutoCodigoSemValidacao(int idProduto, string codProduto, int tabelaPreco, out string retTexto, out int retNumero)
         {
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result = null;
-            System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> source = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
+            System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> produtos = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result2;
             // Only a server number of 1 counts as failure here. Any other value still goes on to
             // examine the rows.
@@ -405,7 +405,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
             }
             else
             {
-                if (SeltaTix.Shared.Util.Converte.IsNullOrEmpty(source))
+                if (SeltaTix.Shared.Util.Converte.IsNullOrEmpty(produtos))
                 {
                     result2 = null;
                 }
@@ -415,11 +415,11 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     {
                         try
                         {
-                            result = source.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
+                            result = produtos.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
                             bool flag = result == null;
                             if (flag)
                             {
-                                result = source.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
+                                result = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                             }
                         }
                         catch
@@ -428,7 +428,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     }
                     else
                     {
-                        result = source.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
+                        result = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                     }
                     result2 = result;
                 }
@@ -442,20 +442,20 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         /// </summary>
         public ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string> BucarProdutoCodigoSemValidacao(int idProduto, string codProduto, int tabelaPreco)
         {
-            TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal item = null;
-            string text = string.Empty;
-            int num2 = 0;
-            System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> source = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out text, out num2);
+            TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal produto = null;
+            string retTexto = string.Empty;
+            int retNumero = 0;
+            System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> produtos = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
             ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string> result;
-            if (num2 == 1)
+            if (retNumero == 1)
             {
-                result = new ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string>(null, false, text);
+                result = new ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string>(null, false, retTexto);
             }
             else
             {
-                if (SeltaTix.Shared.Util.Converte.IsNullOrEmpty(source))
+                if (SeltaTix.Shared.Util.Converte.IsNullOrEmpty(produtos))
                 {
-                    result = new ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string>(null, false, text);
+                    result = new ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string>(null, false, retTexto);
                 }
                 else
                 {
@@ -463,11 +463,11 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     {
                         try
                         {
-                            item = source.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
-                            bool flag = item == null;
+                            produto = produtos.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
+                            bool flag = produto == null;
                             if (flag)
                             {
-                                item = source.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
+                                produto = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                             }
                         }
                         catch
@@ -476,11 +476,11 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     }
                     else
                     {
-                        item = source.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
+                        produto = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                     }
                     // Found is true whenever rows existed. The product falls back to the first row
                     // when the ID does not match.
-                    result = new ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string>(item, true, text);
+                    result = new ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string>(produto, true, retTexto);
                 }
             }
             return result;
@@ -492,11 +492,11 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         /// </summary>
         public int SalvarItemTrataDados(string codigo, int idPedido, string vendedor, out string retTexto, out bool sucesso)
         {
-            decimal num = 0M;
-            int num2 = 0;
+            decimal vUnCom = 0M;
+            int retNumero = 0;
             // A null vendedor falls back to the logged-in user. An empty string is sent as it is.
-            int result = this._terminalClient.TrataDadosV2(out retTexto, out num2, out num, (vendedor == null) ? Configuracoes.Usuario : vendedor, codigo, idPedido, Configuracoes.CobrarCouvertGarcon, Configuracoes.CobrarCouvertGarcon, Configuracoes.VariavelSalaoSetor);
-            bool flag = num2 == 0;
+            int result = this._terminalClient.TrataDadosV2(out retTexto, out retNumero, out vUnCom, (vendedor == null) ? Configuracoes.Usuario : vendedor, codigo, idPedido, Configuracoes.CobrarCouvertGarcon, Configuracoes.CobrarCouvertGarcon, Configuracoes.VariavelSalaoSetor);
+            bool flag = retNumero == 0;
             if (flag)
             {
                 sucesso = true;
@@ -574,21 +574,21 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
             public ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool> BuscarProdutoEstoque(string codigo)
             {
                 System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal> list = new System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>();
-                string text = string.Empty;
-                int num = 0;
-                bool item = false;
-                System.Data.DataTable dataTable = this._terminalClient.LocalizarProdutoEstoque(out text, out num, Configuracoes.Usuario, codigo);
+                string retTexto = string.Empty;
+                int retNumero = 0;
+                bool sucesso = false;
+                System.Data.DataTable dataTable = this._terminalClient.LocalizarProdutoEstoque(out retTexto, out retNumero, Configuracoes.Usuario, codigo);
                 ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool> result;
                 try
                 {
-                    item = (num == 0);
-                    if (!item)
+                    sucesso = (retNumero == 0);
+                    if (!sucesso)
                     {
-                        result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool>(list, text, item);
+                        result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool>(list, retTexto, sucesso);
                     }
                     else if (dataTable == null || dataTable.Rows.Count == 0)
                     {
-                        result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool>(list, text, item);
+                        result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool>(list, retTexto, sucesso);
                     }
                     else
                     {
@@ -597,14 +597,14 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                             System.Data.DataRow drProdutoDetalhes = (System.Data.DataRow)obj;
                             list.Add(new TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal(drProdutoDetalhes, codigo));
                         }
-                        result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool>(list, text, item);
+                        result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool>(list, retTexto, sucesso);
                     }
                 }
                 catch (System.Exception ex)
                 {
-                    num = 1;
-                    text = ex.Message;
-                    result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool>(list, text, item);
+                    retNumero = 1;
+                    retTexto = ex.Message;
+                    result = new ValueTuple<System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoEstoqueTerminal>, string, bool>(list, retTexto, sucesso);
                 }
                 return result;
             }
