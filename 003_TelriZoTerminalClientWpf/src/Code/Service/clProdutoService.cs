@@ -340,9 +340,8 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         {
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result = null;
             System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> produtos = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
-            bool flag = SeltaTix.Shared.Util.Converte.IsNullOrEmpty(produtos);
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result2;
-            if (flag)
+            if (SeltaTix.Shared.Util.Converte.IsNullOrEmpty(produtos))
             {
                 string mensagem = string.Empty;
                 if (!string.IsNullOrWhiteSpace(codProduto) && codProduto.Length > 0)
@@ -369,8 +368,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     try
                     {
                         result = produtos.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
-                        bool flag2 = result == null;
-                        if (flag2)
+                        if (result == null)
                         {
                             result = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                         }
@@ -416,8 +414,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                         try
                         {
                             result = produtos.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
-                            bool flag = result == null;
-                            if (flag)
+                            if (result == null)
                             {
                                 result = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                             }
@@ -464,8 +461,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                         try
                         {
                             produto = produtos.FirstOrDefault((TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal z) => z.IdProduto == idProduto);
-                            bool flag = produto == null;
-                            if (flag)
+                            if (produto == null)
                             {
                                 produto = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                             }
@@ -496,8 +492,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
             int retNumero = 0;
             // A null vendedor falls back to the logged-in user. An empty string is sent as it is.
             int result = this._terminalClient.TrataDadosV2(out retTexto, out retNumero, out vUnCom, (vendedor == null) ? Configuracoes.Usuario : vendedor, codigo, idPedido, Configuracoes.CobrarCouvertGarcon, Configuracoes.CobrarCouvertGarcon, Configuracoes.VariavelSalaoSetor);
-            bool flag = retNumero == 0;
-            if (flag)
+            if (retNumero == 0)
             {
                 sucesso = true;
             }
