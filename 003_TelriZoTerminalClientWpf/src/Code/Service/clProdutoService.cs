@@ -340,7 +340,6 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         {
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result = null;
             System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> produtos = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
-            TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result2;
             if (SeltaTix.Shared.Util.Converte.IsNullOrEmpty(produtos))
             {
                 string mensagem = string.Empty;
@@ -356,7 +355,6 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                 {
                     "Ok"
                 }, "Ok", null, true, true);
-                result2 = result;
             }
             else
             {
@@ -381,9 +379,8 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                 {
                     result = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                 }
-                result2 = result;
             }
-            return result2;
+            return result;
         }
 
         /// <summary>
@@ -394,18 +391,17 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         {
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result = null;
             System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> produtos = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
-            TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result2;
             // Only a server number of 1 counts as failure here. Any other value still goes on to
             // examine the rows.
             if (retNumero == 1)
             {
-                result2 = null;
+                result = null;
             }
             else
             {
                 if (SeltaTix.Shared.Util.Converte.IsNullOrEmpty(produtos))
                 {
-                    result2 = null;
+                    result = null;
                 }
                 else
                 {
@@ -427,10 +423,9 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                     {
                         result = produtos.FirstOrDefault<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal>();
                     }
-                    result2 = result;
                 }
             }
-            return result2;
+            return result;
         }
 
         /// <summary>
