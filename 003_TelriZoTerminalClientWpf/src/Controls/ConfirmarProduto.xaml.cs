@@ -259,7 +259,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 string xMensagemRetorno = string.Empty;
                 int xRetNumero = 0;
 
-                var xDados = new clProdutoService().BucarProdutoCodigo(xIdProduto, xCodigoProduto, PreVenda.IdTabela, out xMensagemRetorno, out xRetNumero);
+                var xDados = new clProdutoService().BuscarProdutoCodigo(xIdProduto, xCodigoProduto, PreVenda.IdTabela, out xMensagemRetorno, out xRetNumero);
 
                 if (xRetNumero == 1)
                 {

@@ -336,7 +336,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         /// is not checked, and in that case a modal alert is shown. The message names the code when
         /// one was given, otherwise the ID.
         /// </summary>
-        public TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal BucarProdutoCodigo(int idProduto, string codProduto, int tabelaPreco, out string retTexto, out int retNumero)
+        public TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal BuscarProdutoCodigo(int idProduto, string codProduto, int tabelaPreco, out string retTexto, out int retNumero)
         {
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result = null;
             System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> produtos = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
@@ -384,7 +384,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         }
 
         /// <summary>
-        /// Same selection as BucarProdutoCodigo, but with no alert. Failure and no match both
+        /// Same selection as BuscarProdutoCodigo, but with no alert. Failure and no match both
         /// return null, and the caller reads the out values to tell them apart.
         /// </summary>
         public TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal BucarProdutoCodigoSemValidacao(int idProduto, string codProduto, int tabelaPreco, out string retTexto, out int retNumero)

@@ -172,7 +172,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Grade
             clProdutoService clProdutoService = new clProdutoService();
             // The price table comes from Configuracoes, not from the parent's IdTabPreco. When
             // erro is 1 the method returns with the panel untouched.
-            ProdutoDadosTerminal ProdutoBuscado = clProdutoService.BucarProdutoCodigo(idProduto, codigo, Converte.ToInt(Code.Configuracoes.TabelaPrecos), out string mensagem, out int erro);
+            ProdutoDadosTerminal ProdutoBuscado = clProdutoService.BuscarProdutoCodigo(idProduto, codigo, Converte.ToInt(Code.Configuracoes.TabelaPrecos), out string mensagem, out int erro);
 
             if (erro == 1)
             {

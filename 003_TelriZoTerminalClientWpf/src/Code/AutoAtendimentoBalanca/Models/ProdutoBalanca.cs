@@ -48,7 +48,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
             var service = new clProdutoService();
 
             // The price table setting is converted to int. Both out values are discarded.
-            return service.BucarProdutoCodigo(0, xCodigo, (int)(Converte.ToInt(Configuracoes.TabelaPrecos)), out _, out _);
+            return service.BuscarProdutoCodigo(0, xCodigo, (int)(Converte.ToInt(Configuracoes.TabelaPrecos)), out _, out _);
         }
 
         /// <summary>
