@@ -357,7 +357,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                     // Código sem # e que não seja de balança (ou já tentado como balança) é localizado diretamente
                     if (!xCodigo.Contains("#") && (!Util.CodigoBalanca(xCodigo) || jaLocalizouBalanca))
                     {
-                        dadosProduto = helper.BucarProdutoCodigoSemValidacao(xIdProduto, xCodigo.Replace("#", ""), PreVenda.IdTabela, out xRetTexto, out xRetNumero);
+                        dadosProduto = helper.BuscarProdutoCodigoSemValidacao(xIdProduto, xCodigo.Replace("#", ""), PreVenda.IdTabela, out xRetTexto, out xRetNumero);
                         if (xRetNumero == 1)
                         {
                             do

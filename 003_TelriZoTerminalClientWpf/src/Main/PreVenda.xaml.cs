@@ -367,7 +367,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             {
                 decimal xValor = ValorDigitado;
                 if (xValor == 0)
-                    xValor = new clProdutoService().BucarProdutoCodigoSemValidacao(xIdProduto, xCodigo, IdTabela).Item1?.ValorUnitario ?? 0;
+                    xValor = new clProdutoService().BuscarProdutoCodigoSemValidacao(xIdProduto, xCodigo, IdTabela).Item1?.ValorUnitario ?? 0;
                 xVDesc = Math.Round(xValor * xVDesc / 100, Configuracoes.CasasValor);
             }
 

@@ -387,7 +387,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         /// Same selection as BuscarProdutoCodigo, but with no alert. Failure and no match both
         /// return null, and the caller reads the out values to tell them apart.
         /// </summary>
-        public TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal BucarProdutoCodigoSemValidacao(int idProduto, string codProduto, int tabelaPreco, out string retTexto, out int retNumero)
+        public TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal BuscarProdutoCodigoSemValidacao(int idProduto, string codProduto, int tabelaPreco, out string retTexto, out int retNumero)
         {
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal result = null;
             System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal> produtos = this.BuscarProdutos(string.Empty, string.Empty, codProduto, tabelaPreco, string.Empty, string.Empty, out retTexto, out retNumero);
@@ -432,7 +432,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
         /// Tuple form: (product, found, server text). Found is false when the number is 1 or no
         /// rows came back, and true otherwise.
         /// </summary>
-        public ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string> BucarProdutoCodigoSemValidacao(int idProduto, string codProduto, int tabelaPreco)
+        public ValueTuple<TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal, bool, string> BuscarProdutoCodigoSemValidacao(int idProduto, string codProduto, int tabelaPreco)
         {
             TelriZo.TerminalClient.Wpf.Code.Models.ProdutoDadosTerminal produto = null;
             string retTexto = string.Empty;
