@@ -65,31 +65,31 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Services
         {
             try
             {
-                int num = 30;
+                int tamanhoDescricao = 30;
                 // A quantity of exactly 1 drops the quantity column, and the description gets 40
                 // characters instead of 30.
                 if (Qcom == (Decimal)1)
                 {
-                    num = 40;
+                    tamanhoDescricao = 40;
                     if (xdescProduto.Length < 40)
-                        num = xdescProduto.Length;
-                    string str = xdescProduto.Substring(0, num).PadRight(40, ' ') + " R$ ";
-                    decimal num1 = Converte.CDecimal((object)Vprod, 2);
-                    return str + num1.ToString("0.00");
+                        tamanhoDescricao = xdescProduto.Length;
+                    string linhaDescricao = xdescProduto.Substring(0, tamanhoDescricao).PadRight(40, ' ') + " R$ ";
+                    decimal valorProduto = Converte.CDecimal((object)Vprod, 2);
+                    return linhaDescricao + valorProduto.ToString("0.00");
                 }
                 if (xdescProduto.Length < 30)
-                    num = xdescProduto.Length;
-                int num2 = 7;
-                decimal num3 = Converte.CDecimal((object)Qcom, 4);
+                    tamanhoDescricao = xdescProduto.Length;
+                int larguraQtde = 7;
+                decimal qtdeArredondada = Converte.CDecimal((object)Qcom, 4);
                 // PadRight never truncates. A quantity of 1000 or more ("1000.000", 8 characters)
                 // pushes the price one column right.
-                string str1 = num3.ToString("0.000").PadRight(num2, ' ');
-                string str2 = " x ";
-                string str3 = xdescProduto.Substring(0, num).PadRight(30, ' ');
-                string str4 = " R$ ";
-                num3 = Converte.CDecimal((object)Vprod, 2);
-                string str5 = num3.ToString("0.00");
-                return str1 + str2 + str3 + str4 + str5;
+                string textoQtde = qtdeArredondada.ToString("0.000").PadRight(larguraQtde, ' ');
+                string separadorQtde = " x ";
+                string textoDescricao = xdescProduto.Substring(0, tamanhoDescricao).PadRight(30, ' ');
+                string prefixoValor = " R$ ";
+                decimal valorArredondado = Converte.CDecimal((object)Vprod, 2);
+                string textoValor = valorArredondado.ToString("0.00");
+                return textoQtde + separadorQtde + textoDescricao + prefixoValor + textoValor;
             }
             catch (Exception ex)
             {
