@@ -68,7 +68,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Services
                 int tamanhoDescricao = 30;
                 // A quantity of exactly 1 drops the quantity column, and the description gets 40
                 // characters instead of 30.
-                if (Qcom == (Decimal)1)
+                if (Qcom == 1)
                 {
                     tamanhoDescricao = 40;
                     if (xdescProduto.Length < 40)
