@@ -105,7 +105,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                                 {
                                     tentativasNoEnvio++;
                                     EcommerceConfiguracao.LogEcommerce(e, $"2 Registro_Func_Thread_Loja(Registro_AbrirLoja | ECommerce.LojaServico.id: {TelriZo.TerminalClient.Wpf.Code.Configuracoes.ECommerce.LojaServico?.Id})");
-                                    Thread.Sleep((int)TimeSpan.FromSeconds(20).TotalMilliseconds);
+                                    Thread.Sleep(TimeSpan.FromSeconds(20));
 
                                     // Six failures 20 s apart, about two minutes, trigger a new
                                     // token before retrying. The counter then restarts.
@@ -175,7 +175,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                                 catch (Exception e)
                                 {
                                     EcommerceConfiguracao.LogEcommerce(e, "2 Registro_Func_Thread_Loja");
-                                    Thread.Sleep((int)TimeSpan.FromSeconds(20).TotalMilliseconds);
+                                    Thread.Sleep(TimeSpan.FromSeconds(20));
                                 }
                             }
 
