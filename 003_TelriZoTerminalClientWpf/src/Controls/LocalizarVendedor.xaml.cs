@@ -353,7 +353,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
             // adds them (code, login, name) must be kept.
             var XGrid = (Grid)((Button)sender).Content;
             int iCodigo = Converte.CInt(((TextBlock)XGrid.Children[0]).Tag.ToString());
-            var sUsuario = ((TextBlock)XGrid.Children[1]).Text.ToString();
+            var sUsuario = ((TextBlock)XGrid.Children[1]).Text;
 
             onRegistro_VendedorAlterado?.Invoke(iCodigo, sUsuario, SeguirFluxo);
         }
