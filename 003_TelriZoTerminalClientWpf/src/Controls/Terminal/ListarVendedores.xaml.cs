@@ -337,7 +337,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Terminal
         {
             try
             {
-                Registro_Localizar(txtVendedor.Text.ToString());
+                Registro_Localizar(txtVendedor.Text);
             }
             catch (Exception ex)
             {
