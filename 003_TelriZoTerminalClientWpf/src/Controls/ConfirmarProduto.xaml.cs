@@ -1014,9 +1014,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls
                 else if ((TextBox)this.Tag == TxtDescricao)
                 {
                     string xAux = "";
-                    xAux = TxtDescricao.Text.ToString();
+                    xAux = TxtDescricao.Text;
                     xAux = Code.Configuracoes.RetornaStringControle(xAux, e, false, true);
-                    if (TxtDescricao.Text.ToString() != xAux)
+                    if (TxtDescricao.Text != xAux)
                     {
                         TxtDescricao.Tag = xAux;
                         TxtDescricao.Text = xAux;
@@ -1055,7 +1055,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
            Converte.CDecimal(TxtVUnCom.Text.Replace("R$", "").Replace(" ", ""), 10),
            Converte.CDecimal(TxtQtde.Text, 10),
            0, TxtVendedor.Text, onConfirmarTela, onInserirPedido,
-           OnRecarregarItens, TxtDescricao.Text.ToString(), false, "", out xRetNumero, out xRetTexto);
+           OnRecarregarItens, TxtDescricao.Text, false, "", out xRetNumero, out xRetTexto);
         }
 
         private void TxtQtde_TouchDown(object sender, TouchEventArgs e)
