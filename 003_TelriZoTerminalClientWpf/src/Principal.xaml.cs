@@ -6,6 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using TelriZo.TerminalClient.Wpf.Main;
 using TelriZo.TerminalClient.Wpf.Code;
+using TelriZo.TerminalClient.Wpf.Code.Models.Terminal;
 using Zenlenex_Framework.Util;
 
 namespace TelriZo.TerminalClient.Wpf
@@ -267,13 +268,13 @@ namespace TelriZo.TerminalClient.Wpf
         {
             // TipoTerminal values 0 to 3 each choose a screen. Any other value opens Login
             // instead.
-            if (Configuracoes.TipoTerminal == 0)
+            if (Configuracoes.TipoTerminal == (int)TpTerminal.Terminal)
                 TelaAtual = TpTelaAtual.Terminal;
-            else if (Configuracoes.TipoTerminal == 1)
+            else if (Configuracoes.TipoTerminal == (int)TpTerminal.Setores)
                 TelaAtual = TpTelaAtual.VisualizacaoSetor;
-            else if (Configuracoes.TipoTerminal == 2)
+            else if (Configuracoes.TipoTerminal == (int)TpTerminal.PreVenda)
                 TelaAtual = TpTelaAtual.PreVenda;
-            else if (Configuracoes.TipoTerminal == 3)
+            else if (Configuracoes.TipoTerminal == (int)TpTerminal.Balanca)
                 TelaAtual = TpTelaAtual.AtendimentoBalanca;
             else
             {
