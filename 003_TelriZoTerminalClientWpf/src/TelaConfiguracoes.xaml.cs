@@ -459,7 +459,7 @@ namespace TelriZo.TerminalClient.Wpf
                 // the end of this method.
                 if (String.IsNullOrEmpty(xCodProdBalanca) || xCodProdBalanca == "0")
                 {
-                    if (Converte.ToInt(xTpTerminal) == 3)
+                    if (Converte.ToInt(xTpTerminal) == (int)Code.Models.Terminal.TpTerminal.Balanca)
                     {
                         Configuracoes.MostrarMensagem("Configurações do Terminal",
                             "Não é possivel salvar sem informar um código de produto nas configurações do Auto Atendimento Balança."
