@@ -1058,7 +1058,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls
         {
             // Loaded fires each time the control enters the visual tree. In this mode that returns
             // the screen to the category level.
-            if (Configuracoes.TelaPrincipal == 1 && Configuracoes.TipoTerminal == 1)
+            if (Configuracoes.TelaPrincipal == 1 && Configuracoes.TipoTerminal == (int)Code.Models.Terminal.TpTerminal.Setores)
             {
                 Registro_LocalizarCategoria();
             }
