@@ -1742,7 +1742,7 @@ namespace TelriZo.TerminalClient.Wpf
 
                 // Perguntar shares ImprimirPDF_Checked in the XAML, so the PDF fields are shown
                 // for options 1 and 2 alike.
-                if (Converte.ToInt(Configuracoes.ImpressaoPDF.OpcaoImpressao) == 1 || Converte.ToInt(Configuracoes.ImpressaoPDF.OpcaoImpressao) == 2)
+                if (Converte.ToInt(Configuracoes.ImpressaoPDF.OpcaoImpressao) == (int)OpcoesImprimirPDF.ImprimirEmPDF || Converte.ToInt(Configuracoes.ImpressaoPDF.OpcaoImpressao) == (int)OpcoesImprimirPDF.Perguntar)
                 {
                     VisualizacaoItens(901);
                 }
