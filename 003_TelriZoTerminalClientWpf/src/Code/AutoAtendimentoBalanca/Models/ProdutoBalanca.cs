@@ -75,7 +75,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
             catch (Exception ex)
             {
                 if (Configuracoes.LogAtivo)
-                    Log.SalvarLogDia(" | AutoAtendimentoBalança | ", "FALHA NA CONSULTA DO PRODUTO. PRODUTO CÓDIGO: " + CodigoProduto + ".  MOTIVO: " + ex.Message);
+                    Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, "FALHA NA CONSULTA DO PRODUTO. PRODUTO CÓDIGO: " + CodigoProduto + ".  MOTIVO: " + ex.Message);
 
                 return (false, "");
             }
@@ -125,11 +125,11 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                     if (!pedidos.Item2)
                     {
                         if (Configuracoes.LogAtivo)
-                            Log.SalvarLogDia(" | AutoAtendimentoBalança | ", pedidos.Item3 + ". PRODUTO CÓDIGO: " + CodigoProduto + ".");
+                            Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, pedidos.Item3 + ". PRODUTO CÓDIGO: " + CodigoProduto + ".");
 
                         // An empty service message is replaced with a fixed text, so the caller
                         // always has something to show.
-                        return (false, string.IsNullOrWhiteSpace(pedidos.Item3) ? "NÃO FOI POSSIVEL INSERIR O PEDIDO" : pedidos.Item3);
+                        return (false, string.IsNullOrWhiteSpace(pedidos.Item3) ? MensagensBalanca.RETORNO_PEDIDO_INSERCAO : pedidos.Item3);
                     }
 
                     // The total passed on is quantity × unit price. Example: 0.5 × 30.00 = 15.00.
@@ -142,9 +142,9 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                     if (!resultado.sucesso)
                     {
                         if (Configuracoes.LogAtivo)
-                            Log.SalvarLogDia(" | AutoAtendimentoBalança | ", resultado.alerta + ". PRODUTO CÓDIGO: " + CodigoProduto + ".");
+                            Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, resultado.alerta + ". PRODUTO CÓDIGO: " + CodigoProduto + ".");
 
-                        return (false, string.IsNullOrWhiteSpace(resultado.alerta) ? "NÃO FOI POSSIVEL INSERIR O PEDIDO" : resultado.alerta);
+                        return (false, string.IsNullOrWhiteSpace(resultado.alerta) ? MensagensBalanca.RETORNO_PEDIDO_INSERCAO : resultado.alerta);
                     }
 
                     return (true, resultado.alerta);
@@ -153,7 +153,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
             catch (Exception ex)
             {
                 if (Configuracoes.LogAtivo)
-                    Log.SalvarLogDia(" | AutoAtendimentoBalança | ", "FALHA NA CONSULTA DO PRODUTO. PRODUTO CÓDIGO: " + CodigoProduto + ".  MOTIVO: " + ex.Message);
+                    Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, "FALHA NA CONSULTA DO PRODUTO. PRODUTO CÓDIGO: " + CodigoProduto + ".  MOTIVO: " + ex.Message);
 
                 return (false, "");
             }
