@@ -40,7 +40,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
             catch
             {
                 if (Configuracoes.LogAtivo)
-                    Log.SalvarLogDia(" | AutoAtendimentoBalança | ", "NÃO FOI POSSIVEL LOCALIZAR O PEDIDO");
+                    Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, MensagensBalanca.RETORNO_PEDIDO_NAO_LOCALIZADO);
             }
         }
         /// <summary>
@@ -81,7 +81,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
 
                 // Comanda changes only when the text contains the configured prefix and is not
                 // exactly "Sem Comanda Vinculada". Otherwise the previous Comanda stays.
-                if (xContinuar && (IdPedido > 0) && ComandoDados.IndexOf(Configuracoes.PrefixoComanda) > -1 && !ComandoDados.Equals("Sem Comanda Vinculada"))
+                if (xContinuar && (IdPedido > 0) && ComandoDados.IndexOf(Configuracoes.PrefixoComanda) > -1 && !ComandoDados.Equals(MensagensBalanca.COMANDA_VAZIA))
                     Comanda = ComandoDados;
 
                 if (xRetorno == 0)
@@ -89,13 +89,13 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                     MensagensRetorno = xMensagem;
 
                     if (Configuracoes.LogAtivo)
-                        Log.SalvarLogDia(" | AutoAtendimentoBalança | ", xMensagem);
+                        Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, xMensagem);
                 }
             }
             catch (Exception ex) 
             {
                 if (Configuracoes.LogAtivo)
-                    Log.SalvarLogDia(" | AutoAtendimentoBalança | ", "FALHA AO CONFIRMAR A OPERAÇÃO. Motivo: " + ex.Message);
+                    Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, "FALHA AO CONFIRMAR A OPERAÇÃO. Motivo: " + ex.Message);
             }
             finally
             {
@@ -161,7 +161,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
             catch (Exception ex) 
             {
                 if (Configuracoes.LogAtivo)
-                    Log.SalvarLogDia(" | AutoAtendimentoBalança | ", "FALHA AO IMPRIMIR Motivo: " + ex.Message);
+                    Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, "FALHA AO IMPRIMIR Motivo: " + ex.Message);
 
                 return false;
             }
