@@ -693,7 +693,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     IsActiveThreadComunicaBalanca = true;
                     ThreadBalanca = new Thread(() =>
                     {
-                        Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"HOUVE UMA FALHA NA THREAD LEITURA DA BALANÇA INICIADA!");
+                        Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"HOUVE UMA FALHA NA THREAD LEITURA DA BALANÇA INICIADA!");
                         ComunicarBalancaThread();
                     });
                     ThreadBalanca.Start();
@@ -718,7 +718,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 {
                     ThreadControleTela = new Thread(() =>
                     {
-                        Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"HOUVE UMA FALHA NA THREAD CONTROLE DE TELAS INICIADA!");
+                        Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"HOUVE UMA FALHA NA THREAD CONTROLE DE TELAS INICIADA!");
                         while (IsActiveThreadControleTela)
                         {
                             ControleTelaThread();
@@ -738,7 +738,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             }
             catch (Exception ex)
             {
-                Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"HOUVE UMA FALHA NA THREAD  - CONTROLE DE TELAS. Motivo: {ex.Message}");
+                Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"HOUVE UMA FALHA NA THREAD  - CONTROLE DE TELAS. Motivo: {ex.Message}");
             }
         }
         private void IniciarTemporizador()
@@ -777,19 +777,19 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         IsActiveThreadBalanca = false;
                         ThreadComunicaBalanca = null;
                         ThreadBalanca = null;
-                        Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"THREAD FINALIZADO COM SUCESSO -  | BALANÇA!");
+                        Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"THREAD FINALIZADO COM SUCESSO -  | BALANÇA!");
                         break;
                     case (int)TipoCarregaDados.CarregaDadosErro:
                         TemporizadorBalanca.TemporizadorAtivo = false;
                         IsActiveThreadTemporizador = false;
                         ThreadTemporizador = null;
-                        Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"THREAD FINALIZADO COM SUCESSO -  | TIMER!");
+                        Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"THREAD FINALIZADO COM SUCESSO -  | TIMER!");
 
                         break;
                     case (int)TipoCarregaDados.CarregaDadosAguardando:
                         IsActiveThreadControleTela = true;
                         ThreadControleTela = null;
-                        Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"THREAD FINALIZADO COM SUCESSO -  | CONTROLE DE TELAS!");
+                        Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"THREAD FINALIZADO COM SUCESSO -  | CONTROLE DE TELAS!");
 
                         break;
                     case 99:
@@ -801,7 +801,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         ThreadComunicaBalanca = null;
                         ThreadBalanca = null;
                         ThreadTemporizador = null;
-                        Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"THREAD FINALIZADO COM SUCESSO -  | TODAS AS THREADS");
+                        Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"THREAD FINALIZADO COM SUCESSO -  | TODAS AS THREADS");
                         break;
                     default:
                         break;
@@ -869,7 +869,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         new Login().Show(Window.GetWindow(this));
                     });
 
-                    Log.SalvarLogDia(" | AutoAtendimentoBalança | ",
+                    Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG,
                                      $"Verificação Status Produto: Não foi possivel encontrar o produto padrão configurado!\nVerique se o produto de código {ProdutoBalanca.CodigoProduto} se encontra ativo e com o código vinculado!");
                     FinalizarThreads(99);
                 }
@@ -880,13 +880,13 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         Configuracoes.MostrarMensagem("ENCONTRAMOS UM PROBLEMA E O USUÁRIO SERÁ DESLOGADO :(", $"Produto {ProdutoBalanca.DescricaoProduto} | Código {ProdutoBalanca.CodigoProduto} sem preço!!\nVerifique o cadastro do produto!", Mensagem.TpMensagem.Alerta);
                         new Login().Show(Window.GetWindow(this));
                     });
-                    Log.SalvarLogDia(" | AutoAtendimentoBalança | ", $"Produto {ProdutoBalanca.DescricaoProduto} | Código {ProdutoBalanca.CodigoProduto} sem preço! \n Verifique o cadastro do produto!");
+                    Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, $"Produto {ProdutoBalanca.DescricaoProduto} | Código {ProdutoBalanca.CodigoProduto} sem preço! \n Verifique o cadastro do produto!");
                     FinalizarThreads(99);
                 }
             }
             catch (Exception ex)
             {
-                Log.SalvarLogDia(" | AutoAtendimentoBalança | ", $"Produto {ProdutoBalanca.DescricaoProduto} | Código {ProdutoBalanca.CodigoProduto} sem preço! \n Verifique o cadastro do produto! | Exception: {ex.Message}");
+                Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, $"Produto {ProdutoBalanca.DescricaoProduto} | Código {ProdutoBalanca.CodigoProduto} sem preço! \n Verifique o cadastro do produto! | Exception: {ex.Message}");
             }
         }
         private void LimparDados()
@@ -952,7 +952,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         }
                         catch (Exception ex)
                         {
-                            Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"HOUVE UMA FALHA NA THREAD BALANÇA - Motivo: {ex.Message}");
+                            Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"HOUVE UMA FALHA NA THREAD BALANÇA - Motivo: {ex.Message}");
                         }
 
                     }
@@ -964,7 +964,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             }
             catch (Exception ex)
             {
-                Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"HOUVE UMA FALHA NA THREAD BALANÇA - Motivo: {ex.Message}");
+                Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"HOUVE UMA FALHA NA THREAD BALANÇA - Motivo: {ex.Message}");
             }
         }
         private void ThreadRetornarQuantidadeBalanca()
@@ -1088,11 +1088,11 @@ namespace TelriZo.TerminalClient.Wpf.Main
             }
             catch (ArgumentNullException ex)
             {
-                Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"HOUVE UMA FALHA NA THREAD  - CONTROLE DE TELAS. Motivo: {ex.Message}");
+                Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"HOUVE UMA FALHA NA THREAD  - CONTROLE DE TELAS. Motivo: {ex.Message}");
             }
             catch (Exception ex)
             {
-                Log.SalvarLogDia(" | Thread AutoAtendimentoBalança | ", $"HOUVE UMA FALHA NA THREAD  - CONTROLE DE TELAS. Motivo: {ex.Message}");
+                Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG_THREAD, $"HOUVE UMA FALHA NA THREAD  - CONTROLE DE TELAS. Motivo: {ex.Message}");
             }
         }
         private bool ValidaPesoTelaComanda()
@@ -1476,7 +1476,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             }
             catch (Exception ex)
             {
-                Log.SalvarLogDia(" | AutoAtendimentoBalança | ", $"Falha ao Retornar e Tratar Mensagens - Motivo: {ex.Message}");
+                Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, $"Falha ao Retornar e Tratar Mensagens - Motivo: {ex.Message}");
             }
         }
         private void Temporizador()
@@ -1993,7 +1993,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
             }
             catch (Exception ex)
             {
-                Log.SalvarLogDia(" | AutoAtendimentoBalança | ", $"CONTROLE DE VISUALIZAÇÃO DE TELAS FALHOU. MOTIVO: {ex.Message}");
+                Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, $"CONTROLE DE VISUALIZAÇÃO DE TELAS FALHOU. MOTIVO: {ex.Message}");
             }
         }
         #endregion
