@@ -214,7 +214,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     {
                         this.Dispatcher.Invoke(() =>
                         {
-                            txtMensagemInicial.Text = "FINALIZE OU CANCELE O ATENDIMENTO PARA PODER SAIR";
+                            txtMensagemInicial.Text = MensagensBalanca.RETORNO_SAIR;
                         });
                         return;
                     }
@@ -270,8 +270,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
                                 this.Dispatcher.Invoke(() =>
                                 {
-                                    TxtMensagemClienteComanda1.Text = $"A COMANDA JA FOI INFORMADA";
-                                    TxtMensagemClienteComanda2.Text = $"COLOQUE O PESO SOBRE A BALANÇA";
+                                    TxtMensagemClienteComanda1.Text = MensagensBalanca.COMANDA_ENTER_IGUAL_1;
+                                    TxtMensagemClienteComanda2.Text = MensagensBalanca.COMANDA_ENTER_IGUAL_2;
                                 });
                                 System.Console.WriteLine($"INPUT TXTDADOS (Tela Comanda): {TxtDados.Text}");
 
@@ -325,9 +325,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 {
                     if (!string.IsNullOrEmpty(TxtDados.Text))
                     {
-                        if (TxtDados.Text == "Sem Comanda Vinculada")
+                        if (TxtDados.Text == MensagensBalanca.COMANDA_VAZIA)
                         {
-                            TxtMensagemCliente.Text = "COMANDA NÃO INFORMADA.\nPASSE A COMANDA NO LEITOR E TENTE NOVAMENTE!";
+                            TxtMensagemCliente.Text = MensagensBalanca.RETORNO_COMANDA_VAZIA;
                             return;
                         }
                         else
@@ -365,7 +365,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
                                     this.Dispatcher.Invoke(() =>
                                     {
-                                        TxtMensagemCliente.Text = $"NÃO FOI POSSIVEL ABRIR A COMANDA VERIFIQUE AS CONFIGURAÇÕES REALIZADAS NO SERVIDOR";
+                                        TxtMensagemCliente.Text = MensagensBalanca.RETORNO_COMANDA;
                                     });
 
                                     // The code is cleared so that the write-back below leaves the
@@ -397,7 +397,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     {
                         this.Dispatcher.Invoke(() =>
                         {
-                            TxtMensagemCliente.Text = $"ID DO PEDIDO NÃO LOCALIZADO";
+                            TxtMensagemCliente.Text = MensagensBalanca.RETORNO_PEDIDO_ID;
                         });
                     }
                     else if (pedidoBalanca.IdPedido > 0)
@@ -421,12 +421,12 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 {
                     // "Sem Comanda Vinculada" is the placeholder set by LimparDados. It means no
                     // tab has been typed or read.
-                    if (TxtDados.Text == "Sem Comanda Vinculada")
+                    if (TxtDados.Text == MensagensBalanca.COMANDA_VAZIA)
                     {
 
                         this.Dispatcher.Invoke(() =>
                          {
-                             txtMensagemInicial.Text = $"COMANDA NÃO INFORMADA.\nPASSE A COMANDA NO LEITOR E TENTE NOVAMENTE!";
+                             txtMensagemInicial.Text = MensagensBalanca.RETORNO_COMANDA_VAZIA;
                          });
                         CarregaDadosTela(102);
 
@@ -484,7 +484,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                 {
                     this.Dispatcher.Invoke(() =>
                     {
-                        txtMensagemInicial.Text = "NÃO É POSSIVEL INSERIR A COMANDA.\nSISTEMA CONFIGURADO PARA OPERAR APENAS COM BALANÇA";
+                        txtMensagemInicial.Text = MensagensBalanca.RETORNO_MODO_OPERACAO_COMANDA_ERRO;
                         CarregaDadosTela(102);
                     });
                 }
@@ -561,7 +561,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
                 // The first digit replaces the placeholder instead of being added after it. The
                 // Tag must be empty for this, and LimparDados sets it so.
-                if (string.IsNullOrEmpty(Converte.ParseString(TxtDados.Tag)) && TxtDados.Text == "Sem Comanda Vinculada")
+                if (string.IsNullOrEmpty(Converte.ParseString(TxtDados.Tag)) && TxtDados.Text == MensagensBalanca.COMANDA_VAZIA)
                 {
                     this.Dispatcher.Invoke(() =>
                                 {
@@ -898,9 +898,9 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     // This placeholder text is the marker for "no tab" that OperaTelaInicial,
                     // OperaTelaBalanca and TrataFuncaoTeclado compare against. It must stay the
                     // same in all those places.
-                    TxtDados.Text = $"Sem Comanda Vinculada";
+                    TxtDados.Text = MensagensBalanca.COMANDA_VAZIA;
                     TxtDados.Tag = string.Empty;
-                    TxtMensagemUsuario.Text = "TUDO OK! AGUARDANDO NOVAS INSTRUÇÕES :)";
+                    TxtMensagemUsuario.Text = MensagensBalanca.MENSAGEM_INICIAL;
                     txtPesoProduto.Text = string.Empty;
                     txtValorTotalProduto.Text = string.Empty;
                     txtComandaFinalizado.Text = string.Empty;
@@ -912,12 +912,12 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     TxtTimerComanda.Text = TemporizadorBalanca.TempoEspera.ToString();
                     if (ModoOperacaoComanda)
                     {
-                        TxtMensagemCliente.Text = $"PASSE A COMANDA NO LEITOR PARA CONFIRMAR\n OU AGUARDE PARA CANCELAR ESSE ATENDIMENTO";
+                        TxtMensagemCliente.Text = MensagensBalanca.MENSAGEM_CLIENTE_INICIAL_COMANDA;
                         txtMensagemInicial.Text = MensagensBalanca.MODO_COMANDA;
                     }
                     else
                     {
-                        TxtMensagemCliente.Text = $"MANTENHA O PESO\n SOBRE A BALANÇA PARA FINALIZAR O ATENDIMENTO";
+                        TxtMensagemCliente.Text = MensagensBalanca.MENSAGEM_CLIENTE_INICIAL_BALANCA;
                         txtMensagemInicial.Text = MensagensBalanca.MODO_BALANCA;
                     }
                 });
@@ -1053,7 +1053,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                             {
                                 this.Dispatcher.Invoke(() =>
                                 {
-                                    TxtMensagemFinalizacao.Text = $"PARA FINALIZAR, REMOVA O PESO DA BALANÇA";
+                                    TxtMensagemFinalizacao.Text = MensagensBalanca.MENSAGEM_REMOVER_PESO;
                                 });
                                 return;
                             }
@@ -1069,7 +1069,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         {
                             this.Dispatcher.Invoke(() =>
                             {
-                                TxtMensagemFinalizacao.Text = $"IMPRESSÃO REALIZADA COM SUCESSO";
+                                TxtMensagemFinalizacao.Text = MensagensBalanca.RETORNO_IMPRESSAO_SUCESSO;
                             });
                             Thread.Sleep(2000);
                         }
@@ -1115,7 +1115,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
 
                 this.Dispatcher.Invoke(() =>
                 {
-                    TxtMensagemClienteComanda1.Text = $"COLOQUE UM PESO SOBRE A BALANÇA";
+                    TxtMensagemClienteComanda1.Text = MensagensBalanca.COMANDA_INICIAL_1;
 
 
                 });
@@ -1194,7 +1194,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                                     FalhaGravarItem = true;
                                     this.Dispatcher.Invoke(() =>
                                     {
-                                        TxtMensagemCliente.Text = string.IsNullOrWhiteSpace(retItem.msg) ? $"NÃO FOI POSSIVEL INSERIR O PEDIDO" : retItem.msg;
+                                        TxtMensagemCliente.Text = string.IsNullOrWhiteSpace(retItem.msg) ? MensagensBalanca.RETORNO_PEDIDO_INSERCAO : retItem.msg;
                                     });
                                     return;
                                 }
@@ -1346,7 +1346,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                             Thread.Sleep(3000);
                             this.Dispatcher.Invoke(() =>
                             {
-                                txtMensagemInicial.Text = $"BALANÇA COM SOBREPESO\nVERIFIQUE O LIMITE DA BALANÇA E TENTE NOVAMENTE";
+                                txtMensagemInicial.Text = MensagensBalanca.BALANCA_LEITURA_SOBREPESO;
                             });
                             CarregaDadosTela(102);
                         }
@@ -1354,7 +1354,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         {
                             this.Dispatcher.Invoke(() =>
                             {
-                                txtMensagemInicial.Text = $"AGUARDANDO A BALANÇA ESTABILIZAR";
+                                txtMensagemInicial.Text = MensagensBalanca.BALANCA_LEITURA_INSTAVEL;
 
                             });
                         }
@@ -1366,7 +1366,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                             Thread.Sleep(5000);
                             this.Dispatcher.Invoke(() =>
                             {
-                                txtMensagemInicial.Text = $"FALHA NA LEITURA DO PESO NA BALANÇA. VERIFIQUE SE A BALANÇA ESTA CONECTADA CORRETAMENTE OU ENTRE EM CONTATO COM O SUPORTE";
+                                txtMensagemInicial.Text = MensagensBalanca.BALANCA_CONFIGURACAO;
                             });
                             CarregaDadosTela(102);
                         }
@@ -1384,7 +1384,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                                 {
                                     this.Dispatcher.Invoke(() =>
                                      {
-                                         var msgOperacao = string.IsNullOrWhiteSpace(pedidoBalanca.Comanda) ? $"PASSE A COMANDA NO LEITOR PARA CONFIRMAR\n OU AGUARDE PARA CANCELAR ESSE ATENDIMENTO" : $"MANTENHA O PESO\n SOBRE A BALANÇA PARA FINALIZAR O ATENDIMENTO";
+                                         var msgOperacao = string.IsNullOrWhiteSpace(pedidoBalanca.Comanda) ? MensagensBalanca.MENSAGEM_CLIENTE_INICIAL_COMANDA : MensagensBalanca.MENSAGEM_CLIENTE_INICIAL_BALANCA;
                                          if (TxtMensagemCliente.Text != msgOperacao)
                                          { TxtMensagemCliente.Text = msgOperacao; }
                                      });
@@ -1395,7 +1395,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                                 this.Dispatcher.Invoke(() =>
                                 {
                                     ViewComanda.Visibility = Visibility.Hidden;
-                                    TxtMensagemCliente.Text = $"MANTENHA O PESO\n SOBRE A BALANÇA PARA FINALIZAR O ATENDIMENTO";
+                                    TxtMensagemCliente.Text = MensagensBalanca.MENSAGEM_CLIENTE_INICIAL_BALANCA;
                                 });
                             }
                         }
@@ -1446,7 +1446,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         {
                             this.Dispatcher.Invoke(() =>
                             {
-                                TxtMensagemClienteComanda1.Text = $"BALANÇA COM SOBREPESO\nVERIFIQUE O LIMITE DA BALANÇA E TENTE NOVAMENTE";
+                                TxtMensagemClienteComanda1.Text = MensagensBalanca.BALANCA_LEITURA_SOBREPESO;
                             });
                         }
                         else if (RetornoBalanca.Instavel)
@@ -1455,7 +1455,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                             {
                                 this.Dispatcher.Invoke(() =>
                                 {
-                                    TxtMensagemClienteComanda1.Text = $"AGUARDANDO A BALANÇA ESTABILIZAR";
+                                    TxtMensagemClienteComanda1.Text = MensagensBalanca.BALANCA_LEITURA_INSTAVEL;
                                 });
                             }
                         }
@@ -1463,7 +1463,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                         {
                             this.Dispatcher.Invoke(() =>
                             {
-                                TxtMensagemClienteComanda1.Text = $"FALHA NA LEITURA DO PESO NA BALANÇA. VERIFIQUE SE A BALANÇA ESTA CONECTADA CORRETAMENTE OU ENTRE EM CONTATO COM O SUPORTE";
+                                TxtMensagemClienteComanda1.Text = MensagensBalanca.BALANCA_CONFIGURACAO;
                             });
                         }
                         break;
@@ -1594,7 +1594,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                             {
                                 TxtTimer.Visibility = Visibility.Hidden;
                                 TxtTimer.Text = string.Empty;
-                                TxtMensagemCliente.Text = $"BALANÇA DESESTABILIZADA\nAGUARDE O PROCESSAMENTO E A ESTABILIZAÇÃO";
+                                TxtMensagemCliente.Text = MensagensBalanca.BALANCA_PROCESSAMENTO;
                             });
                             // Processando true stops ValidaConfirmacao from confirming a weight
                             // that is still settling. The timer thread clears it on its next tick
@@ -1615,7 +1615,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                             {
                                 TxtTimer.Text = string.Empty;
                                 TxtTimer.Visibility = Visibility.Hidden;
-                                TxtMensagemCliente.Text = $"BALANÇA DESESTABILIZADA\nAGUARDE O PROCESSAMENTO E A ESTABILIZAÇÃO";
+                                TxtMensagemCliente.Text = MensagensBalanca.BALANCA_PROCESSAMENTO;
                             });
                             Processando = true;
                             TimerStart = false;
@@ -1824,8 +1824,8 @@ namespace TelriZo.TerminalClient.Wpf.Main
                     case 50:
                         this.Dispatcher.Invoke(() =>
                         {
-                            TxtMensagemClienteComanda1.Text = $"COLOQUE UM PESO SOBRE A BALANÇA";
-                            TxtMensagemClienteComanda2.Text = $"AGUARDE O PROCESSAMENTO DA PESAGEM";
+                            TxtMensagemClienteComanda1.Text = MensagensBalanca.COMANDA_INICIAL_1;
+                            TxtMensagemClienteComanda2.Text = MensagensBalanca.COMANDA_INICIAL_2;
                             CarregaDadosTela(100);
                         });
                         break;
@@ -1848,7 +1848,7 @@ namespace TelriZo.TerminalClient.Wpf.Main
                                 txtPedidoFinalizado.Text = $"{pedidoBalanca.IdPedido}";
                                 GridFinalizacaoComanda.Visibility = Visibility.Hidden;
                                 GridFinalizacaoPedido.Visibility = Visibility.Visible;
-                                TxtDados.Text = $"Sem Comanda Vinculada";
+                                TxtDados.Text = MensagensBalanca.COMANDA_VAZIA;
                             });
                         }
 
