@@ -622,10 +622,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
                 System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoAcompanhamentoTerminal> list = new System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoAcompanhamentoTerminal>();
                 retTexto = string.Empty;
                 retNumero = 0;
-                TelriZo.TerminalClient.Wpf.wsTerminalServer.ITerminal terminalClient = this._terminalClient;
-                string usuario = Configuracoes.Usuario;
-                int idItem2 = idItem;
-                System.Data.DataTable dataTable = terminalClient.LocalizarOpcoes(out retTexto, out retNumero, usuario, idItem2);
+                System.Data.DataTable dataTable = this._terminalClient.LocalizarOpcoes(out retTexto, out retNumero, Configuracoes.Usuario, idItem);
                 System.Collections.Generic.List<TelriZo.TerminalClient.Wpf.Code.Models.Produtos.ProdutoAcompanhamentoTerminal> result;
                 try
                 {
@@ -658,19 +655,12 @@ namespace TelriZo.TerminalClient.Wpf.Code.Service
             /// </summary>
             public int SalvarAcompanhamento(int idItem, string descAcompanhamento, out string retTexto, out int retNumero)
             {
-                TelriZo.TerminalClient.Wpf.wsTerminalServer.ITerminal terminalClient = this._terminalClient;
-                string usuario = Configuracoes.Usuario;
-                int idItem2 = idItem;
-                string descProduto = descAcompanhamento;
-                return terminalClient.PedidoItensOpcoesSalvar(out retTexto, out retNumero, usuario, idItem2, descProduto);
+                return this._terminalClient.PedidoItensOpcoesSalvar(out retTexto, out retNumero, Configuracoes.Usuario, idItem, descAcompanhamento);
             }
 
             public bool CancelarAcompanhamento(int idOpcao, out string retTexto, out int retNumero)
             {
-                TelriZo.TerminalClient.Wpf.wsTerminalServer.ITerminal terminalClient = this._terminalClient;
-                string usuario = Configuracoes.Usuario;
-                int idOpcoes = idOpcao;
-                return terminalClient.PedidoItensOpcoesCancelar(out retTexto, out retNumero, usuario, idOpcoes);
+                return this._terminalClient.PedidoItensOpcoesCancelar(out retTexto, out retNumero, Configuracoes.Usuario, idOpcao);
             }
         }
     }
