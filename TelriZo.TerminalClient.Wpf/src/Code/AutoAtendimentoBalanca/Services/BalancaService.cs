@@ -79,17 +79,14 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Services
                 }
                 if (xdescProduto.Length < 30)
                     tamanhoDescricao = xdescProduto.Length;
-                int larguraQtde = 7;
                 decimal qtdeArredondada = Converte.CDecimal(Qcom, 4);
                 // PadRight never truncates. A quantity of 1000 or more ("1000.000", 8 characters)
                 // pushes the price one column right.
-                string textoQtde = qtdeArredondada.ToString("0.000").PadRight(larguraQtde, ' ');
-                string separadorQtde = " x ";
+                string textoQtde = qtdeArredondada.ToString("0.000").PadRight(7, ' ');
                 string textoDescricao = xdescProduto.Substring(0, tamanhoDescricao).PadRight(30, ' ');
-                string prefixoValor = " R$ ";
                 decimal valorArredondado = Converte.CDecimal(Vprod, 2);
                 string textoValor = valorArredondado.ToString("0.00");
-                return textoQtde + separadorQtde + textoDescricao + prefixoValor + textoValor;
+                return textoQtde + " x " + textoDescricao + " R$ " + textoValor;
             }
             catch (Exception ex)
             {
