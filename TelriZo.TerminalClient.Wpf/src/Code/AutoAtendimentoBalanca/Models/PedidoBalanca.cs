@@ -67,6 +67,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                 
                 Sucesso = result.sucesso;
                 MensagensRetorno = result.alerta;
+                xMensagem = result.alerta;
                 xIdPedido = result.idMesa;
 
                 // On failure IdPedido keeps its earlier value, so the finally block can still look
