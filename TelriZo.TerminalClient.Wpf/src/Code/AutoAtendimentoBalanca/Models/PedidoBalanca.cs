@@ -138,7 +138,11 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                 }
 
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                if (Configuracoes.LogAtivo)
+                    Log.SalvarLogDia(MensagensBalanca.PREFIXO_LOG, "FALHA AO GERAR O PEDIDO AVULSO. Motivo: " + ex.Message);
+            }
         }
         /// <summary>
         /// Imprime o pedido gerado
