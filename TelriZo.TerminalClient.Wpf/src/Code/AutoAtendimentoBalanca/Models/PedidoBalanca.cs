@@ -161,7 +161,7 @@ namespace TelriZo.TerminalClient.Wpf.Code.AutoAtendimentoBalanca.Models
                 idPedido = IdPedido == 0 ? IdUltimoPedido : IdPedido;
                 var clPedidoService = new clPedidoService();
                 var result = clPedidoService.ImprimirPedido(idPedido);
-                return true;
+                return result.sucesso;
             }
             catch (Exception ex) 
             {
