@@ -1280,14 +1280,13 @@ namespace TelriZo.TerminalClient.Wpf.Controls
 
         private void BtnCancelarTela_Click(object sender, RoutedEventArgs e)
         {
-            // Pedidos is dropped even when _fechar refuses to close. Until the next Mostrar_Tela,
-            // view switches and searches then draw nothing.
+            // Pedidos is dropped only when _fechar lets the screen close, so the rows left on
+            // screen keep their list.
             bool retorno = _fechar();
-
-            Pedidos = null;
 
             if (retorno)
             {
+                Pedidos = null;
 
                 Registro_LimparGrid("");
 
