@@ -108,6 +108,8 @@ namespace TelriZo.TerminalClient.Wpf
                     xSenha = xConvertidoPrefixo.Substring(xConvertidoPrefixo.IndexOf("-") + 1);
                 }
                 catch { }
+                CodCartaoLogin = string.Empty;
+                LeituraPrefixo = false;
             }
 
             // Skipped for biometrics, where the password may be empty.
