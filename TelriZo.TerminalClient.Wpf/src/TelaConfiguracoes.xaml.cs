@@ -785,8 +785,9 @@ namespace TelriZo.TerminalClient.Wpf
                     xZommChave
                     ))
                 {
-                    // On a false return the error is shown and the window stays open with the
-                    // edited values.
+                    // On a false return the overlay is hidden, the error is shown and the window
+                    // stays open with the edited values.
+                    Configuracoes.OcultarCarregando();
                     Configuracoes.MostrarMensagem("Salvar Configurações",
                             "Houve um erro ao Salvar as Configurações"
                             , Mensagem.TpMensagem.Erro, new[] { "Ok" }, "OK", this, true, true);
