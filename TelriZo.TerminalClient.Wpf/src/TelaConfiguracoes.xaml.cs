@@ -172,7 +172,7 @@ namespace TelriZo.TerminalClient.Wpf
         private void Registro_Salvar()
         {
             // Any exception inside, including the deliberate one for a missing scale product code,
-            // ends the save with nothing written; only the loading overlay is hidden.
+            // ends the save with nothing written; the loading overlay is hidden and the error shown.
             try
             {
                 // Mostrar Aguarde ...
@@ -805,6 +805,9 @@ namespace TelriZo.TerminalClient.Wpf
             catch (Exception)
             {
                 Configuracoes.OcultarCarregando();
+                Configuracoes.MostrarMensagem("Salvar Configurações",
+                        "Houve um erro ao Salvar as Configurações"
+                        , Mensagem.TpMensagem.Erro, new[] { "Ok" }, "OK", this, true, true);
             }
         }
 
