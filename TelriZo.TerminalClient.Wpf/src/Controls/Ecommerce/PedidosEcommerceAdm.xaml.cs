@@ -35,7 +35,7 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
     /// </summary>
     public partial class PedidosEcommerceAdm : UserControl
     {
-        private readonly int _paginacao;
+        private readonly int _paginacao = Configuracoes.QuantidadeRegistro;
         public static Thread ThreadSom;
         public static bool IsActiveThreadSom;
 
