@@ -211,9 +211,9 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
 
             if (ThreadAgendamentoToken == null)
             {
-                // Compared with local time. An expired token starts no thread, so nothing renews
-                // it from here.
-                if (token.ExpirationDate > DateTime.Now)
+                // The wait runs to the expiry, by local time. An expired token gives no wait, so
+                // the thread renews it at once.
+                if (token != null)
                 {
                     ThreadAgendamentoToken = new Thread(() =>
                     {
@@ -244,10 +244,11 @@ namespace TelriZo.TerminalClient.Wpf.Controls.Ecommerce
                             catch (Exception e)
                             {
                                 EcommerceConfiguracao.LogEcommerce(e, "Registro_Func_Thread_Token");
+                                Thread.Sleep(TimeSpan.FromSeconds(20));
                             }
 
-                            // A failed renewal reloads the saved token and tries again, unless the
-                            // session was stopped.
+                            // A failed renewal waits 20 s, reloads the saved token and tries again,
+                            // unless the session was stopped.
                             if (!ThreadParalisada)
                             {
                                 Registro_Func_Thread_Token(null);
